@@ -158,14 +158,14 @@ public class ChapterUI : UIRootControl {
             ChapterInfor chapterInfor_newest = RoleManager.getInstance().m_ChapterInfor[chapterInforNum - 1];
             byte isGameEnd = StandardDataScript.GetInstance().GetChapterSmallDescriptionFormId( (short) chapterInfor_newest.uGameID ).is_end;
             if ( isGameEnd == 0 ) {
-                ChapterDataManager.GetInstance().lastSelectBigChapterId = (int) ( ( ChapterDataManager.GetInstance().lastSelectBigChapterId == 0 ) ? chapterInfor_newest.uChapterID : ChapterDataManager.GetInstance().lastSelectBigChapterId );
+                ChapterDataManager.GetInstance().lastSelectBigChapterId = (int) ( ( ChapterDataManager.GetInstance().lastSelectBigChapterId == 0 ) ? (int) chapterInfor_newest.uChapterID : ChapterDataManager.GetInstance().lastSelectBigChapterId );
             }
             else {
                 if ( chapterInfor_newest.iStar > 0 ) {
                     ulong requestScore = RoleManager.getInstance().GetGroupLv();
 
                     Local_ChapterDescription local_ChapterDescription = StandardDataScript.GetInstance().GetChapterDescriptionFormId( (short) ( chapterInfor_newest.uChapterID + 1 ) );
-                    if (requestScore >= local_ChapterDescription.request_tema_lv && chapterInfor_newest.uChapterID < totalBigChapterNum) {
+                    if (requestScore >= (ulong) local_ChapterDescription.request_tema_lv && chapterInfor_newest.uChapterID < totalBigChapterNum) {
                         isChapterLockedOpen = true;
                         ChapterDataManager.GetInstance().lastSelectBigChapterId = (int) chapterInfor_newest.uChapterID + 1;
 
@@ -178,7 +178,7 @@ public class ChapterUI : UIRootControl {
                             ChapterDataManager.GetInstance().lastSelectBigChapterId = ChapterDataManager.GetInstance().lastSelectBigChapterId;
                         }
                     } else {
-                        ChapterDataManager.GetInstance().lastSelectBigChapterId = (int) ( ( ChapterDataManager.GetInstance().lastSelectBigChapterId == 0 ) ? chapterInfor_newest.uChapterID : ChapterDataManager.GetInstance().lastSelectBigChapterId );
+                        ChapterDataManager.GetInstance().lastSelectBigChapterId = (int) ( ( ChapterDataManager.GetInstance().lastSelectBigChapterId == 0 ) ? (int) chapterInfor_newest.uChapterID : ChapterDataManager.GetInstance().lastSelectBigChapterId );
                     }
                 }
             }

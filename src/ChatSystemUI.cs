@@ -98,7 +98,7 @@ public class ChatSystemUI : UIRootControl
 
     public void Show(object param = null)
     {
-        UnityHelp.PlayWindowScaleInAniamtion(gameObject, fitScreenScale: UnityHelp.GetFitScreenScale());
+        UnityHelp.PlayWindowScaleInAniamtion(gameObject, tsTo: UnityHelp.GetFitScreenScale());
         // A null param opens the world channel. Any other param must be a boxed ChannelType, or
         // the cast throws.
         curChannelType = (ChannelType)(param == null ? ChannelType.CHANNEL_WORLD : param);

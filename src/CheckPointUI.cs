@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Global_Define_Level0;
 
 /// <summary>
 /// Screen that lists one chapter's stages, with star-reward chests, currency balances, pre-match
@@ -765,7 +764,7 @@ public class CheckPointUI : UIRootControl {
                 break;
             }
         }
-        rewardUI.SetRewardInfo((int)c_bigChapterDesc.chapter_id, info,openWindowRewardType);
+        rewardUI.SetRewardInfo((short)c_bigChapterDesc.chapter_id, info,openWindowRewardType);
     }
 
     /// <summary>

@@ -63,7 +63,7 @@ public class ClubLegendMissionProgressUI : UIRootControl {
         Transform center = transform.FindChild("Center");
 
         // Only the club manager gets the button to pick the next stage.
-        if (clubDataManager.GetMyClubInfo().club_manager_guid == RoleManager.getInstance().GetCurTeamID()) {
+        if ((long)clubDataManager.GetMyClubInfo().club_manager_guid == RoleManager.getInstance().GetCurTeamID()) {
             center.FindChild("Btn_SelectMission").gameObject.SetActive(true);
             center.FindChild("Btn_SelectMission/Label").GetComponent<UILabel>().text
                 = "[000000]" + UnityHelp.GetTipsStringById(2357) + "[-]";

@@ -1,5 +1,4 @@
 using UnityEngine;
-using com.nucleus.app.share;
 
 public class CommonListItemUI : MonoBehaviour
 {
@@ -28,6 +27,20 @@ public class CommonListItemUI : MonoBehaviour
         eBTN_SELECT = 0x0008,
         eBTN_ICON = 0x0010,
         eBTN_SELF = 0x0020,
+        /// <summary>
+        /// The names below are the flag sets that the list screens use, built from the flags above
+        /// by what each screen handles: a row picked by tapping it (Self_Btn) is SELF, a row whose
+        /// tap only counts while its toggle is on adds SELECT, a row with a text button is NORMAL.
+        /// </summary>
+        eBTN_TOGGLE = eBTN_SELECT | eBTN_SELF,         //多选（出售、分解列表）
+        eBTN_SINGLE = eBTN_SELECT | eBTN_SELF,         //单选（换人列表）
+        eBTN_SEL = eBTN_SELECT | eBTN_SELF,            //选择（复活列表）
+        eBTN_HIDE = eBTN_NONE | eBTN_SELF,             //隐藏按钮，点整行选择（升级列表）
+        eBTN_DESC = eBTN_SELF,                         //点整行穿戴（装备穿戴列表）
+        eBTN_EQUIPMENT = eBTN_NORMAL | eBTN_SELF,      //强化按钮，点整行选择（装备列表）
+        eBTN_ENCOURAGE = eBTN_NORMAL,                  //鼓励按钮（好友列表）
+        eBTN_ENCOURAGE_DEL = eBTN_DISABLE,             //已鼓励（好友列表）
+        BUTTON_PlAYER_STRENTH = eBTN_SELF,             //点整行强化（进化选择列表）
     };
 
     /// <summary>

@@ -462,7 +462,7 @@ public class DailyActivity03 : UIRootControl {
 			// Only requests once the game time differs from the server's last refresh time; while
 			// they are equal it keeps waiting. The timer stops here, and the next successful shop
 			// reply starts a new one.
-			if(RoleManager.getInstance().GetGameCurrentTime(Time.realtimeSinceStartup)!= marketManager.GetMysteriousShopServerInfo().last_refresh_time) {
+			if((ulong)RoleManager.getInstance().GetGameCurrentTime(Time.realtimeSinceStartup)!= marketManager.GetMysteriousShopServerInfo().last_refresh_time) {
 				CancelInvoke("UpdateNextRefreshTime");
 				commonDataManager.OpenBlocklayer(NGUITools.GetRoot(gameObject).transform,string.Empty, 1.0f, 100);
 				marketManager.RequestMysteriousInfo();   //向服务器请求转转商店物品信息

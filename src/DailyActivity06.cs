@@ -300,7 +300,7 @@ public class DailyActivity06 : UIRootControl
         }
         else
         {
-            if (RoleManager.getInstance().GetGameCurrentTime(Time.realtimeSinceStartup) != _honorshopManager.shopServerInfo.last_refresh_time)
+            if ((ulong)RoleManager.getInstance().GetGameCurrentTime(Time.realtimeSinceStartup) != _honorshopManager.shopServerInfo.last_refresh_time)
             {
                 _dataManager.OpenBlocklayer(NGUITools.GetRoot(gameObject).transform);
                 _honorshopManager.RequestHonorshopInfo();

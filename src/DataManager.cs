@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using PL_EventCommon;
 
 /// <summary>
 /// DataManager：游戏数据+游戏表现+底层方法+入口逻辑+登出前清理缓存+退出游戏

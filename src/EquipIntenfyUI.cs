@@ -544,9 +544,9 @@ public class EquipIntenfyUI : UIRootControl {
     bool Check() {
         // 检测金币是否足够
         if (RoleManager.getInstance().GetPlayerMoney() < cost) {
-            UnityHelp.ShowPromptBoxByErrorID(this, 12, errorID: 12, determineHandler: null,
-             cancelHandler: null, boxType: PROMPTBOXTYPE.DETERMINE_AND_CANCLE, costvalue: -1, coolTime: -1,
-             notingmessage: UnityHelp.GetTipsStringById(19001), determineBtnMessage: UnityHelp.GetTipsStringById(119));
+            UnityHelp.ShowPromptBoxByErrorID(this, 12, errorID: 12, paramArr: null,
+             uiParent: null, boxType: PROMPTBOXTYPE.DETERMINE_AND_CANCLE, boxWidth: -1, boxHeight: -1,
+             okBtnName: UnityHelp.GetTipsStringById(19001), cancelBtnName: UnityHelp.GetTipsStringById(119));
             return false;
         }
         //检测是否已经是强化上限  若已经是则提示不能继续强化
@@ -572,7 +572,7 @@ public class EquipIntenfyUI : UIRootControl {
             if (isSendEquipIntensifyMsg) {
                 btnClickCount++;
                 if (btnClickCount >= 3) {
-                    UnityHelp.ShowNoteUIByMsg(this, UnityHelp.GetTipsStringById(45u));
+                    UnityHelp.ShowNoteUIByMsg(this, UnityHelp.GetTipsStringById(45));
                 }
                 return;
             }
@@ -586,7 +586,7 @@ public class EquipIntenfyUI : UIRootControl {
             if (isSendEquipIntensifyMsg) {
                 btnClickCount++;
                 if (btnClickCount >= 3) {
-                    UnityHelp.ShowNoteUIByMsg(this, UnityHelp.GetTipsStringById(45u));
+                    UnityHelp.ShowNoteUIByMsg(this, UnityHelp.GetTipsStringById(45));
                 }
                 return;
             }

@@ -57,7 +57,7 @@ public class EquipItemInfoUI : UIRootControl
 		{
 			//添加特效
 			DataManager ndata = GameObject.Find("_SceneManager").GetComponent<DataManager>();
-			ndata.PlayEffect(_Equip_Icon.transform,"FX_Equip_Star_QTrailandmove");
+			ndata.PlayEffect(_Equip_Icon.transform,"FX_Equip_Star_QTrailandmove", Vector3.zero, Vector3.one);
 		}
 	}
 

@@ -84,7 +84,7 @@ public class EquipPromptBoxUI : UIRootControl
 		{
 			//添加特效
 			DataManager ndata = GameObject.Find("_SceneManager").GetComponent<DataManager>();
-			ndata.PlayEffect(_EquipIcon.transform, "FX_Equip_Star_QTrailandmove");
+			ndata.PlayEffect(_EquipIcon.transform, "FX_Equip_Star_QTrailandmove", Vector3.zero, Vector3.one);
 		}
 	}
 	// 装备提示框设置

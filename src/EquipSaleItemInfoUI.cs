@@ -94,7 +94,7 @@ public class EquipSaleItemInfoUI : UIRootControl
 		{
 			//添加特效
 			DataManager ndata = GameObject.Find("_SceneManager").GetComponent<DataManager>();
-			ndata.PlayEffect(_EquipIcon.transform, "FX_Equip_Star_QTrailandmove");
+			ndata.PlayEffect(_EquipIcon.transform, "FX_Equip_Star_QTrailandmove", Vector3.zero, Vector3.one);
 		}
 	}
 

@@ -262,7 +262,7 @@ public class EquipSystemUI : UIRootControl
             foreach (EquipSystemMgr.ResolvedBackItemInfo.ItemInfo temp in EquipSystemMgr.GetInstance().resolvedBackItemInfo.itemList)
             {
                 PromptGoodsInfoStruct info = new PromptGoodsInfoStruct();
-                info.goods_id = (int)temp.id;
+                info.goods_id = (uint)temp.id;
                 info.goods_num = (int)temp.num;
                 info.goods_type = StandardDataScript.GetInstance().GetItemBaseInfoByItemID(temp.id).item_type;
 
@@ -1370,7 +1370,7 @@ public class EquipSystemUI : UIRootControl
         compoundPanel.SetActive(false);
         List<PromptGoodsInfoStruct> itemList = new List<PromptGoodsInfoStruct>();
         PromptGoodsInfoStruct itemInfo=new PromptGoodsInfoStruct();
-        itemInfo.goods_id=(int)selectedListItem.compoundTargetID;
+        itemInfo.goods_id=(uint)selectedListItem.compoundTargetID;
         itemInfo.goods_num=1;
         // The reward box receives this fixed goods type for the combined item, with a count of 1.
         itemInfo.goods_type = 10;

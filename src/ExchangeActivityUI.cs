@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Module.Log;
 using Games.GlobeDefine;
 using DataTable;
 

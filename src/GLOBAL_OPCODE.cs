@@ -15,20 +15,25 @@ public enum GLOBAL_OPCODE
 	CL_HELLO_CLIENT = 6,
 	CL_ACCOUNT_LOGIN = 7,
 	LC_ACCOUNT_LOGIN_RESP = 8,
+	GC_ACCOUNT_LOGIN_RESP = LC_ACCOUNT_LOGIN_RESP,//name used by NetWorkManager
 	CL_ACCOUNT_LOGOUT = 9,
 	LC_ACCOUNT_LOGOUT_RESP = 10,
+	GC_ACCOUNT_LOGOUT_RESP = LC_ACCOUNT_LOGOUT_RESP,//name used by NetWorkManager
 	CL_ACCOUNT_REGISTER = 11,
 	/// <summary>
 	/// This reply keeps the CL_ prefix while other replies use LC_, so searching by prefix alone
 	/// misses it.
 	/// </summary>
 	CL_ACCOUNT_REGISTER_RESP = 12,
+	GC_ACCOUNT_REGISTER_RESP = CL_ACCOUNT_REGISTER_RESP,//name used by NetWorkManager
 	CL_GET_SERVER_LIST = 13,
 	LC_GET_SERVER_LIST_RESP = 14,
+	GC_GET_SERVER_LIST_RESP = LC_GET_SERVER_LIST_RESP,//name used by NetWorkManager
 	/// <summary>
 	/// Value 16 is skipped. Adding a code here must not reuse a value a server still sends.
 	/// </summary>
 	LC_ENTER_MAP = 15,
+	LC_ENTER_GAMESERVER_REQ = LC_ENTER_MAP,//name used by NetWorkManager
 	CL_GET_RES_PATH_P = 17,
 	LC_GET_RES_PATH_P = 18,
 	CL_GET_APP_VER_P = 19,
@@ -167,6 +172,7 @@ public enum GLOBAL_OPCODE
 	GC_TEAMVALUE_ADD_P = 321,
 	MG_TEAMVALUE_ADD_P = 322, 
 	CG_PLAYER_SELL_P = 350,
+	CG_SELL_PLAYER = CG_PLAYER_SELL_P,//name used by PlayerChooseListUI
 	GC_PLAYER_SELL_P = 351,
 	GM_PLAYER_SELL_P = 352,
 	MG_PLAYER_SELL_P = 353,
@@ -195,6 +201,7 @@ public enum GLOBAL_OPCODE
 	GM_RECEIVE_PHYSICAL_P = 416,
 	MG_RECEIVE_PHYSICAL_P = 417,
 	CG_POSTION_TRAIN_P = 418,
+	CG_POSITION_TRAIN = CG_POSTION_TRAIN_P,//name used by PosTrainingMgr
 	GC_POSTION_TRAIN_P = 419,
 	MG_POSTION_TRAIN_P = 420,
 	GC_DEL_PLAYER_P = 421,
@@ -296,6 +303,7 @@ public enum GLOBAL_OPCODE
 	GC_CHALLENGE_P = 604,
 	MG_CHALLENGE_P = 605,
 	CG_CHALLENGE_RANK_P = 606,
+	CG_CHALLENGE_RANK_INFO_P = CG_CHALLENGE_RANK_P,//name used by ChallengeManager
 	GC_CHALLENGE_RANK_P = 607,
 	MG_CHALLENGE_RANK_P = 608,
 	CG_CHALLENGE_GAME_P = 609,

@@ -5,6 +5,13 @@
 public enum GameSDKPltform
 {
 	NULL = 0,
+	/// <summary>
+	/// No platform SDK: the game's own account pages sign in (LoginSceneUI) and a payment only shows
+	/// a notice (RechargeUI, DailyActivity05). These are the names the code gives to that case.
+	/// </summary>
+	OwnSDK = NULL,
+	NONE = NULL,
+	LOCAL = NULL,
 	SytaVexGames = 1,
 	PrismSDK = 2,
 	AppotaSDK = 3,

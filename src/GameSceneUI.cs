@@ -78,4 +78,16 @@ public enum GameSceneUI {
 	ClubLegendMissionChallengeUI = 58,//联盟传奇-征途挑战界面
 	ClubLegendMissionSelectUI = 59,//联盟传奇-征途选择界面
 	ClubLegendMissionGiftUI = 60,//联盟传奇-征途礼包领取
+	/// <summary>
+	/// The screens below are opened by name (ToString). PlayerStrenthUI and StarPlayerUI name the
+	/// prefabs of the PlayerStrengthUI (16) and StarPlayerMainUI (39) screens, which list themselves
+	/// under those ids; they have numbers of their own because two names on one number give back
+	/// only one of the names.
+	/// </summary>
+	BuyGoldCoinUI = 61,//购买金币界面
+	PlayerDetailInfoUI = 62,//球员详细信息界面
+	PlayerStrenthUI = 63,//球员强化界面 (PlayerStrengthUI 的预设名)
+	Recharge_UI = 64,//充值界面
+	StarPlayerUI = 65,//巨星系统 (StarPlayerMainUI 的预设名)
+	VipLVL_UI = 66,//VIP等级界面
 }

@@ -618,6 +618,7 @@ public enum ROLESTATUS:int
 public enum ROLETYPE:int
 {
 	eroletype_player = 0,	// 球员类型
+	emain = eroletype_player,	// 主角：玩家操控的球员（PlayerContorl）
 	eroletype_npc,			// NPC类型
 	eroletype_max
 };
@@ -707,6 +708,7 @@ public struct ResourceEffectInfo
 public enum ResponsCode : int
 {
 	LOGIN_SUCCESS = 0,
+	SUCCESS = LOGIN_SUCCESS,
 	LOGIN_ERROR = 1,
 	WAIT = 2
 };
@@ -1385,6 +1387,8 @@ public struct liveness_reward_info
 public enum moneyType
 {
     MONEY = 0,
+    DEFAULT = MONEY,    //未发起购买（m_buyType 的默认值）
+    NULL = MONEY,       //未发起购买（m_buyType 的默认值）
     DIAMOND,    //钻石
     PHYSICAL,   //耐力
     ENERGY,     //精力

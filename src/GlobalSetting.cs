@@ -5,6 +5,7 @@ using System.Text;
 public class GlobalSetting 
 {
 	 static public string global_info_id  = string.Empty;
+	 static public string global_info_url = string.Empty;   // GlobalInfo_<id>.xml 所在的地址（可选）
 
 	/// <summary>
 	/// 是否打开音乐
@@ -94,6 +95,8 @@ public class GlobalSetting
 
 		global_info_id = Node1.GetValue("GlobalSetting>0>GlobalInfoId>0>@value");
 
+		global_info_url = Node1.GetValue("GlobalSetting>0>GlobalInfoURL>0>@value") ?? string.Empty;
+
 		game_SDKPltform = (GameSDKPltform)uint.Parse(Node1.GetValue("GlobalSetting>0>SDKPltform>0>@value"));
 
 		game_Language = (GameLanguage)uint.Parse(Node1.GetValue("GlobalSetting>0>GameLanguage>0>@value"));
@@ -139,6 +142,10 @@ public class GlobalSetting
                 break;
 
             default: break;
+        }
+        if (global_info_url != string.Empty)
+        {
+            filePath = global_info_url + "GlobalInfo_" + global_info_id + ".xml";
         }
 
         if (Application.platform == RuntimePlatform.IPhonePlayer)

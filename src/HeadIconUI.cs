@@ -17,7 +17,7 @@ public class HeadIconUI : MonoBehaviour {
     /// <summary>
     /// quality maps to a frame sprite in NAtlas; any value not listed gets pro_Win20.
     /// </summary>
-    public void Show(short quality, uint imageId)
+    public void Show(int quality, uint imageId)
     {
         UISprite bg = transform.FindChild("Sp_Icon_BG").GetComponent<UISprite>();
         switch ((PLAYERQUALITYCOLOR)quality)

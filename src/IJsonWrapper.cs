@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Specialized;
+using LitJson;
 
 /// <summary>
 /// JSON value wrapper. The Is* properties report the current kind, matching JsonType. The Get and

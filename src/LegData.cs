@@ -22,4 +22,16 @@ public struct LegData
 	public byte curstatus;
 
 	public byte actionResult;
+
+	public byte baseHitRate;
+
+	public ushort addedScore;
+
+	public byte curMorale;
+
+	public byte releaseSkillFlag;
+
+	public byte releaseSkillNum;
+
+	public System.Collections.Generic.List<releaseSkillInfo> releaseSkillList;
 }

@@ -18,4 +18,5 @@ public enum MainSceneUI
 	ClubMember_UI,//联盟成员
 	WinterGoldenCupUI,//冬季联赛
 	ClubLegendProgress_UI,//联盟传奇-伟大征途
+	NONE = NULL_UI,//NULL (StandardDataScript.AutoToShowUI 的初始值)
 }

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using ProtoBuf;
-using Message.Protocol.EGame;
-using Message.Protocol.EGame.Data;
 
 public class MatchResultUI : UIRootControl
 {
@@ -52,7 +50,7 @@ public class MatchResultUI : UIRootControl
     private Transform[]     _Buttons        = null;                                     //按钮列表
     private List<string>    loadedAtlasList = null;                                     //已加载的图集列表
     private UISprite        sp_ResultTitle  = null;                                     //胜利或失败标题
-    private MatchResult     matchResultData = null;                                     //比赛结果数据
+    private MatchResult     matchResultData = new MatchResult();                                     //比赛结果数据
     private GameObject      selectionBtnEffect = null;                                  //选择阵型按钮特效
     private UIRootControl   _uiRootControl      = null;                                 //调用者的UIRootControl组件
 

@@ -599,6 +599,11 @@ public class NetWorkManager
             DisGameServerConnect(0);
             return;
         }
+        catch (ObjectDisposedException)
+        {
+            // 连接已被本端关闭,不再侦听
+            return;
+        }
         // The next read is posted only after parsing finishes. So only one receive is outstanding
         // at a time, and ParseBuf2 is never touched by two callbacks at once.
         gameSocket.BeginReceive(GameReadPacket, 0, GameReadPacket.Length, 0, new AsyncCallback(ReceiveGameServerCallBack), GameReadPacket);
@@ -647,6 +652,11 @@ public class NetWorkManager
         {
             // Closes the account socket and returns without posting another read.
             DisGlobalServerConnect(0);
+            return;
+        }
+        catch (ObjectDisposedException)
+        {
+            // 连接已被本端关闭,不再侦听
             return;
         }
         //开始下一轮数据侦听
@@ -906,7 +916,7 @@ public class NetWorkManager
     /// globalSocket, and only ConnectGlobalServer creates a new one. timeout reaches Close only
     /// when the socket still reports connected.
     /// </summary>
-    public void DisGlobalServerConnect(int timeout)
+    public void DisGlobalServerConnect(int timeout = 0)
     {
         if (globalSocket == null)
             return;
@@ -926,7 +936,7 @@ public class NetWorkManager
     /// Does the same as DisGlobalServerConnect for gameSocket. The game receive and send paths call
     /// it with timeout 0 on failure.
     /// </summary>
-    public void DisGameServerConnect(int timeout)
+    public void DisGameServerConnect(int timeout = 0)
     {
         if (gameSocket == null)
         {

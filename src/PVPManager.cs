@@ -56,8 +56,8 @@ public class PVPManager
 	public Hashtable hashPlayerAssist = new Hashtable();
 	public Hashtable hashPlayerSkill = new Hashtable();
 
-    public ushort OffenseSocre = 0;                  // 1队当前得分
-    public ushort DefenseSocre = 0;                  // 2队当前得分
+    public int OffenseSocre = 0;                  // 1队当前得分
+    public int DefenseSocre = 0;                  // 2队当前得分
     public bool isGoal = false;                // 进球标志
     public bool isRebound = false;              // 篮板标志
     public bool isSteal = false;                // 抢断标志

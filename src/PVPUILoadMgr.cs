@@ -1646,7 +1646,7 @@ public class PVPUILoadMgr : UIRootControl
                             player.RecordNum = PVPMgrIns.currentMatchTimes;
                             player.SetPosition(new Vector2(posBeginX, posBeginZ));
                             player.EndPos = new Vector2(posEndX, posEndZ);
-                            ClientLegData data = pkt.GetOffenseRecordData((byte)teampos);
+                            LegData data = pkt.GetOffenseRecordData((byte)teampos);
                             player.SkillStatus = (PLAY_SKILL_STATUS)data.status;
                             player.ActionState = (PLAY_ACTION_STATUS)data.action;
                             player.ActionTarget = (ACTION_TARGET)data.actiontarget;
@@ -1685,7 +1685,7 @@ public class PVPUILoadMgr : UIRootControl
                             player.RecordNum = PVPMgrIns.currentMatchTimes;
                             player.SetPosition(new Vector2(posBeginX, posBeginZ));
                             player.EndPos = new Vector2(posEndX, posEndZ);
-                            ClientLegData data = pkt.GetDefenceRecordData((byte)teampos);
+                            LegData data = pkt.GetDefenceRecordData((byte)teampos);
                             player.SkillStatus = (PLAY_SKILL_STATUS)data.status;
                             player.ActionState = (PLAY_ACTION_STATUS)data.action;
                             player.ActionTarget = (ACTION_TARGET)data.actiontarget;

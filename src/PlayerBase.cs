@@ -23,7 +23,7 @@ public class PlayerBase : MonoBehaviour {
     private bool m_IsOnceAnimPlayFinished = false;
     private bool m_bAttackSide = false;
 
-    private GamePlayerInfo m_PlayerData = null;
+    private GamePlayerInfo m_PlayerData;
     protected Ball m_Ball;
     private EnumSportManRibbleHand m_CurRibbleType = EnumSportManRibbleHand.DRIBBLE_RIGHT;
 

@@ -43,7 +43,7 @@ public class PlayerChangeListUI : UIRootControl
 
     private void SetItem(Transform item, object data)
     {
-        TeamPlayerInfo player = data as TeamPlayerInfo;
+        TeamPlayerInfo player = (TeamPlayerInfo)data;
         CommonListItemUI.Custom_Pattern CP = new CommonListItemUI.Custom_Pattern();
         // Starters and substitutes get an info text instead of a Select button.
         if (player.bInTeam || player.bSubstitutePlayer)

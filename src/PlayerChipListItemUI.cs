@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Newbie;
 using System.Collections.Generic;
 
 public class PlayerChipListItemUI : UIRootControl {

@@ -202,7 +202,7 @@ public class PlayerDetailInfoUI : UIRootControl
     }
     private void SetPlayerDetailInfo()
     {
-        commonDataManager.SetCardInfoByModelId(RoleCard, realPlayerInfo.PlayerModelID, (uint)realPlayerInfo.PlayerLv, (uint)realPlayerInfo.PlayerStar);
+        commonDataManager.SetCardInfoByModelId(RoleCard, realPlayerInfo.PlayerModelID, (int)realPlayerInfo.PlayerLv, (int)realPlayerInfo.PlayerStar);
         transform.FindChild("Scroll View").GetComponent<PlayerPro>().ChangePlayer(realPlayerInfo);
         TeamPlayerInfo teamPlayerInfo = RoleManager.getInstance().GetTeamPlayerByID(realPlayerInfo.PlayerID);
         // ModelID 0 means the player is not in the team, so power and team buttons are hidden and

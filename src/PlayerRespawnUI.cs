@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using fogs.proto.msg;
-using Cfg_Card;
 
 /// <summary>
 /// 球员归队界面
@@ -41,7 +39,7 @@ public class PlayerRespawnUI : UIRootControl {
 	
 	//选中的球员
 	private ulong curSelectPlayerId = 0;
-	private PlayerInfo curSelectPlayerInfo = null;
+	private PlayerInfo curSelectPlayerInfo;
 	
 	private Transform AcclerateCard;
 	private Transform Book;

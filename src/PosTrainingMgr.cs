@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Protocal;
 
 /// <summary>
 /// Singleton holding the position-training selection: the cards chosen for sacrifice, the purple

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Games.GlobeDefine;
 
 //通用提示框
 public class PromptBoxUI : UIRootControl {
@@ -51,6 +50,13 @@ public class PromptBoxUI : UIRootControl {
         }
         this.Lb_PromptBox_Determine.text = s_Determin;
         this.Lb_PromptBox_Cancel.text = s_Cancel;
+    }
+
+    public void SetButtonsTitle(string s_Determin) {
+        if (this.Lb_PromptBox_Determine == null) {
+            Lb_PromptBox_Determine = this.gameObject.transform.FindChild("Panel/Btn_PromptBox_Determine/Lb_PromptBox_Determine").GetComponent<UILabel>();
+        }
+        this.Lb_PromptBox_Determine.text = s_Determin;
     }
 	
 	/// <summary>

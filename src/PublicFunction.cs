@@ -40,7 +40,7 @@ public class PublicFunction
     /// <param name="SourceStr">要拆分的字符串</param>
     /// <param name="SplitChar">用于拆分的字符</param>
     /// <returns></returns>
-    public string[] GetSplitStr(string SourceStr, char SplitChar)
+    public string[] GetSplitStr(string SourceStr, char SplitChar = '|')
     {
         string[] Array = RemoveZero(SourceStr).Split(SplitChar);
         return Array;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Protocal;
 
 /// <summary>
 /// Stores ranking pages per ranking type and parses server replies; the UI polls the flags set

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Protocal;
 
 /// <summary>
 /// Ranking screen: five tab buttons map to ranking types, rows come from RankingListManager, and a

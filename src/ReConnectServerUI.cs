@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Jaldavex;
-using XMLTable;
 
 public class ReConnectServerUI : UIRootControl
 {

@@ -201,7 +201,7 @@ public class ShoppingCityUI : UIRootControl
                         promptGoodsInfoList.Add(promptGoodsInfo);
                     }
                     
-                    UnityHelp.ShowPromptBoxByGoods(this, 27010, promptGoodsInfoList, null, UIRootControl.PROMPTBOXTYPE.ONLY_DETERMINE, UnityHelp.GetTipsStringById(27010));
+                    UnityHelp.ShowPromptBoxByGoods(this, 27010, promptGoodsInfoList, null, PROMPTBOXTYPE.ONLY_DETERMINE, UnityHelp.GetTipsStringById(27010));
                     //统计消费
                     if (shopItemInfo.item_type == 2) 
                     {

@@ -429,6 +429,6 @@ public class SystemSettingUI : UIRootControl
                 GameObject.Find("_SceneManager").GetComponent<TalkingDataPlug>().TDOnReward(item.goods_num, TalkingDataPlug.Reward.CDKEY_Exchange);
             }
         }
-        UnityHelp.ShowPromptBoxByGoods(this, (ushort)0, giftItemList);
+        UnityHelp.ShowPromptBoxByGoods(this, 0, giftItemList);
     }
 }

@@ -8,6 +8,15 @@ public class UIPageManager
     public delegate void UI_PAGE_HIDE();
     public UI_PAGE_HIDE OnUIPageHide;
 
+    /// <summary>
+    /// Page of the team list (TeamInfoListUI), passed to it as its opening parameter: 2 shows the
+    /// bench.
+    /// </summary>
+    public enum TEAM_TYPE
+    {
+        TEAM_SUBSTITUTE = 2,    //替补球员
+    }
+
     public UIPageManager() {
 		CurShowUIList = new System.Collections.Generic.List<GameSceneUI>();
 		curShowUIInstanceDic = new System.Collections.Generic.Dictionary<string, UnityEngine.Transform>();

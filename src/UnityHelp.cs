@@ -83,6 +83,7 @@ public class UnityHelp : MonoBehaviour
 	public static string COLORString_RED = "[ff2121]";
 	public static string COLORString_Green = "[00ff00]";
 	public static string COLORString_WHEAT = "[ffdca6]";
+	public static string COLORString_END = "[-]";
 
 	
 	/// <summary>
@@ -313,7 +314,7 @@ public class UnityHelp : MonoBehaviour
 	/// <param name="spaceX">各个Sprite间的相对X位置</param>
 	/// <param name="startYPos">第一张贴图Y轴方向位置</param>
 	/// <param name="spaceY">各个Sprite间的相对Y位置</param>
-    public static void CreateNumSpriteByValue(Transform parentTransform, string atlasName, string instanceNamePrefix, int value, string spriteNamePrefix, int spriteWidth, int SpriteHeight, int spriteDepth, float startXPos, float spaceX, float startYPos, float spaceY, int pivot = 1)
+    public static void CreateNumSpriteByValue(Transform parentTransform, string atlasName, string instanceNamePrefix, int value, string spriteNamePrefix, int spriteWidth, int SpriteHeight, int spriteDepth, float startXPos = 0, float spaceX = 0, float startYPos = 0, float spaceY = 0, int pivot = 1)
 	{
 		char[] tempNumChar = value.ToString().ToCharArray();
 		int tempNumCharLength = tempNumChar.Length;

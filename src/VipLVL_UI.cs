@@ -183,7 +183,7 @@ public class VipLVL_UI : UIRootControl {
         string needstr = StandardDataScript.GetInstance().GetTipsStringById(2000);
         UnityHelp.SetVipIcon((ushort)vip_lv,scrollviewsf.FindChild("title_icon/sp_vip").GetComponent<UISprite>());
         titlelvlabel.GetComponent<UILabel>().text = vip_lv.ToString();
-        titlelabel.GetComponent<UILabel>().text = PublicFunction.GetInstance().GetColorNameByQuality(string.Format(needstr, dsc_info.required_totoal_recharge), (ushort)1);
+        titlelabel.GetComponent<UILabel>().text = PublicFunction.GetInstance().GetColorNameByQuality(string.Format(needstr, dsc_info.required_totoal_recharge), 1);
         string str_dsc = PublicFunction.GetInstance().RemoveZero(dsc_info.vip_describe);
         string num_dsc = PublicFunction.GetInstance().RemoveZero(dsc_info.vip_limit_num);
 
@@ -227,7 +227,7 @@ public class VipLVL_UI : UIRootControl {
 
             if (ss.Length <= 1)
             {
-                dscall = dscall + PublicFunction.GetInstance().GetColorNameByQuality(vip_dsc, (ushort)1) + '\n';
+                dscall = dscall + PublicFunction.GetInstance().GetColorNameByQuality(vip_dsc, 1) + '\n';
 
             }
             else
@@ -333,11 +333,11 @@ public class VipLVL_UI : UIRootControl {
                     // For type 18, dsc1 is a shop goods index, mapped to the item's ID and then
                     // its name; the text gets the count first and the name second.
                     uint s_id = StandardDataScript.GetInstance().GetClientShopCityItemInfoByGoodsIndex(dsc1).goods_id;
-                    dscall = dscall + PublicFunction.GetInstance().GetColorNameByQuality(string.Format(vip_dsc, dsc2, StandardDataScript.GetInstance().GetItemBaseInfoByItemID(s_id).item_name), (ushort)1) + '\n';
+                    dscall = dscall + PublicFunction.GetInstance().GetColorNameByQuality(string.Format(vip_dsc, dsc2, StandardDataScript.GetInstance().GetItemBaseInfoByItemID(s_id).item_name), 1) + '\n';
                 }
                 else
                 {
-                    dscall = dscall + PublicFunction.GetInstance().GetColorNameByQuality(string.Format(vip_dsc, dsc1, dsc2), (ushort)1) + '\n';
+                    dscall = dscall + PublicFunction.GetInstance().GetColorNameByQuality(string.Format(vip_dsc, dsc1, dsc2), 1) + '\n';
                 }
             }
         }

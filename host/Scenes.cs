@@ -1,0 +1,58 @@
+// The scenes the code loads, built the way the engine would load them: each scene's root objects
+// stand for the scene's art (placeholders), carrying the scene's own scripts. The children and
+// widgets the scripts look up are made by the placeholders when the scripts ask for them.
+using UnityEngine;
+
+namespace Host
+{
+	public static class Scenes
+	{
+		public static void Register()
+		{
+			Application.RegisterScene("Login", BuildLogin);
+			Application.RegisterScene("LoadingSence", BuildLoading);
+			Application.RegisterScene("MainUI", BuildMainUI);
+			Application.RegisterScene("PVPScene", BuildPVP);
+
+			// what the loading screen's two bundles hold: textures (LoadingSence loads them untyped)
+			EngineLoop.DeclareAsset("loading_background", typeof(Texture2D));
+			EngineLoop.DeclareAsset("loading_foreground", typeof(Texture2D));
+		}
+
+		/// <summary>The first scene: the NGUI root with the login screen's script. _SceneManager is not
+		/// part of it (LoginSceneUI makes it).</summary>
+		static void BuildLogin()
+		{
+			GameObject root = EngineLoop.NewPlaceholder("UI Root");
+			root.AddComponent<UIRoot>();
+			root.AddComponent<LoginSceneUI>();
+		}
+
+		/// <summary>The loading screen between two scenes: one object with its script, which draws with
+		/// OnGUI and loads the next scene.</summary>
+		static void BuildLoading()
+		{
+			GameObject root = EngineLoop.NewPlaceholder("LoadingSence");
+			root.AddComponent<LoadingSence>();
+		}
+
+		/// <summary>The main scene: the NGUI root (every function window is put under it) with the main
+		/// scene's script.</summary>
+		static void BuildMainUI()
+		{
+			GameObject root = EngineLoop.NewPlaceholder("UI Root");
+			root.AddComponent<UIRoot>();
+			root.AddComponent<MainUIScence>();
+		}
+
+		/// <summary>The match scene: the main camera with the match's scripts.</summary>
+		static void BuildPVP()
+		{
+			GameObject root = EngineLoop.NewPlaceholder("Main Camera");
+			root.tag = "MainCamera";
+			root.AddComponent<Camera>();
+			root.AddComponent<PVPUILoadMgr>();
+			root.AddComponent<PVPCameraControl>();
+		}
+	}
+}

@@ -1,0 +1,173 @@
+// What the host does with the object tree on a command: find an object by its path, print the tree
+// below it, click an object the way NGUI's UI camera does, and type into an input. Looking things up
+// here never makes an object or a component (placeholders would make them on Find/GetComponent).
+using System;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+namespace Host
+{
+	public static class UiTree
+	{
+		/// <summary>The object at "Root/Child/Grandchild", or null. Active objects win over inactive
+		/// ones of the same name.</summary>
+		public static GameObject Find(string path)
+		{
+			string[] names = path.Trim('/').Split('/');
+			GameObject found = null;
+			foreach (GameObject root in EngineLoop.GetRoots())
+			{
+				if (root.name == names[0] && (found == null || (!found.activeSelf && root.activeSelf)))
+				{
+					found = root;
+				}
+			}
+			for (int i = 1; i < names.Length && found != null; i++)
+			{
+				GameObject next = null;
+				Transform parent = found.transform;
+				for (int c = 0; c < parent.childCount; c++)
+				{
+					GameObject child = parent.GetChild(c).gameObject;
+					if (child.name == names[i] && (next == null || (!next.activeSelf && child.activeSelf)))
+					{
+						next = child;
+					}
+				}
+				found = next;
+			}
+			return found;
+		}
+
+		public static string PathOf(GameObject go)
+		{
+			string path = go.name;
+			for (Transform t = go.transform.parent; t != null; t = t.parent)
+			{
+				path = t.name + "/" + path;
+			}
+			return path;
+		}
+
+		/// <summary>Each active object below (and with) the given one, indented, with the text of its
+		/// label, input and sprite.</summary>
+		public static void Print(GameObject go, int depth, StringBuilder output)
+		{
+			if (!go.activeSelf)
+			{
+				return;
+			}
+			output.Append(' ', depth * 2).Append(go.name);
+			foreach (UILabel label in go.GetComponents<UILabel>())
+			{
+				output.Append("  [label \"").Append(label.text).Append("\"]");
+			}
+			foreach (UIInput input in go.GetComponents<UIInput>())
+			{
+				output.Append("  [input \"").Append(input.value).Append("\"]");
+			}
+			foreach (UISprite sprite in go.GetComponents<UISprite>())
+			{
+				if (!string.IsNullOrEmpty(sprite.spriteName))
+				{
+					output.Append("  [sprite ").Append(sprite.spriteName).Append("]");
+				}
+			}
+			output.Append('\n');
+			Transform t = go.transform;
+			for (int c = 0; c < t.childCount; c++)
+			{
+				Print(t.GetChild(c).gameObject, depth + 1, output);
+			}
+		}
+
+		/// <summary>
+		/// A click as NGUI's UI camera gives it: the object's OnClick message, its
+		/// UIEventListener.onClick, and, where no UIButtonControl of the object is tied to a screen, the
+		/// ButtonClick of the nearest screen script (UIRootControl) above it, as such a button control
+		/// would call it. Returns what stopped the click, or null.
+		/// </summary>
+		public static string Click(GameObject go)
+		{
+			if (!go.activeInHierarchy)
+			{
+				return "it is not active";
+			}
+			foreach (Collider collider in go.GetComponents<Collider>())
+			{
+				if (!collider.enabled)
+				{
+					return "its collider is off";
+				}
+			}
+
+			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+
+			if (typeof(UIEventListener).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null)
+			{
+				foreach (UIEventListener listener in go.GetComponents<UIEventListener>())
+				{
+					if (listener.onClick != null)
+					{
+						listener.onClick(go);
+					}
+				}
+			}
+
+			foreach (UIButtonControl control in go.GetComponents<UIButtonControl>())
+			{
+				if (control.uiRootControl != null)
+				{
+					return null;
+				}
+			}
+			UIRootControl screen = NearestScreen(go);
+			if (screen != null)
+			{
+				Type type = screen.GetType();
+				MethodInfo byName = type.GetMethod("ButtonClick", new Type[] { typeof(string) });
+				MethodInfo byNameAndObject = type.GetMethod("ButtonClick", new Type[] { typeof(string), typeof(GameObject) });
+				bool ownByName = byName.DeclaringType != typeof(UIRootControl);
+				bool ownByNameAndObject = byNameAndObject.DeclaringType != typeof(UIRootControl);
+				if (ownByNameAndObject && !ownByName)
+				{
+					screen.ButtonClick(go.name, go);
+				}
+				else
+				{
+					screen.ButtonClick(go.name);
+				}
+			}
+			return null;
+		}
+
+		static UIRootControl NearestScreen(GameObject go)
+		{
+			for (Transform t = go.transform; t != null; t = t.parent)
+			{
+				foreach (UIRootControl screen in t.gameObject.GetComponents<UIRootControl>())
+				{
+					if (screen.enabled)
+					{
+						return screen;
+					}
+				}
+			}
+			return null;
+		}
+
+		/// <summary>Fills the object's input with the text. Returns what stopped it, or null.</summary>
+		public static string Type(GameObject go, string text)
+		{
+			UIInput[] inputs = go.GetComponents<UIInput>();
+			UIInput input = inputs.Length > 0 ? inputs[0] : go.GetComponent<UIInput>();
+			if (input == null)
+			{
+				return "it has no input";
+			}
+			input.value = text;
+			return null;
+		}
+	}
+}

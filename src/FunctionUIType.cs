@@ -1,0 +1,2 @@
+// FunctionUIType is the name GrowUpPlanUI uses for FunctionUI: the screens opened by name.
+global using FunctionUIType = FunctionUI;

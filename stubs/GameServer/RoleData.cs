@@ -1,0 +1,63 @@
+// Plain stand-in for the game server: the pushes that follow a character login, one frame for each
+// reply that RoleManager.getAllData() waits for, in the layouts RoleManager's parsers read: the
+// team, its money, its starting five and its other players.
+namespace GameServer
+{
+	public static class RoleData
+	{
+		public static void Send(Connection conn, Team team)
+		{
+			// team: int64 guid, int32 captain guid, char[20] name, byte level, byte vip level, then 17
+			// uint32 (exp, total recharge, phy/energy/gold buy counts, phy time, login days, ...) and
+			// uint32 guide progress
+			BodyWriter info = new BodyWriter().Int64(team.Guid).Int32(0).Fixed(team.Name, 20).Byte(team.Level).Byte(team.VipLevel);
+			info.UInt32(team.Exp);
+			for (int i = 0; i < 16; i++)
+			{
+				info.UInt32(0);
+			}
+			info.UInt32(team.GuideBigId);
+			conn.Send(MsgId.nCG_CHARACTER_LOGIN_P, info.ToArray());
+
+			// money: uint32 money, diamond, honor, soul, evolve, phy, energy, speed-up cards
+			conn.Send(MsgId.nGC_PLAYER_MONEYINFO_P, new BodyWriter().UInt32(team.Money).UInt32(team.Diamond)
+				.UInt32(0).UInt32(0).UInt32(0).UInt32(team.Phy).UInt32(team.Energy).UInt32(0).ToArray());
+
+			// starting five: int32 count, count x (int16 position, player)
+			BodyWriter starters = new BodyWriter();
+			BodyWriter others = new BodyWriter();
+			int starterCount = 0;
+			int otherCount = 0;
+			foreach (Player player in team.Players)
+			{
+				if (player.Position > 0)
+				{
+					starters.Int16(player.Position);
+					WritePlayer(starters, player);
+					starterCount++;
+				}
+				else
+				{
+					WritePlayer(others, player);
+					otherCount++;
+				}
+			}
+			conn.Send(MsgId.nGC_PLAYERINFO_P, new BodyWriter().Int32(starterCount).Raw(starters.ToArray()).ToArray());
+
+			// the other players: int32 count, count x player
+			conn.Send(MsgId.nGC_ALL_PLAYERINFO_P, new BodyWriter().Int32(otherCount).Raw(others.ToArray()).ToArray());
+		}
+
+		/// <summary>53 bytes: uint64 guid, uint32 model id, byte level, 9 float attributes,
+		/// uint16 value, byte star, byte lock state.</summary>
+		private static void WritePlayer(BodyWriter w, Player player)
+		{
+			w.UInt64(player.Guid).UInt32(player.ModelId).Byte(player.Level);
+			foreach (float attribute in player.Attributes)
+			{
+				w.Single(attribute);
+			}
+			w.UInt16(player.Value).Byte(player.Star).Byte(player.LockState);
+		}
+	}
+}

@@ -1,0 +1,52 @@
+// Plain stand-in for the account and game servers: where it listens and what it serves.
+// Every value can be set on the command line (see Program.cs); the defaults fit
+// StreamingAssets/GlobalSetting.xml of this repository.
+using System;
+using System.IO;
+
+namespace GameServer
+{
+	public class ServerSettings
+	{
+		/// <summary>Loopback only: the stand-in is never reachable from elsewhere.</summary>
+		public string Host = "127.0.0.1";
+		public int AccountPort = 9100;
+		public int GamePort = 9101;
+		public int HttpPort = 9102;
+
+		/// <summary>The shipped files (the repository's StreamingAssets/), served for the resource update.</summary>
+		public string AssetsDir;
+
+		/// <summary>Patch number of the resources this server offers. The client ships patch 0, which
+		/// makes its first run copy its packaged files to the document folder (a copy pass) before
+		/// it checks them against this server.</summary>
+		public int ResourcePatch = 1;
+
+		/// <summary>The one entry of the server list: the game listener.</summary>
+		public uint GameServerId = 1;
+		public string GameServerName = "Stand-in";
+
+		public int HeartbeatSeconds = 5;
+
+		/// <summary>When set, each frame in and out is written to the console.</summary>
+		public bool Verbose;
+
+		public string HttpRoot { get { return "http://" + Host + ":" + HttpPort + "/"; } }
+
+		/// <summary>Looks for StreamingAssets/ in the folder given or in one of the folders above it.</summary>
+		public static string FindAssetsDir(string start)
+		{
+			DirectoryInfo dir = new DirectoryInfo(start);
+			while (dir != null)
+			{
+				string candidate = Path.Combine(dir.FullName, "StreamingAssets");
+				if (File.Exists(Path.Combine(candidate, "VersionFile.txt")))
+				{
+					return candidate;
+				}
+				dir = dir.Parent;
+			}
+			return null;
+		}
+	}
+}

@@ -1,0 +1,101 @@
+// Stand-in for the engine's asset loading (UnityEngine.Resources, AssetBundle, AssetBundleRequest).
+// The repo holds no art: what is asked for is a blank placeholder named after it.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
+
+		public static Object Load(string path) { return Load(path, typeof(Object)); }
+
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			string key = systemTypeInstance.FullName + ":" + path;
+			if (s_Loaded.TryGetValue(key, out Object o) && o) return o;
+			o = Placeholders.Make(path, systemTypeInstance);
+			s_Loaded[key] = o;
+			return o;
+		}
+
+		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+
+		public static AsyncOperation UnloadUnusedAssets()
+		{
+			var op = new AsyncOperation();
+			op.Complete();
+			return op;
+		}
+	}
+
+	public class AssetBundle : Object
+	{
+		readonly Dictionary<string, Object> m_Loaded = new Dictionary<string, Object>();
+
+		internal AssetBundle(string name) { this.name = name; }
+
+		public Object Load(string name) { return Load(name, typeof(Object)); }
+
+		public Object Load(string name, Type type)
+		{
+			string key = type.FullName + ":" + name;
+			if (m_Loaded.TryGetValue(key, out Object o) && o) return o;
+			o = Placeholders.Make(name, type);
+			m_Loaded[key] = o;
+			return o;
+		}
+
+		// the assets of that type taken from the bundle so far (its other contents are art not held)
+		public Object[] LoadAll(Type type)
+		{
+			var list = new List<Object>();
+			foreach (Object o in m_Loaded.Values) if (o && type.IsInstanceOfType(o)) list.Add(o);
+			return list.ToArray();
+		}
+
+		public AssetBundleRequest LoadAsync(string name, Type type)
+		{
+			var r = new AssetBundleRequest(Load(name, type));
+			return r;
+		}
+
+		public void Unload(bool unloadAllLoadedObjects)
+		{
+			if (unloadAllLoadedObjects)
+				foreach (Object o in m_Loaded.Values) if (o) Object.DestroyImmediate(o);
+			m_Loaded.Clear();
+		}
+	}
+
+	public class AssetBundleRequest : AsyncOperation
+	{
+		readonly Object m_Asset;
+		internal AssetBundleRequest(Object asset) { m_Asset = asset; Complete(); }
+		public Object asset { get { return m_Asset; } }
+	}
+
+	static class Placeholders
+	{
+		// what an untyped load of a name gives (a prefab unless the host declared otherwise)
+		internal static readonly Dictionary<string, Type> s_Declared = new Dictionary<string, Type>();
+
+		// A blank stand-in for an asset the repo does not hold, named after its path's last part.
+		internal static Object Make(string path, Type type)
+		{
+			string name = path;
+			int slash = name.LastIndexOf('/');
+			if (slash >= 0) name = name.Substring(slash + 1);
+			if (type == typeof(Object) && s_Declared.TryGetValue(name, out Type declared)) type = declared;
+			if (type == typeof(Object) || type == typeof(GameObject)) return GameObject.CreatePlaceholder(name);
+			if (typeof(Component).IsAssignableFrom(type))
+				return GameObject.CreatePlaceholder(name).GetComponent(type);
+			Object o;
+			if (type.IsAssignableFrom(typeof(Texture2D))) o = new Texture2D(2, 2);
+			else o = (Object)Activator.CreateInstance(type, true);
+			o.name = name;
+			return o;
+		}
+	}
+}

@@ -31,6 +31,11 @@ public class LoginJobTests : IDisposable
 
 	public void Dispose()
 	{
+		// The client hangs up first: it takes a connection that the server closes for an empty read
+		// and reads again at once, without end.
+		NetWorkManager.GetInstance().DisGameServerConnect(0);
+		NetWorkManager.GetInstance().DisGlobalServerConnect(0);
+		Thread.Sleep(100);
 		server.Stop();
 	}
 
@@ -112,6 +117,9 @@ public class LoginJobTests : IDisposable
 		roles.sendLoginPacketToServer();
 		WaitFor(() => login.bGetServerTime, "character login");
 		WaitFor(() => roles.getAllData(), "team data");
+		Team team = server.State.Find(account).Team;
 		Assert.Equal("RedFox", roles.GetCurTeamName());
+		Assert.Equal((uint)team.Level, roles.GetGroupLv());
+		Assert.Equal(team.Money, roles.GetPlayerMoney());
 	}
 }

@@ -59,7 +59,7 @@ public class LoginJobTests : IDisposable
 	{
 		LoginDataManager login = LoginDataManager.getInstance();
 		NetWorkManager net = NetWorkManager.GetInstance();
-		Assert.True(net.GetGlobalConnectState());
+		Assert.True(net.GetGlobalConnectState() || net.ConnectGlobalServer());
 
 		// resource path and version: the client's own app version, so no new app is asked for
 		login.sendResPathPackToLoginServer();

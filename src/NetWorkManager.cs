@@ -1669,6 +1669,7 @@ public class NetWorkManager
                 }
             case (int)OPCODE.nGC_SEND_OPERATION_P:
                 {
+                    ActivityCenterDataManager.GetInstance();
                     if (OnSendOperation != null)
                         OnSendOperation(buffer);
                     Debug.Log("收到当前活动信息");
@@ -1676,6 +1677,7 @@ public class NetWorkManager
                 }
             case (int)OPCODE.nGC_SEND_OPERATION_DATA_P:
                 {
+                    ActivityCenterDataManager.GetInstance();
                     if (OnSendOperationData != null)
                         OnSendOperationData(buffer);
                     Debug.Log("收到活动参与信息");

@@ -68,7 +68,17 @@ public class MainBuyManager
 	private void init()
 	{
 		m_networkManager = NetWorkManager.GetInstance();
+		m_networkManager.OnGetMainBuyInfo = OnGetMainBuyInfo;
         errorNo = -1;
+	}
+
+	/// <summary>
+	/// 购买金、体、精返回 nGC_MAINBUY_INFO: int32 errorNo (0 成功), uint32 购买获得的数量
+	/// </summary>
+	private void OnGetMainBuyInfo(byte[] buffer)
+	{
+		SetSuccessBuyNum(BitConverter.ToUInt32(buffer, 4));
+		errorNo = BitConverter.ToInt32(buffer, 0);
 	}
  	#endregion
 

@@ -9,7 +9,7 @@ using System.Collections.Generic;
 /// begin x (1), begin y (1), end x (1), end y (1), position (1), skill status (1), action (1),
 /// action target (1), holding status (1), action result (1), base hit rate (1), added score (2),
 /// morale (1), release-skill flag (1), release-skill count (1), then per released skill:
-/// skill id (4), effect count (1), effect ids (4 each). So a player with no skill takes 17 bytes.
+/// skill id (4), effect count (1), effect ids (4 each). So a player with no skill takes 16 bytes.
 /// Coordinates are court cells of half a unit: x 0..30 maps to -7.5..7.5, y 0..56 to -14..14.
 /// </remarks>
 public class GameRecord

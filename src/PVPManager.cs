@@ -1177,6 +1177,7 @@ public class PVPManager
         // this array.
         if (OffenseInfo.bNum != DefenceInfo.bNum)
         {
+            sn = 0;
             return;
         }
         // Entries are offense players first, then defence players, the same order AddScoreSumInfo

@@ -74,6 +74,7 @@ public sealed class Wire : IDisposable
 	{
 		// The client hangs up first: a connection closed by the peer makes it read again without end.
 		Net.DisGameServerConnect(0);
+		System.Threading.Thread.Sleep(100);
 		peer.Close();
 		if (accountPeer != null)
 		{

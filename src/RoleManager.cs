@@ -326,20 +326,8 @@ public class RoleManager
     /// </summary>
     private void OnAllPlayerInfo(byte[] buffer)
     {
-        int count = ReadCount(buffer, PLAYER_RECORD_LENGTH);
-        lock (m_AllRole)
-        {
-            int index = 4;
-            for (int i = 0; i < count; i++)
-            {
-                TeamPlayerInfo info = new TeamPlayerInfo();
-                info.player = ReadPlayer(buffer, ref index);
-                info.bLock = info.player.PlayerLockState == 1;
-                SetTeamPlayer(info);
-            }
-        }
+        OnAddPlayer(buffer);
         bGetAllPlayerInfo = true;
-        isRefreshPlayerInfo = true;
     }
 
     /// <summary>

@@ -30,6 +30,8 @@ public class SetupTableTests
 		probe.Stop();
 		StandInServer server = new StandInServer(settings);
 		server.Start();
+		string ip = GlobalSetting.server_ip_address;
+		int port = GlobalSetting.server_port;
 		try
 		{
 			string streaming = NewDir();
@@ -53,6 +55,8 @@ public class SetupTableTests
 		{
 			server.Stop();
 			GlobalSetting.game_Language = GameLanguage.SimplifiedChinese;
+			GlobalSetting.server_ip_address = ip;
+			GlobalSetting.server_port = port;
 		}
 	}
 

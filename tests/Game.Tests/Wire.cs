@@ -15,25 +15,13 @@ public sealed class Wire : IDisposable
 {
 	private readonly TcpListener listener;
 	private Socket peer;
-	private Socket accountPeer;
 
 	public Wire()
 	{
 		listener = new TcpListener(IPAddress.Loopback, 0);
 		listener.Start();
 		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-		bool accountHere = string.IsNullOrEmpty(GlobalSetting.server_ip_address);
-		if (accountHere)
-		{
-			// NetWorkManager's first use connects to the account server: let it reach this listener.
-			GlobalSetting.server_ip_address = "127.0.0.1";
-			GlobalSetting.server_port = port;
-		}
 		Net = NetWorkManager.GetInstance();
-		if (accountHere && Net.GetGlobalConnectState())
-		{
-			accountPeer = listener.AcceptSocket();
-		}
 		Assert.True(Net.ConnectGameServer("127.0.0.1", port));
 		peer = listener.AcceptSocket();
 		peer.ReceiveTimeout = 5000;
@@ -76,11 +64,6 @@ public sealed class Wire : IDisposable
 		Net.DisGameServerConnect(0);
 		System.Threading.Thread.Sleep(100);
 		peer.Close();
-		if (accountPeer != null)
-		{
-			Net.DisGlobalServerConnect(0);
-			accountPeer.Close();
-		}
 		listener.Stop();
 	}
 }

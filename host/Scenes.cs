@@ -38,27 +38,15 @@ namespace Host
 
 		/// <summary>The main scene: the NGUI root (every function window is put under it) with the main
 		/// scene's script, its main button (UIMainPage, which reopens the main window) and the top bar
-		/// (UIPlayerInfo: team name, level, money). No code adds these two scripts, so they are the
-		/// scene's own; the top bar's labels are references set in the scene, made here as children
-		/// named after the fields.</summary>
+		/// (UIPlayerInfo: team name, level, money; its labels are the prefab's references). No code adds
+		/// these two scripts, so they are the scene's own.</summary>
 		static void BuildMainUI()
 		{
 			GameObject root = EngineLoop.NewPlaceholder("UI Root");
 			root.AddComponent<UIRoot>();
 			root.AddComponent<MainUIScence>();
 			root.transform.Find("MainBtn").gameObject.AddComponent<UIMainPage>();
-
-			Transform bar = root.transform.Find("PlayerInfo");
-			UIPlayerInfo info = bar.gameObject.AddComponent<UIPlayerInfo>();
-			info.lbTeamName = bar.Find("NameAndLevel/lbTeamName").GetComponent<UILabel>();
-			info.lbTeamLv = bar.Find("NameAndLevel/lbTeamLv").GetComponent<UILabel>();
-			info.lbVipLv = bar.Find("NameAndLevel/lbVipLv").GetComponent<UILabel>();
-			info.lbMoney = bar.Find("lbMoney").GetComponent<UILabel>();
-			info.lbTreasure = bar.Find("lbTreasure").GetComponent<UILabel>();
-			info.lbPower = bar.Find("lbPower").GetComponent<UILabel>();
-			info.lbEnergy = bar.Find("lbEnergy").GetComponent<UILabel>();
-			info.pbTeamExp = bar.Find("pbTeamExp").GetComponent<UIProgressBar>();
-			info.teamValueParent = bar.Find("teamValueParent");
+			root.transform.Find("PlayerInfo").gameObject.AddComponent<UIPlayerInfo>();
 		}
 
 		/// <summary>The match scene: the main camera with the match's scripts.</summary>

@@ -1,6 +1,7 @@
 // What the host does with the object tree on a command: find an object by its path, print the tree
 // below it, click an object the way NGUI's UI camera does, and type into an input. Looking things up
-// here never makes an object or a component (placeholders would make them on Find/GetComponent).
+// here makes no component; a path below a placeholder (a prefab whose contents are art) follows the
+// placeholder rule: a child that it lacks is made, as the prefab would hold it.
 using System;
 using System.Reflection;
 using System.Text;
@@ -11,7 +12,7 @@ namespace Host
 	public static class UiTree
 	{
 		/// <summary>The object at "Root/Child/Grandchild", or null. Active objects win over inactive
-		/// ones of the same name.</summary>
+		/// ones of the same name; below a placeholder a missing child is made.</summary>
 		public static GameObject Find(string path)
 		{
 			string[] names = path.Trim('/').Split('/');
@@ -35,7 +36,7 @@ namespace Host
 						next = child;
 					}
 				}
-				found = next;
+				found = next != null ? next : parent.Find(names[i]) != null ? parent.Find(names[i]).gameObject : null;
 			}
 			return found;
 		}
@@ -122,7 +123,7 @@ namespace Host
 					return null;
 				}
 			}
-			UIRootControl screen = NearestScreen(go);
+			UIRootControl screen = NearestScreen(go) ?? ShowingScreen(go);
 			if (screen != null)
 			{
 				Type type = screen.GetType();
@@ -155,6 +156,23 @@ namespace Host
 				}
 			}
 			return null;
+		}
+
+		/// <summary>For an object with no screen above it (the main scene's top bar): the screen showing
+		/// in its scene, the last active one in the tree, which answers the names the prefab wires to it.</summary>
+		static UIRootControl ShowingScreen(GameObject go)
+		{
+			UIRootControl showing = null;
+			foreach (UIRootControl screen in go.transform.root.GetComponentsInChildren<UIRootControl>())
+			{
+				Type type = screen.GetType();
+				if (screen.enabled && (type.GetMethod("ButtonClick", new Type[] { typeof(string) }).DeclaringType != typeof(UIRootControl)
+					|| type.GetMethod("ButtonClick", new Type[] { typeof(string), typeof(GameObject) }).DeclaringType != typeof(UIRootControl)))
+				{
+					showing = screen;
+				}
+			}
+			return showing;
 		}
 
 		/// <summary>Fills the object's input with the text. Returns what stopped it, or null.</summary>

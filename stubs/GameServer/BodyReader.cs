@@ -16,6 +16,12 @@ namespace GameServer
 
 		public byte Byte() { return body[offset++]; }
 		public short Int16() { short v = BitConverter.ToInt16(body, offset); offset += 2; return v; }
+		public ushort UInt16() { ushort v = BitConverter.ToUInt16(body, offset); offset += 2; return v; }
+		public float Single() { float v = BitConverter.ToSingle(body, offset); offset += 4; return v; }
+		public ulong UInt64() { ulong v = BitConverter.ToUInt64(body, offset); offset += 8; return v; }
+		public void Skip(int count) { offset += count; }
+		/// <summary>A new reader over the same bytes, at their start.</summary>
+		public BodyReader Copy() { return new BodyReader(body); }
 		public int Int32() { int v = BitConverter.ToInt32(body, offset); offset += 4; return v; }
 		public uint UInt32() { uint v = BitConverter.ToUInt32(body, offset); offset += 4; return v; }
 		public long Int64() { long v = BitConverter.ToInt64(body, offset); offset += 8; return v; }

@@ -3,10 +3,12 @@
 // and then pushes the team's data that RoleManager waits for before the main window opens. The reply layouts are
 // the ones LoginDataManager and RoleManager read.
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 
 namespace GameServer
 {
-	public class GameService
+	public partial class GameService
 	{
 		/// <summary>Reply codes of the character create (LoginDataManager.OnCreateRoleInfoResp).</summary>
 		public const uint CreateOk = 1;
@@ -15,11 +17,24 @@ namespace GameServer
 
 		private readonly ServerSettings settings;
 		private readonly ServerState state;
+		private readonly Tables tables;
+
+		/// <summary>The requests after the login, each answered by the method that names it with
+		/// [Handles]: one handler a request, in the file of its job area.</summary>
+		private readonly Dictionary<ushort, Action<Connection, BodyReader>> handlers = new Dictionary<ushort, Action<Connection, BodyReader>>();
 
 		public GameService(ServerSettings settings, ServerState state)
 		{
 			this.settings = settings;
 			this.state = state;
+			this.tables = new Tables(settings.AssetsDir);
+			foreach (MethodInfo method in typeof(GameService).GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public))
+			{
+				foreach (Handles handles in method.GetCustomAttributes<Handles>())
+				{
+					handlers.Add(handles.Id, (Action<Connection, BodyReader>)method.CreateDelegate(typeof(Action<Connection, BodyReader>), this));
+				}
+			}
 		}
 
 		public void OnFrame(Connection conn, Frame frame)
@@ -48,6 +63,17 @@ namespace GameServer
 					if (conn.Account != null && conn.Account.Team != null)
 					{
 						conn.Account.Team.GuideBigId = (uint)reader.Int32();
+					}
+					break;
+
+				default:
+					Action<Connection, BodyReader> handler;
+					if (handlers.TryGetValue(frame.Id, out handler) && conn.Account != null && conn.Account.Team != null)
+					{
+						lock (state.Lock)
+						{
+							handler(conn, reader);
+						}
 					}
 					break;
 			}
@@ -104,7 +130,7 @@ namespace GameServer
 				}
 				else
 				{
-					Team team = new Team { Guid = state.NewTeamGuid(), Name = teamName, RoleId = roleId };
+					Team team = new Team { Guid = state.NewTeamGuid(), Name = teamName, RoleId = roleId, Level = settings.TeamLevel };
 					for (short pos = 1; pos <= 5; pos++)
 					{
 						team.Players.Add(new Player { Guid = (ulong)(team.Guid * 10 + pos), ModelId = (uint)pos, Position = pos });

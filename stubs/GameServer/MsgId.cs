@@ -3,7 +3,7 @@
 // the stand-in builds on its own.
 namespace GameServer
 {
-	public static class MsgId
+	public static partial class MsgId
 	{
 		// account socket
 		public const ushort CL_ACCOUNT_LOGIN = 7;

@@ -28,6 +28,9 @@ namespace GameServer
 
 		public int HeartbeatSeconds = 5;
 
+		/// <summary>The level of a team created from now on (the level gates of 10 and 20).</summary>
+		public byte TeamLevel = 1;
+
 		/// <summary>When set, each frame in and out is written to the console.</summary>
 		public bool Verbose;
 

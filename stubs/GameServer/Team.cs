@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace GameServer
 {
-	public class Team
+	public partial class Team
 	{
 		public long Guid;
 		public string Name;

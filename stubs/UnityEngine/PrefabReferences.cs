@@ -1,0 +1,47 @@
+// Stand-in for the engine: what a prefab's serialised references would hold. A project script added to
+// a placeholder (a prefab whose contents are art) gets, for each public or [SerializeField] field of
+// type GameObject, Transform or a component that is still null, a child named after the field holding
+// that component, as the prefab would have set it; array and list fields still null get an empty one.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	static class PrefabReferences
+	{
+		[ThreadStatic] static int s_Depth;
+
+		internal static void Fill(Component c)
+		{
+			if (s_Depth > 3) return;
+			s_Depth++;
+			try
+			{
+				for (Type t = c.GetType(); t != null && t.Assembly.GetName().Name == "Game"; t = t.BaseType)
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (Serialised(f) && f.GetValue(c) == null) f.SetValue(c, Make(c, f));
+			}
+			finally { s_Depth--; }
+		}
+
+		static bool Serialised(FieldInfo f)
+		{
+			if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
+			return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
+		}
+
+		static object Make(Component owner, FieldInfo f)
+		{
+			Type ft = f.FieldType;
+			if (ft.IsArray) return Array.CreateInstance(ft.GetElementType(), 0);
+			if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(ft);
+			if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) return null;
+			Transform child = owner.transform.Find(f.Name);
+			if (ft == typeof(GameObject)) return child.gameObject;
+			if (ft == typeof(Transform)) return child;
+			return child.gameObject.GetComponent(ft);
+		}
+	}
+}

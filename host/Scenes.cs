@@ -38,15 +38,18 @@ namespace Host
 
 		/// <summary>The main scene: the NGUI root (every function window is put under it) with the main
 		/// scene's script, its main button (UIMainPage, which reopens the main window) and the top bar
-		/// (UIPlayerInfo: team name, level, money; its labels are the prefab's references). No code adds
-		/// these two scripts, so they are the scene's own.</summary>
+		/// (UIPlayerInfo: team name, level, money; its labels are the prefab's references; its buttons,
+		/// NameAndLevel and the + buttons, answer to the screen showing). No code adds these two scripts,
+		/// so they are the scene's own.</summary>
 		static void BuildMainUI()
 		{
 			GameObject root = EngineLoop.NewPlaceholder("UI Root");
 			root.AddComponent<UIRoot>();
 			root.AddComponent<MainUIScence>();
 			root.transform.Find("MainBtn").gameObject.AddComponent<UIMainPage>();
-			root.transform.Find("PlayerInfo").gameObject.AddComponent<UIPlayerInfo>();
+			GameObject bar = root.transform.Find("PlayerInfo").gameObject;
+			bar.AddComponent<UIPlayerInfo>();
+			bar.AddComponent<ShowingScreenWiring>();
 		}
 
 		/// <summary>The match scene: the main camera with the match's scripts.</summary>

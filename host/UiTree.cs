@@ -123,7 +123,7 @@ namespace Host
 					return null;
 				}
 			}
-			UIRootControl screen = NearestScreen(go) ?? ShowingScreen(go);
+			UIRootControl screen = go.GetComponentInParent<ShowingScreenWiring>() != null ? ShowingScreen(go) : NearestScreen(go);
 			if (screen != null)
 			{
 				Type type = screen.GetType();
@@ -158,15 +158,15 @@ namespace Host
 			return null;
 		}
 
-		/// <summary>For an object with no screen above it (the main scene's top bar): the screen showing
-		/// in its scene, the last active one in the tree, which answers the names the prefab wires to it.</summary>
+		/// <summary>For an object wired to the showing screen (the main scene's top bar): the screen
+		/// showing in its scene below the scene's own script, the last active one in the tree.</summary>
 		static UIRootControl ShowingScreen(GameObject go)
 		{
 			UIRootControl showing = null;
 			foreach (UIRootControl screen in go.transform.root.GetComponentsInChildren<UIRootControl>())
 			{
 				Type type = screen.GetType();
-				if (screen.enabled && (type.GetMethod("ButtonClick", new Type[] { typeof(string) }).DeclaringType != typeof(UIRootControl)
+				if (screen.enabled && screen.transform.parent != null && (type.GetMethod("ButtonClick", new Type[] { typeof(string) }).DeclaringType != typeof(UIRootControl)
 					|| type.GetMethod("ButtonClick", new Type[] { typeof(string), typeof(GameObject) }).DeclaringType != typeof(UIRootControl)))
 				{
 					showing = screen;

@@ -133,7 +133,7 @@ namespace GameServer
 					Team team = new Team { Guid = state.NewTeamGuid(), Name = teamName, RoleId = roleId, Level = settings.TeamLevel };
 					for (short pos = 1; pos <= 5; pos++)
 					{
-						team.Players.Add(new Player { Guid = (ulong)(team.Guid * 10 + pos), ModelId = (uint)pos, Position = pos });
+						team.Players.Add(new Player { Guid = (ulong)(team.Guid * 10 + pos), ModelId = (uint)(1000 + pos), Position = pos });
 					}
 					conn.Account.Team = team;
 					code = CreateOk;

@@ -1,7 +1,8 @@
 // Stand-in for the engine: what a prefab's serialised references would hold. A project script added to
 // a placeholder (a prefab whose contents are art) gets, for each public or [SerializeField] field of
-// type GameObject, Transform or a component that is still null, a child named after the field holding
-// that component, as the prefab would have set it; array and list fields still null get an empty one.
+// type GameObject, Transform or a component that is still null, the component of that type on it or
+// above it (a screen its buttons answer to), or else a child named after the field holding that
+// component, as the prefab would have set it; array and list fields still null get an empty one.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -38,6 +39,14 @@ namespace UnityEngine
 			if (ft.IsArray) return Array.CreateInstance(ft.GetElementType(), 0);
 			if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(ft);
 			if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) return null;
+			if (typeof(Component).IsAssignableFrom(ft) && ft != typeof(Transform))
+			{
+				for (Transform t = owner.transform; t != null; t = t.parent)
+				{
+					Component above = t.gameObject.FindComponent(ft);
+					if (above != null && above != owner) return above;
+				}
+			}
 			Transform child = owner.transform.Find(f.Name);
 			if (ft == typeof(GameObject)) return child.gameObject;
 			if (ft == typeof(Transform)) return child;

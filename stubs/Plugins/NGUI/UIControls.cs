@@ -40,7 +40,19 @@ public class UIInput : MonoBehaviour
 
 	string mValue = "";
 
-	public string value { get { return mValue; } set { mValue = value ?? ""; } }
+	// The label that shows the text typed (the first label below the input where none is set).
+	public UILabel label;
+
+	public string value
+	{
+		get { return mValue; }
+		set
+		{
+			mValue = value ?? "";
+			if (label == null) label = GetComponentInChildren<UILabel>();
+			if (label != null) label.text = mValue;
+		}
+	}
 
 	// The input that has the keyboard focus, at most one at a time.
 	public bool isSelected

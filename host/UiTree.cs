@@ -103,6 +103,13 @@ namespace Host
 				}
 			}
 
+			foreach (UIButtonControl control in go.GetComponents<UIButtonControl>())
+			{
+				if (control.uiRootControl != null && SendsObject(control.uiRootControl, go))
+				{
+					control.bSendObject = true;
+				}
+			}
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 
 			if (typeof(UIEventListener).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null)
@@ -126,12 +133,7 @@ namespace Host
 			UIRootControl screen = go.GetComponentInParent<ShowingScreenWiring>() != null ? ShowingScreen(go) : NearestScreen(go);
 			if (screen != null)
 			{
-				Type type = screen.GetType();
-				MethodInfo byName = type.GetMethod("ButtonClick", new Type[] { typeof(string) });
-				MethodInfo byNameAndObject = type.GetMethod("ButtonClick", new Type[] { typeof(string), typeof(GameObject) });
-				bool ownByName = byName.DeclaringType != typeof(UIRootControl);
-				bool ownByNameAndObject = byNameAndObject.DeclaringType != typeof(UIRootControl);
-				if (ownByNameAndObject && !ownByName)
+				if (SendsObject(screen, go))
 				{
 					screen.ButtonClick(go.name, go);
 				}
@@ -141,6 +143,35 @@ namespace Host
 				}
 			}
 			return null;
+		}
+
+		/// <summary>
+		/// Whether the prefab's button passes itself up (UIButtonControl.bSendObject): where the screen
+		/// answers only ButtonClick(name, object), or answers both and the button is part of a list row
+		/// (the button or its parent carries a script of the project's other than a button control).
+		/// </summary>
+		static bool SendsObject(UIRootControl screen, GameObject go)
+		{
+			Type type = screen.GetType();
+			bool byName = type.GetMethod("ButtonClick", new Type[] { typeof(string) }).DeclaringType != typeof(UIRootControl);
+			bool byNameAndObject = type.GetMethod("ButtonClick", new Type[] { typeof(string), typeof(GameObject) }).DeclaringType != typeof(UIRootControl);
+			if (!byNameAndObject)
+			{
+				return false;
+			}
+			return !byName || RowScript(go) || (go.transform.parent != null && RowScript(go.transform.parent.gameObject));
+		}
+
+		static bool RowScript(GameObject go)
+		{
+			foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
+			{
+				if (script.GetType().Assembly == typeof(UIRootControl).Assembly && !(script is UIButtonControl) && !(script is UIRootControl))
+				{
+					return true;
+				}
+			}
+			return false;
 		}
 
 		static UIRootControl NearestScreen(GameObject go)

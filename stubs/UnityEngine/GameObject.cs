@@ -14,6 +14,7 @@ namespace UnityEngine
 		internal bool m_InScene;        // for roots: part of the loaded scene (not a prefab asset)
 		internal bool m_DontDestroy;
 		internal bool m_Placeholder;    // stands for a prefab whose contents are art
+		internal bool m_ForField;       // made for a script's field, not yet found under its prefab name
 		string m_Tag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }

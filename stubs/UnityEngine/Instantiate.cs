@@ -35,6 +35,7 @@ namespace UnityEngine
 			var go = new GameObject(src.name, false);
 			go.m_ActiveSelf = src.m_ActiveSelf;
 			go.m_Placeholder = src.m_Placeholder;
+			go.m_ForField = src.m_ForField;
 			go.tag = src.tag;
 			go.layer = src.layer;
 			map[src] = go;

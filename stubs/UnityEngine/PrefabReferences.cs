@@ -3,6 +3,8 @@
 // type GameObject, Transform or a component that is still null, the component of that type on it or
 // above it (a screen its buttons answer to), or else a child named after the field holding that
 // component, as the prefab would have set it; array and list fields still null get an empty one.
+// Such a child takes the prefab's name when code or a click first asks for a name that the field's
+// name ends with (trans_btn_receive is Btn_Receive), see Transform.Find.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -27,6 +29,26 @@ namespace UnityEngine
 			finally { s_Depth--; }
 		}
 
+		/// <summary>The child made for a field whose name ends with the name asked for (letters alone,
+		/// any case), or the other way round.</summary>
+		internal static Transform ForField(Transform parent, string name)
+		{
+			string asked = Letters(name);
+			if (asked.Length < 4) return null;
+			foreach (Transform c in parent.m_Children)
+			{
+				if (c.m_Destroyed || !c.gameObject.m_ForField) continue;
+				string field = Letters(c.name);
+				if (field.EndsWith(asked) || asked.EndsWith(field)) return c;
+			}
+			return null;
+		}
+
+		static string Letters(string name)
+		{
+			return name.Replace("_", "").ToLowerInvariant();
+		}
+
 		static bool Serialised(FieldInfo f)
 		{
 			if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
@@ -47,7 +69,12 @@ namespace UnityEngine
 					if (above != null && above != owner) return above;
 				}
 			}
-			Transform child = owner.transform.Find(f.Name);
+			Transform child = owner.transform.FindExisting(f.Name);
+			if (child == null)
+			{
+				child = owner.transform.Find(f.Name);
+				child.gameObject.m_ForField = true;
+			}
 			if (ft == typeof(GameObject)) return child.gameObject;
 			if (ft == typeof(Transform)) return child;
 			return child.gameObject.GetComponent(ft);

@@ -87,6 +87,14 @@ namespace UnityEngine
 				if (next == null)
 				{
 					if (!t.gameObject.m_Placeholder) return null;
+					Transform named = PrefabReferences.ForField(t, part);
+					if (named != null)
+					{
+						named.gameObject.name = part;
+						named.gameObject.m_ForField = false;
+						t = named;
+						continue;
+					}
 					GameObject go = GameObject.CreatePlaceholder(part);
 					go.transform.SetParent(t, false);
 					next = go.transform;

@@ -107,4 +107,37 @@ public class SetupTableTests
 		Assert.Equal(new List<short> { 2, 4 }, StandardDataScript.GetInstance().GetLvListForSubstitute());
 		Assert.Equal(0u, StandardDataScript.GetInstance().GetTeamLvUpFormId(9).team_lv);
 	}
+
+	/// <summary>Every table that ResConfig.xml ships, and so the game copies, loads through its
+	/// loader: the layout of each shipped file is the one that StandardDataScript reads.</summary>
+	[Fact]
+	public void EveryShippedTableLoadsThroughItsLoader()
+	{
+		string shipped = ServerSettings.FindAssetsDir(AppContext.BaseDirectory);
+		Application.SetPaths(NewDir(), NewDir());
+		GlobalSetting.game_Language = GameLanguage.SimplifiedChinese;
+		define.InitDataPath();
+		string fileDir = define.GetLocalDocumentDirAssetsPath() + "file/";
+		Directory.CreateDirectory(fileDir);
+		StandardDataScript tables = StandardDataScript.GetInstance();
+		tables.ClearConfigFileNameList();
+		try
+		{
+			XMLNodeList files = new XMLParser().Parse(File.ReadAllText(Path.Combine(shipped, "ResConfig.xml"))).GetNodeList("Files>0>File");
+			Assert.Equal(66, files.Count);
+			foreach (XMLNode file in files)
+			{
+				File.Copy(Path.Combine(shipped, "file", file.GetValue("@FileName")), fileDir + file.GetValue("@FileName"));
+			}
+			foreach (XMLNode file in files)
+			{
+				tables.LoadResolveConfigFileByName(file.GetValue("@FileName"));
+			}
+			Assert.NotEmpty(tables.GetPlayerBaseInfoList());
+		}
+		finally
+		{
+			tables.ClearConfigFileNameList();
+		}
+	}
 }

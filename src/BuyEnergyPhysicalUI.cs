@@ -11,13 +11,11 @@ public class BuyEnergyPhysicalUI : UIRootControl {
 	moneyType m_buyType;
 
 	/// <summary>
-	/// InitUI runs in Awake, before Show sets m_buyType, so it reads the field's default value
-	/// rather than the current buy type.
+	/// InitUI runs in Show, once m_buyType holds the current buy type.
 	/// </summary>
 	void Awake() {
 		commonDataManager = GameObject.Find ("_SceneManager").GetComponent<DataManager> ();
 		mainBuyMgr = MainBuyManager.GetInstance ();
-		InitUI ();
 	}
 	
 	void InitUI() {
@@ -68,6 +66,7 @@ public class BuyEnergyPhysicalUI : UIRootControl {
     {
     	ResetLabel ();
     	m_buyType = MainBuyManager.GetInstance().GetBuyType();
+		InitUI ();
 
 		UnityHelp.PlayWindowScaleInAniamtion (gameObject, null, null, null);
     }

@@ -1212,6 +1212,8 @@ public class ShopJobTests : IDisposable
 			try
 			{
 				dialog.Show();
+				// the dialog shows the buy type it was opened for
+				Assert.Equal(UnityHelp.GetTipsStringById(19007), dialog.transform.Find("Sp_WinHeadBg/Label_Title").GetComponent<UILabel>().text);
 				dialog.ButtonClick("Btn_OK");
 				Assert.Equal(new byte[] { (byte)moneyType.PHYSICAL, 1, 0, 0, 0 }, wire.Next(GLOBAL_OPCODE.CG_CONSUME_BUY_P));
 				Assert.Equal(-1, MainBuyManager.GetInstance().errorNo);

@@ -33,6 +33,9 @@ namespace GameServer
 
 		public bool IsOpen { get { return !closed; } }
 
+		/// <summary>"account" or "game": the listener it came in on.</summary>
+		public string Name { get { return name; } }
+
 		public void Start()
 		{
 			Thread thread = new Thread(ReadLoop);

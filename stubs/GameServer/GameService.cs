@@ -135,6 +135,7 @@ namespace GameServer
 					{
 						team.Players.Add(new Player { Guid = (ulong)(team.Guid * 10 + pos), ModelId = (uint)pos, Position = pos });
 					}
+					OnTeamCreated(team);
 					conn.Account.Team = team;
 					code = CreateOk;
 				}
@@ -155,6 +156,7 @@ namespace GameServer
 			uint now = (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			conn.Send(MsgId.GC_CHARACTER_LOGIN_RESP, new BodyWriter().Int32(0).UInt64((ulong)team.Guid).UInt32(now).ToArray());
 			RoleData.Send(conn, team);
+			OnTeamDataSent(conn, team);
 		}
 	}
 }

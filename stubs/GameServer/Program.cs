@@ -1,5 +1,6 @@
 // Plain stand-in for the account and game servers: the console program. It starts the stand-in
-// with the options given and runs until it is stopped (Ctrl+C or a kill).
+// with the options given and runs until it is stopped (Ctrl+C or a kill). It reads lines on its
+// standard input while it runs: `drop` closes the game connections (the client reconnects by itself).
 //
 //   dotnet run --project stubs/GameServer -- [--account-port N] [--game-port N] [--http-port N]
 //        [--assets DIR] [--patch N] [--team-level N] [--verbose]
@@ -47,6 +48,19 @@ namespace GameServer
 
 			ManualResetEvent stop = new ManualResetEvent(false);
 			Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stop.Set(); };
+			Thread input = new Thread(() =>
+			{
+				string line;
+				while ((line = Console.ReadLine()) != null)
+				{
+					if (line.Trim() == "drop")
+					{
+						Console.WriteLine("dropped " + server.DropGameConnections() + " game connection(s)");
+					}
+				}
+			});
+			input.IsBackground = true;
+			input.Start();
 			stop.WaitOne();
 			server.Stop();
 			return 0;

@@ -64,6 +64,21 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>Closes every game connection (a network drop); returns how many.</summary>
+		public int DropGameConnections()
+		{
+			int count = 0;
+			foreach (Connection conn in Snapshot())
+			{
+				if (conn.Name == "game")
+				{
+					conn.Close();
+					count++;
+				}
+			}
+			return count;
+		}
+
 		private TcpListener Listen(int port)
 		{
 			TcpListener listener = new TcpListener(IPAddress.Parse(Settings.Host), port);

@@ -557,11 +557,11 @@ public class NetWorkManager
         {
             recLen = gameSocket.EndReceive(ar);
             int iTotalBLeng = ParseBufleng2 + recLen;
-            // Nothing was received and nothing was carried over, so the next read is posted
-            // without parsing.
-            if (iTotalBLeng <= 0)
+            // A read of 0 bytes means the server closed the connection: it is closed here too and
+            // no further read is posted, as on a socket error.
+            if (recLen <= 0)
             {
-                gameSocket.BeginReceive(GameReadPacket, 0, GameReadPacket.Length, 0, new AsyncCallback(ReceiveGameServerCallBack), GameReadPacket);
+                DisGameServerConnect(0);
                 return;
             }
 

@@ -158,7 +158,7 @@ namespace GameServer
 		partial void OnTeamCreated(Team team);
 		partial void OnTeamDataSent(Connection conn, Team team);
 
-		/// <summary>A new team: the first six pieces of EquipInfo.dat, two of each item of
+		/// <summary>A new team: the first six pieces of EquipInfo.dat, one of each item of
 		/// ItemBaseInfo.dat whose use the stand-in carries out (currencies, choose-a-reward packs), five of
 		/// each item the suit recipes consume, and the chips for one compound of the first equipment chip
 		/// of FragmentCompoundInfo.dat.</summary>
@@ -178,7 +178,7 @@ namespace GameServer
 				r.Skip(1 + 4 + 2 + 4);
 				byte isUse = r.Byte();
 				ushort use = r.UInt16();
-				if (isUse == 1 && type != GearType && ((use >= 3 && use <= 6) || use == UseChoosePack)) AddGoods(team, GoodsItem, id, 2, null);
+				if (isUse == 1 && type != GearType && ((use >= 3 && use <= 6) || use == UseChoosePack)) AddGoods(team, GoodsItem, id, 1, null);
 			}
 			foreach (BodyReader r in tables.Rows("equipcompoundinfo.dat", 144))
 			{

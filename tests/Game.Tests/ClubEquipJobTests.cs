@@ -1731,3 +1731,31 @@ public class ClubEquipGuideTests
 		}
 	}
 }
+
+// Reconnect (area 36): a game server that hangs up closes the client's game connection, so the next
+// send asks ReConnectServerUI for the reconnect.
+public class ClubEquipReconnectTests
+{
+	[Fact]
+	public void AServerThatHangsUpClosesTheGameConnection()
+	{
+		System.Net.Sockets.TcpListener listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		listener.Start();
+		NetWorkManager net = NetWorkManager.GetInstance();
+		try
+		{
+			Assert.True(net.ConnectGameServer("127.0.0.1", ((System.Net.IPEndPoint)listener.LocalEndpoint).Port));
+			listener.AcceptSocket().Close();
+			for (int i = 0; i < 100 && net.GetServerConnectState(); i++) System.Threading.Thread.Sleep(20);
+			Assert.False(net.GetServerConnectState());
+			net.isStartReConnectImmediately = false;
+			Assert.False(net.SendToGameServer(GLOBAL_OPCODE.CG_NEW_STEP_P, new byte[4]));
+			Assert.True(net.isStartReConnectImmediately);
+		}
+		finally
+		{
+			net.isStartReConnectImmediately = false;
+			listener.Stop();
+		}
+	}
+}

@@ -60,7 +60,7 @@ public sealed class Wire : IDisposable
 
 	public void Dispose()
 	{
-		// The client hangs up first: a connection closed by the peer makes it read again without end.
+		// The client hangs up first, so the peer closing is not taken for a drop.
 		Net.DisGameServerConnect(0);
 		System.Threading.Thread.Sleep(100);
 		peer.Close();

@@ -11,8 +11,9 @@ namespace Host
 {
 	public static class UiTree
 	{
-		/// <summary>The object at "Root/Child/Grandchild", or null. Active objects win over inactive
-		/// ones of the same name; below a placeholder a missing child is made.</summary>
+		/// <summary>The object at "Root/Child/Grandchild", or null ("Child#2": the second child of that
+		/// name). Active objects win over inactive ones of the same name; below a placeholder a missing
+		/// child is made.</summary>
 		public static GameObject Find(string path)
 		{
 			string[] names = path.Trim('/').Split('/');
@@ -28,10 +29,24 @@ namespace Host
 			{
 				GameObject next = null;
 				Transform parent = found.transform;
+				// "Name#n": the n-th child of that name (from 1), for lists of copies of one prefab
+				int hash = names[i].LastIndexOf('#');
+				int nth = 0;
+				if (hash > 0 && int.TryParse(names[i].Substring(hash + 1), out nth))
+				{
+					names[i] = names[i].Substring(0, hash);
+				}
 				for (int c = 0; c < parent.childCount; c++)
 				{
 					GameObject child = parent.GetChild(c).gameObject;
-					if (child.name == names[i] && (next == null || (!next.activeSelf && child.activeSelf)))
+					if (child.name == names[i] && nth > 0)
+					{
+						if (--nth == 0)
+						{
+							next = child;
+						}
+					}
+					else if (child.name == names[i] && (next == null || (!next.activeSelf && child.activeSelf)))
 					{
 						next = child;
 					}

@@ -130,10 +130,10 @@ namespace GameServer
 				}
 				else
 				{
-					Team team = new Team { Guid = state.NewTeamGuid(), Name = teamName, RoleId = roleId, Level = settings.TeamLevel };
+					Team team = new Team { Guid = state.NewTeamGuid(), Name = teamName, RoleId = roleId, Level = settings.TeamLevel, Diamond = settings.TeamDiamonds };
 					for (short pos = 1; pos <= 5; pos++)
 					{
-						team.Players.Add(new Player { Guid = (ulong)(team.Guid * 10 + pos), ModelId = (uint)pos, Position = pos });
+						team.Players.Add(new Player { Guid = (ulong)(team.Guid * 10 + pos), ModelId = (uint)(1000 + pos), Position = pos });
 					}
 					conn.Account.Team = team;
 					code = CreateOk;

@@ -80,6 +80,10 @@ namespace GameServer
 				Buffer.BlockCopy(text, 0, version, 0, Math.Min(10, text.Length));
 				content = version;
 			}
+			else if (path.StartsWith("/war/"))
+			{
+				content = WarFiles.Get(path);
+			}
 			else
 			{
 				string file = FindShippedFile(path);

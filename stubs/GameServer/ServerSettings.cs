@@ -31,6 +31,9 @@ namespace GameServer
 		/// <summary>The level of a team created from now on (the level gates of 10 and 20).</summary>
 		public byte TeamLevel = 1;
 
+		/// <summary>The diamonds of a team created from now on (the draft's ten-pick costs more than 100).</summary>
+		public uint TeamDiamonds = 100;
+
 		/// <summary>When set, each frame in and out is written to the console.</summary>
 		public bool Verbose;
 

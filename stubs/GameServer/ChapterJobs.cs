@@ -1,0 +1,225 @@
+// Plain stand-in for the game server: the PVE chapters (area 15) through the war request 300:
+// fight a stage (a simulated match against the stage's NPC team, served as a match file), quick-
+// fight a three-star stage, reset a stage's tries, claim a chapter's star chest. Layouts:
+// CheckPointUI.OnReceiveFightBufferFinished / On_Reset / On_getreward, PVPManager.GetFightMessage.
+using System;
+using System.Collections.Generic;
+
+namespace GameServer
+{
+	public partial class GameService
+	{
+		/// <summary>Error codes CheckPointUI.DealError handles: 29 physical short, 35 no tries left
+		/// today, 11 diamonds short, 74 roster full; 1 anything else.</summary>
+		public const int WarNoPhysical = 29, WarNoTries = 35, WarNoDiamond = 11, WarRosterFull = 74, WarRefused = 1;
+
+		/// <summary>A GameInfo.dat row (2194 bytes).</summary>
+		private class StageRow
+		{
+			public short GameId, ChapterId, TimeLimit, Stamina, NpcTeam, Exp, Gold, OddsOrange;
+			public bool IsEnd, DrawPlayer;
+			public uint Orange;
+			public string Purple, Items;
+		}
+
+		private StageRow ChapterStage(uint gameId)
+		{
+			foreach (BodyReader r in tables.Rows("GameInfo.dat", 2194))
+			{
+				StageRow s = new StageRow { GameId = r.Int16(), ChapterId = r.Int16() };
+				if (s.GameId != gameId) continue;
+				r.Skip(64 + 4);
+				s.IsEnd = r.Byte() == 1; s.TimeLimit = r.Int16(); s.Stamina = r.Int16(); s.NpcTeam = r.Int16();
+				r.Skip(1 + 2 + 100);
+				s.Exp = r.Int16(); s.Gold = r.Int16(); s.Items = r.Fixed(255);
+				s.DrawPlayer = r.Byte() > 0; s.OddsOrange = r.Int16(); r.Int16(); s.Orange = r.UInt32(); s.Purple = r.Fixed(32);
+				return s;
+			}
+			return null;
+		}
+
+		/// <summary>Body: uint32 chapter, uint32 stage, byte war type (2 fight, 3 quick fight, 4 reset,
+		/// 5 star chest), byte chest type.</summary>
+		[Handles(MsgId.CG_WAR_P)]
+		private void OnChapterWar(Connection conn, BodyReader reader)
+		{
+			Team team = conn.Account.Team;
+			uint chapter = reader.UInt32();
+			uint gameId = reader.UInt32();
+			byte warType = reader.Byte();
+			byte chest = reader.Remaining > 0 ? reader.Byte() : (byte)0;
+			if (warType == 5)
+			{
+				ChapterChest(conn, team, chapter, chest);
+				return;
+			}
+			StageRow stage = ChapterStage(gameId);
+			Team.StageRecord rec = team.ChapterStage(gameId);
+			if (warType == 4)
+			{
+				// the reset's price: OverallTimeInfo.dat is the client's; the stand-in resets for free
+				rec.Tries = 0;
+				rec.Resets++;
+				conn.Send(MsgId.GC_CHAPTER_RESET_P, new BodyWriter().UInt32(stage == null ? (uint)WarRefused : 0).ToArray());
+				return;
+			}
+			int error = stage == null || (warType == 3 && rec.Star < 3) ? WarRefused
+				: team.Phy < stage.Stamina ? WarNoPhysical
+				: stage.TimeLimit > 0 && rec.Tries >= stage.TimeLimit ? WarNoTries
+				: team.Players.Count >= 100 && stage.IsEnd && stage.DrawPlayer ? WarRosterFull : 0;
+			if (error != 0)
+			{
+				conn.Send(MsgId.GC_WAR_P, new BodyWriter().UInt32((uint)error).ToArray());
+				return;
+			}
+
+			Random rnd = new Random(MatchSeed(team));
+			int[] card = null;
+			byte star;
+			WarResult result = null;
+			string url = null;
+			if (warType == 3)
+			{
+				star = rec.Star;
+			}
+			else
+			{
+				WarSide npc = MatchNpcSide(stage.NpcTeam) ?? new WarSide { Id = stage.NpcTeam };
+				WarSide mine = MatchTeamSide(team);
+				result = WarSimulation.Play(2, 1, mine, npc, MatchSeed(team));
+				star = ChapterStar(result);
+				List<int[]> rewards = new List<int[]>();
+				if (star > 0)
+				{
+					rewards.Add(new int[] { 1, 0, stage.Gold });
+					rewards.Add(new int[] { 2, 0, stage.Exp });
+					rewards.Add(new int[] { 3, 0, star });
+					card = ChapterCard(team, stage, rec, rnd);
+				}
+				url = result.Publish(settings, rewards, card);
+			}
+			team.Phy -= (uint)stage.Stamina;
+			List<Player> added = new List<Player>();
+			if (star > 0)
+			{
+				rec.Tries++;
+				rec.Star = Math.Max(rec.Star, star);
+				MatchGive(team, stage.Gold, stage.Exp, 0);
+				if (warType == 3) card = ChapterCard(team, stage, rec, rnd);
+				if (card != null)
+				{
+					Player player = MatchNewPlayer(team, (uint)card[1]);
+					team.Players.Add(player);
+					added.Add(player);
+				}
+			}
+			MatchSendMoney(conn, team);
+			if (added.Count > 0) MatchSendAddedPlayers(conn, added);
+
+			BodyWriter w = new BodyWriter().UInt32(0).UInt32(chapter).UInt32(gameId).Byte(warType);
+			if (warType == 3)
+			{
+				w.UInt32(card != null ? (uint)card[1] : 0).Byte(0).Byte(3);
+				w.Byte(1).Int32(0).Int32(stage.Gold).Byte(2).Int32(0).Int32(stage.Exp).Byte(3).Int32(0).Int32(star);
+			}
+			else
+			{
+				w.Byte(star).Byte(0).Fixed(url, 100);
+			}
+			conn.Send(MsgId.GC_WAR_P, w.ToArray());
+		}
+
+		/// <summary>Stars of a match: none for a loss, 3 for a win by 15 or more, 2 by 8 or more, else 1.</summary>
+		private static byte ChapterStar(WarResult r)
+		{
+			int margin = r.OffenseScore - r.DefenceScore;
+			return (byte)(margin <= 0 ? 0 : margin >= 15 ? 3 : margin >= 8 ? 2 : 1);
+		}
+
+		/// <summary>The card a chapter's finale gives when it is won the first time: its orange player
+		/// by odds_orange (in 10000), else one of its purple players.</summary>
+		private int[] ChapterCard(Team team, StageRow stage, Team.StageRecord rec, Random rnd)
+		{
+			if (!stage.IsEnd || !stage.DrawPlayer || rec.Carded)
+			{
+				return null;
+			}
+			List<uint> purple = new List<uint>();
+			foreach (string part in stage.Purple.Split('|'))
+			{
+				uint id;
+				if (uint.TryParse(part.Trim(), out id)) purple.Add(id);
+			}
+			uint player = stage.Orange != 0 && (purple.Count == 0 || rnd.Next(10000) < stage.OddsOrange) ? stage.Orange
+				: purple.Count > 0 ? purple[rnd.Next(purple.Count)] : 0;
+			if (player == 0)
+			{
+				return null;
+			}
+			rec.Carded = true;
+			return new int[] { stage.GameId, (int)player };
+		}
+
+		/// <summary>Chest type 3 needs 6 stars in the chapter, 2 needs 12, 1 needs 18; its reward is
+		/// ChapterInfo.dat's reward_1..3 ("type,id,count|..."; type 1 is gold). Reply 317: uint32
+		/// code, then on success byte chest type.</summary>
+		private void ChapterChest(Connection conn, Team team, uint chapter, byte chest)
+		{
+			int stars = 0;
+			foreach (BodyReader r in tables.Rows("GameInfo.dat", 2194))
+			{
+				short gameId = r.Int16();
+				if (r.Int16() == chapter) stars += team.ChapterStage((uint)gameId).Star;
+			}
+			int need = chest == 3 ? 6 : chest == 2 ? 12 : chest == 1 ? 18 : int.MaxValue;
+			string reward = null;
+			foreach (BodyReader r in tables.Rows("ChapterInfo.dat", 206))
+			{
+				if (r.Int16() != chapter) continue;
+				r.Skip(16 + 32 + 2 + (3 - chest) * 50);
+				reward = r.Fixed(50);
+			}
+			if (stars < need || reward == null || !team.ChapterChests.Add(chapter * 10 + chest))
+			{
+				conn.Send(MsgId.GC_DOUBLE_REWARD_P, new BodyWriter().UInt32(WarRefused).ToArray());
+				return;
+			}
+			foreach (string entry in reward.Split('|'))
+			{
+				string[] f = entry.Split(',');
+				int count;
+				if (f.Length == 3 && f[0].Trim() == "1" && int.TryParse(f[2], out count)) MatchGive(team, count, 0, 0);
+			}
+			MatchSendMoney(conn, team);
+			conn.Send(MsgId.GC_DOUBLE_REWARD_P, new BodyWriter().UInt32(0).Byte(chest).ToArray());
+		}
+
+		/// <summary>The client tells that it showed a chapter's unlock; nothing to answer.</summary>
+		[Handles(MsgId.CG_USE_ANIMATION_P)]
+		private void OnChapterUnlockShown(Connection conn, BodyReader reader)
+		{
+		}
+	}
+
+	public partial class Team
+	{
+		public class StageRecord
+		{
+			public byte Star;
+			public int Tries;
+			public int Resets;
+			/// <summary>The finale's card was given.</summary>
+			public bool Carded;
+		}
+
+		private readonly Dictionary<uint, StageRecord> chapterStages = new Dictionary<uint, StageRecord>();
+		public readonly HashSet<uint> ChapterChests = new HashSet<uint>();
+
+		public StageRecord ChapterStage(uint gameId)
+		{
+			StageRecord r;
+			if (!chapterStages.TryGetValue(gameId, out r)) chapterStages[gameId] = r = new StageRecord();
+			return r;
+		}
+	}
+}

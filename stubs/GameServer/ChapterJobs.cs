@@ -137,7 +137,7 @@ namespace GameServer
 		}
 
 		/// <summary>The card a chapter's finale gives when it is won the first time: its orange player
-		/// by odds_orange (in 10000), else one of its purple players.</summary>
+		/// by odds_orange (in 1000), else one of its purple players.</summary>
 		private int[] ChapterCard(Team team, StageRow stage, Team.StageRecord rec, Random rnd)
 		{
 			if (!stage.IsEnd || !stage.DrawPlayer || rec.Carded)
@@ -150,7 +150,7 @@ namespace GameServer
 				uint id;
 				if (uint.TryParse(part.Trim(), out id)) purple.Add(id);
 			}
-			uint player = stage.Orange != 0 && (purple.Count == 0 || rnd.Next(10000) < stage.OddsOrange) ? stage.Orange
+			uint player = stage.Orange != 0 && (purple.Count == 0 || rnd.Next(1000) < stage.OddsOrange) ? stage.Orange
 				: purple.Count > 0 ? purple[rnd.Next(purple.Count)] : 0;
 			if (player == 0)
 			{

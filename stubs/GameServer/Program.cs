@@ -3,7 +3,7 @@
 // standard input while it runs: `drop` closes the game connections (the client reconnects by itself).
 //
 //   dotnet run --project stubs/GameServer -- [--account-port N] [--game-port N] [--http-port N]
-//        [--assets DIR] [--patch N] [--team-level N] [--verbose]
+//        [--assets DIR] [--patch N] [--team-level N] [--diamonds N] [--verbose]
 using System;
 using System.Threading;
 
@@ -24,6 +24,7 @@ namespace GameServer
 					case "--assets": settings.AssetsDir = args[++i]; break;
 					case "--patch": settings.ResourcePatch = int.Parse(args[++i]); break;
 					case "--team-level": settings.TeamLevel = byte.Parse(args[++i]); break;
+					case "--diamonds": settings.TeamDiamonds = uint.Parse(args[++i]); break;
 					case "--verbose": settings.Verbose = true; break;
 					default:
 						Console.Error.WriteLine("unknown option " + args[i]);

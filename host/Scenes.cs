@@ -42,7 +42,11 @@ namespace Host
 		/// these two scripts, so they are the scene's own.</summary>
 		static void BuildMainUI()
 		{
-			GameObject root = EngineLoop.NewPlaceholder("UI Root");
+			GameObject root = new GameObject("UI Root");
+			foreach (string part in new[] { "Camera", "MainBtn", "PlayerInfo" })
+			{
+				EngineLoop.NewPlaceholder(part).transform.parent = root.transform;
+			}
 			root.AddComponent<UIRoot>();
 			root.AddComponent<MainUIScence>();
 			root.transform.Find("MainBtn").gameObject.AddComponent<UIMainPage>();

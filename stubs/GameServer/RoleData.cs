@@ -11,8 +11,8 @@ namespace GameServer
 			// uint32 (exp, total recharge, phy/energy/gold buy counts, phy time, login days, ...) and
 			// uint32 guide progress
 			BodyWriter info = new BodyWriter().Int64(team.Guid).Int32(0).Fixed(team.Name, 20).Byte(team.Level).Byte(team.VipLevel);
-			info.UInt32(team.Exp);
-			for (int i = 0; i < 16; i++)
+			info.UInt32(team.Exp).UInt32(team.TotalRecharge).UInt32(team.PhyBuys).UInt32(team.EnergyBuys).UInt32(team.GoldBuys).UInt32(team.SnackTime);
+			for (int i = 0; i < 11; i++)
 			{
 				info.UInt32(0);
 			}
@@ -21,7 +21,7 @@ namespace GameServer
 
 			// money: uint32 money, diamond, honor, soul, evolve, phy, energy, speed-up cards
 			conn.Send(MsgId.nGC_PLAYER_MONEYINFO_P, new BodyWriter().UInt32(team.Money).UInt32(team.Diamond)
-				.UInt32(0).UInt32(0).UInt32(0).UInt32(team.Phy).UInt32(team.Energy).UInt32(0).ToArray());
+				.UInt32(team.Honor).UInt32(0).UInt32(0).UInt32(team.Phy).UInt32(team.Energy).UInt32(0).ToArray());
 
 			// starting five: int32 count, count x (int16 position, player)
 			BodyWriter starters = new BodyWriter();

@@ -67,7 +67,7 @@ namespace GameServer
 		{
 			switch (goodsId)
 			{
-				case Diamond: team.Diamond = (uint)(team.Diamond + count); return;
+				case Diamond: team.Diamond = (uint)(team.Diamond + count); team.DiamondsSpent += count < 0 ? (uint)-count : 0; return;
 				case Gold: team.Money = (uint)(team.Money + count); return;
 				case Physical: team.Phy = (uint)(team.Phy + count); return;
 				case Energy: team.Energy = (uint)(team.Energy + count); return;

@@ -11,8 +11,9 @@ namespace GameServer
 			// uint32 (exp, total recharge, phy/energy/gold buy counts, phy time, login days, ...) and
 			// uint32 guide progress
 			BodyWriter info = new BodyWriter().Int64(team.Guid).Int32(0).Fixed(team.Name, 20).Byte(team.Level).Byte(team.VipLevel);
-			info.UInt32(team.Exp).UInt32(team.TotalRecharge).UInt32(team.PhyBuys).UInt32(team.EnergyBuys).UInt32(team.GoldBuys).UInt32(team.SnackTime);
-			for (int i = 0; i < 11; i++)
+			info.UInt32(team.Exp).UInt32(team.TotalRecharge).UInt32(team.PhyBuys).UInt32(team.EnergyBuys).UInt32(team.GoldBuys).UInt32(team.SnackTime)
+				.UInt32(team.LoginDays).UInt32(team.LoginDays);
+			for (int i = 0; i < 9; i++)
 			{
 				info.UInt32(0);
 			}

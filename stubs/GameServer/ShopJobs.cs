@@ -207,13 +207,13 @@ namespace GameServer
 				conn.Send(MsgId.GC_CONSUME_BUY_P, new BodyWriter().Int32(error).UInt32(0).ToArray());
 				return;
 			}
-			team.Diamond -= (uint)cost;
+			GiveGoods(conn, team, Diamond, -cost);
 			GiveGoods(conn, team, goods, (long)amount * times);
 			switch (type)
 			{
-				case 0: team.GoldBuys += (uint)times; break;
-				case 2: team.PhyBuys += (uint)times; break;
-				default: team.EnergyBuys += (uint)times; break;
+				case 0: team.GoldBuys += (uint)times; LivenessTask(team, TaskBuyGold); break;
+				case 2: team.PhyBuys += (uint)times; LivenessTask(team, TaskBuyPhysical); break;
+				default: team.EnergyBuys += (uint)times; LivenessTask(team, TaskBuyEnergy); break;
 			}
 			conn.Send(MsgId.GC_CONSUME_BUY_P, new BodyWriter().Int32(0).UInt32((uint)times).ToArray());
 			SendMoney(conn, team);

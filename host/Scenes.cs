@@ -39,7 +39,9 @@ namespace Host
 		/// <summary>The main scene: the NGUI root (every function window is put under it) with the main
 		/// scene's script, its main button (UIMainPage, which reopens the main window) and the top bar
 		/// (UIPlayerInfo: team name, level, money; its labels are the prefab's references). No code adds
-		/// these two scripts, so they are the scene's own.</summary>
+		/// these two scripts, so they are the scene's own. The root holds only this art (not a placeholder):
+		/// a screen the code looks for under it (BatchBuyGoodsUI asks for the three shops) is there only
+		/// once opened.</summary>
 		static void BuildMainUI()
 		{
 			GameObject root = new GameObject("UI Root");

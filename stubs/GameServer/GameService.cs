@@ -157,6 +157,7 @@ namespace GameServer
 			conn.Send(MsgId.GC_CHARACTER_LOGIN_RESP, new BodyWriter().Int32(0).UInt64((ulong)team.Guid).UInt32(now).ToArray());
 			RoleData.Send(conn, team);
 			OnTeamDataSent(conn, team);
+			SendRewardState(conn, team);
 		}
 	}
 }

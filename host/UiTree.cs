@@ -175,10 +175,18 @@ namespace Host
 			return showing;
 		}
 
-		/// <summary>Fills the object's input with the text. Returns what stopped it, or null.</summary>
+		/// <summary>Fills the object's input with the text (or, on a label that a screen reads as typed text, the label).
+		/// Returns what stopped it, or null.</summary>
 		public static string Type(GameObject go, string text)
 		{
 			UIInput[] inputs = go.GetComponents<UIInput>();
+			UILabel[] labels = go.GetComponents<UILabel>();
+			if (inputs.Length == 0 && labels.Length > 0)
+			{
+				// the label of an input that the screen reads directly
+				labels[0].text = text;
+				return null;
+			}
 			UIInput input = inputs.Length > 0 ? inputs[0] : go.GetComponent<UIInput>();
 			if (input == null)
 			{

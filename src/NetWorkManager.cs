@@ -1662,6 +1662,7 @@ public class NetWorkManager
                 }
             case (int)OPCODE.nCG_NOTICE_DATA_P:
                 {
+                    NewsNoticeManager.GetInstance();
                     if (OnNoticeData != null)
                         OnNoticeData(buffer);
                     Debug.Log("收到公告通知消息");

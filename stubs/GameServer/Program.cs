@@ -2,7 +2,7 @@
 // with the options given and runs until it is stopped (Ctrl+C or a kill).
 //
 //   dotnet run --project stubs/GameServer -- [--account-port N] [--game-port N] [--http-port N]
-//        [--assets DIR] [--patch N] [--team-level N] [--verbose]
+//        [--assets DIR] [--patch N] [--team-level N] [--news TEXT] [--broadcast TEXT] [--verbose]
 using System;
 using System.Threading;
 
@@ -23,6 +23,8 @@ namespace GameServer
 					case "--assets": settings.AssetsDir = args[++i]; break;
 					case "--patch": settings.ResourcePatch = int.Parse(args[++i]); break;
 					case "--team-level": settings.TeamLevel = byte.Parse(args[++i]); break;
+					case "--news": settings.News = args[++i]; break;
+					case "--broadcast": settings.Broadcast = args[++i]; break;
 					case "--verbose": settings.Verbose = true; break;
 					default:
 						Console.Error.WriteLine("unknown option " + args[i]);

@@ -31,6 +31,11 @@ namespace GameServer
 		/// <summary>The level of a team created from now on (the level gates of 10 and 20).</summary>
 		public byte TeamLevel = 1;
 
+		/// <summary>The news notice and the broadcast pushed to a team when it enters (none when empty).</summary>
+		public string NewsTitle = "News";
+		public string News = "Welcome to the stand-in server.";
+		public string Broadcast = "The stand-in server is up.";
+
 		/// <summary>When set, each frame in and out is written to the console.</summary>
 		public bool Verbose;
 

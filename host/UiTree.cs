@@ -103,6 +103,12 @@ namespace Host
 				}
 			}
 
+			// a list row's button that the code gives its row (SetContainerObj) sends the row, as the row prefabs set it
+			FieldInfo container = typeof(UIButtonControl).GetField("containerObj", BindingFlags.Instance | BindingFlags.NonPublic);
+			foreach (UIButtonControl control in go.GetComponents<UIButtonControl>())
+			{
+				control.bSendObject |= container != null && container.GetValue(control) != null;
+			}
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 
 			if (typeof(UIEventListener).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null)

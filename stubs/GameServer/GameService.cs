@@ -158,6 +158,7 @@ namespace GameServer
 			RoleData.Send(conn, team);
 			OnTeamDataSent(conn, team);
 			SendRewardState(conn, team);
+			OnTeamEntered(conn, team);
 		}
 	}
 }

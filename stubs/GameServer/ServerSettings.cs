@@ -33,6 +33,10 @@ namespace GameServer
 
 		/// <summary>The diamonds of a team created from now on (the draft's ten-pick costs more than 100).</summary>
 		public uint TeamDiamonds = 100;
+		/// <summary>The news notice and the broadcast pushed to a team when it enters (none when empty).</summary>
+		public string NewsTitle = "News";
+		public string News = "Welcome to the stand-in server.";
+		public string Broadcast = "The stand-in server is up.";
 
 		/// <summary>When set, each frame in and out is written to the console.</summary>
 		public bool Verbose;

@@ -300,13 +300,6 @@ namespace GameServer
 			return team.ItemStacks.Find(s => s.Guid == guid);
 		}
 
-		/// <summary>The money push (80) that the top bar reads.</summary>
-		private static void SendMoney(Connection conn, Team team)
-		{
-			conn.Send(MsgId.nGC_PLAYER_MONEYINFO_P, new BodyWriter().UInt32(team.Money).UInt32(team.Diamond)
-				.UInt32(0).UInt32(0).UInt32(0).UInt32(team.Phy).UInt32(team.Energy).UInt32(0).ToArray());
-		}
-
 		// ---- area 33: equipment ----
 
 		/// <summary>Body: uint64 worn piece (0 when the slot is empty), uint64 new piece, byte position.

@@ -1,15 +1,14 @@
 // Plain stand-in for the game server: the goods that the shop, activity and reward jobs hand out
 // or take, by the client's goods ids (30001 diamonds, 40001 gold, 50001 physical, 60001 energy,
-// any other id an item of ItemBaseInfo.dat kept in the bag), and the pushes that show them: the
-// money push (80) for the top bar and the item push (412) for the bag.
+// any other id an item of ItemBaseInfo.dat kept in the bag's stacks, see EquipJobs.cs), and the
+// pushes that show them: the money push (80) for the top bar and the item pushes for the bag.
+using System;
 using System.Collections.Generic;
 
 namespace GameServer
 {
 	public partial class Team
 	{
-		/// <summary>Items in the bag: item id, count.</summary>
-		public Dictionary<uint, uint> Goods = new Dictionary<uint, uint>();
 		public uint Honor;
 		/// <summary>Diamonds recharged in all (the billing stand-in pays nothing, so this stays 0).</summary>
 		public uint TotalRecharge;
@@ -17,35 +16,11 @@ namespace GameServer
 		public uint PhyBuys, EnergyBuys, GoldBuys;
 		/// <summary>Unix time of the last free snack (DailyActivity01).</summary>
 		public uint SnackTime;
-		/// <summary>Equipment bought, one guid each.</summary>
-		public ulong NextEquipGuid;
-	}
-
-	public static partial class MsgId
-	{
-		public const ushort GC_ITEM_ADD_P = 412;
 	}
 
 	public partial class GameService
 	{
 		public const uint Diamond = 30001, Gold = 40001, Physical = 50001, Energy = 60001;
-		/// <summary>ItemBaseInfo.dat: 861 bytes a row, item id first, item type at byte 68.</summary>
-		private const int ItemRow = 861;
-
-		/// <summary>The type of an item of ItemBaseInfo.dat (10 equipment, 2 gift pack...), 1 when the
-		/// table lacks it.</summary>
-		private byte ItemType(uint itemId)
-		{
-			foreach (BodyReader row in tables.Rows("ItemBaseInfo.dat", ItemRow))
-			{
-				if (row.UInt32() == itemId)
-				{
-					row.Skip(64);
-					return row.Byte();
-				}
-			}
-			return 1;
-		}
 
 		/// <summary>How many of the goods the team holds.</summary>
 		private static uint Held(Team team, uint goodsId)
@@ -57,8 +32,12 @@ namespace GameServer
 				case Physical: return team.Phy;
 				case Energy: return team.Energy;
 			}
-			uint count;
-			return team.Goods.TryGetValue(goodsId, out count) ? count : 0;
+			uint count = 0;
+			foreach (ItemStack stack in team.ItemStacks)
+			{
+				count += stack.Id == goodsId ? stack.Num : 0;
+			}
+			return count;
 		}
 
 		/// <summary>Adds (or, with a negative count, takes) goods; items go to the bag and are pushed.
@@ -72,25 +51,22 @@ namespace GameServer
 				case Physical: team.Phy = (uint)(team.Phy + count); return;
 				case Energy: team.Energy = (uint)(team.Energy + count); return;
 			}
-			byte type = ItemType(goodsId);
-			if (type == 10 && count > 0)
+			if (count > 0)
 			{
-				// equipment: each piece its own guid
-				BodyWriter equip = new BodyWriter().Int32((int)count);
-				for (long i = 0; i < count; i++)
-				{
-					ulong guid = 0x4000000000000000UL + (ulong)team.Guid * 1000000UL + 500000UL + team.NextEquipGuid++;
-					equip.UInt64(guid).UInt32(goodsId).Byte(type).Byte(0).UInt32(1).UInt16(1).UInt32(0);
-				}
-				conn.Send(MsgId.GC_ITEM_ADD_P, equip.ToArray());
+				AddGoods(team, GoodsItem, goodsId, (uint)count, conn);
 				return;
 			}
-			uint total = (uint)(Held(team, goodsId) + count);
-			team.Goods[goodsId] = total;
-			// the bag takes the total of an item under one guid
-			ulong itemGuid = 0x4000000000000000UL + (ulong)team.Guid * 1000000UL + goodsId;
-			conn.Send(MsgId.GC_ITEM_ADD_P, new BodyWriter().Int32(1)
-				.UInt64(itemGuid).UInt32(goodsId).Byte(type).Byte(0).UInt32(total).UInt16(1).UInt32(0).ToArray());
+			for (long left = -count; left > 0; )
+			{
+				ItemStack stack = team.ItemStacks.Find(st => st.Id == goodsId);
+				if (stack == null)
+				{
+					return;
+				}
+				uint taken = (uint)Math.Min(left, stack.Num);
+				TakeGoods(conn, team, stack, taken);
+				left -= taken;
+			}
 		}
 
 		/// <summary>Goods written "type,id,count|type,id,count" (UnityHelp.GetGoodsListFromString).</summary>

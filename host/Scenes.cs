@@ -40,10 +40,15 @@ namespace Host
 		/// scene's script, its main button (UIMainPage, which reopens the main window) and the top bar
 		/// (UIPlayerInfo: team name, level, money; its labels are the prefab's references; its buttons,
 		/// NameAndLevel and the + buttons, answer to the screen showing). No code adds these two scripts,
-		/// so they are the scene's own.</summary>
+		/// so they are the scene's own. The root holds only this art (not a placeholder): a screen the
+		/// code looks for under it (BatchBuyGoodsUI asks for the three shops) is there only once opened.</summary>
 		static void BuildMainUI()
 		{
-			GameObject root = EngineLoop.NewPlaceholder("UI Root");
+			GameObject root = new GameObject("UI Root");
+			foreach (string part in new[] { "Camera", "MainBtn", "PlayerInfo" })
+			{
+				EngineLoop.NewPlaceholder(part).transform.parent = root.transform;
+			}
 			root.AddComponent<UIRoot>();
 			root.AddComponent<MainUIScence>();
 			root.transform.Find("MainBtn").gameObject.AddComponent<UIMainPage>();

@@ -11,8 +11,9 @@ namespace Host
 {
 	public static class UiTree
 	{
-		/// <summary>The object at "Root/Child/Grandchild", or null. Active objects win over inactive
-		/// ones of the same name; below a placeholder a missing child is made.</summary>
+		/// <summary>The object at "Root/Child/Grandchild", or null ("Child#2": the second child of that
+		/// name). Active objects win over inactive ones of the same name; below a placeholder a missing
+		/// child is made.</summary>
 		public static GameObject Find(string path)
 		{
 			string[] names = path.Trim('/').Split('/');
@@ -28,10 +29,24 @@ namespace Host
 			{
 				GameObject next = null;
 				Transform parent = found.transform;
+				// "Name#n": the n-th child of that name (from 1), for lists of copies of one prefab
+				int hash = names[i].LastIndexOf('#');
+				int nth = 0;
+				if (hash > 0 && int.TryParse(names[i].Substring(hash + 1), out nth))
+				{
+					names[i] = names[i].Substring(0, hash);
+				}
 				for (int c = 0; c < parent.childCount; c++)
 				{
 					GameObject child = parent.GetChild(c).gameObject;
-					if (child.name == names[i] && (next == null || (!next.activeSelf && child.activeSelf)))
+					if (child.name == names[i] && nth > 0)
+					{
+						if (--nth == 0)
+						{
+							next = child;
+						}
+					}
+					else if (child.name == names[i] && (next == null || (!next.activeSelf && child.activeSelf)))
 					{
 						next = child;
 					}
@@ -103,9 +118,12 @@ namespace Host
 				}
 			}
 
+			// a list row's button that the code gives its row (SetContainerObj) sends the row, as the row
+			// prefabs set it; so does a button whose screen answers it with the object
+			FieldInfo container = typeof(UIButtonControl).GetField("containerObj", BindingFlags.Instance | BindingFlags.NonPublic);
 			foreach (UIButtonControl control in go.GetComponents<UIButtonControl>())
 			{
-				if (control.uiRootControl != null && SendsObject(control.uiRootControl, go))
+				if (control.uiRootControl != null && (container.GetValue(control) != null || SendsObject(control.uiRootControl, go)))
 				{
 					control.bSendObject = true;
 				}
@@ -206,10 +224,18 @@ namespace Host
 			return showing;
 		}
 
-		/// <summary>Fills the object's input with the text. Returns what stopped it, or null.</summary>
+		/// <summary>Fills the object's input with the text (or, on a label that a screen reads as typed text, the label).
+		/// Returns what stopped it, or null.</summary>
 		public static string Type(GameObject go, string text)
 		{
 			UIInput[] inputs = go.GetComponents<UIInput>();
+			UILabel[] labels = go.GetComponents<UILabel>();
+			if (inputs.Length == 0 && labels.Length > 0)
+			{
+				// the label of an input that the screen reads directly
+				labels[0].text = text;
+				return null;
+			}
 			UIInput input = inputs.Length > 0 ? inputs[0] : go.GetComponent<UIInput>();
 			if (input == null)
 			{

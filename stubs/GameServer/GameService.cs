@@ -130,11 +130,12 @@ namespace GameServer
 				}
 				else
 				{
-					Team team = new Team { Guid = state.NewTeamGuid(), Name = teamName, RoleId = roleId, Level = settings.TeamLevel };
+					Team team = new Team { Guid = state.NewTeamGuid(), Name = teamName, RoleId = roleId, Level = settings.TeamLevel, Diamond = settings.TeamDiamonds };
 					for (short pos = 1; pos <= 5; pos++)
 					{
 						team.Players.Add(new Player { Guid = (ulong)(team.Guid * 10 + pos), ModelId = (uint)(1000 + pos), Position = pos });
 					}
+					OnTeamCreated(team);
 					conn.Account.Team = team;
 					code = CreateOk;
 				}
@@ -155,6 +156,9 @@ namespace GameServer
 			uint now = (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			conn.Send(MsgId.GC_CHARACTER_LOGIN_RESP, new BodyWriter().Int32(0).UInt64((ulong)team.Guid).UInt32(now).ToArray());
 			RoleData.Send(conn, team);
+			OnTeamDataSent(conn, team);
+			SendRewardState(conn, team);
+			OnTeamEntered(conn, team);
 		}
 	}
 }

@@ -1,8 +1,10 @@
 // Plain stand-in for the account and game servers: the console program. It starts the stand-in
-// with the options given and runs until it is stopped (Ctrl+C or a kill).
+// with the options given and runs until it is stopped (Ctrl+C or a kill). It reads lines on its
+// standard input while it runs: `drop` closes the game connections (the client reconnects by itself).
 //
 //   dotnet run --project stubs/GameServer -- [--account-port N] [--game-port N] [--http-port N]
-//        [--assets DIR] [--patch N] [--team-level N] [--verbose]
+//        [--assets DIR] [--patch N] [--team-level N] [--diamonds N] [--news TEXT] [--broadcast TEXT]
+//        [--verbose]
 using System;
 using System.Threading;
 
@@ -23,6 +25,9 @@ namespace GameServer
 					case "--assets": settings.AssetsDir = args[++i]; break;
 					case "--patch": settings.ResourcePatch = int.Parse(args[++i]); break;
 					case "--team-level": settings.TeamLevel = byte.Parse(args[++i]); break;
+					case "--diamonds": settings.TeamDiamonds = uint.Parse(args[++i]); break;
+					case "--news": settings.News = args[++i]; break;
+					case "--broadcast": settings.Broadcast = args[++i]; break;
 					case "--verbose": settings.Verbose = true; break;
 					default:
 						Console.Error.WriteLine("unknown option " + args[i]);
@@ -47,6 +52,19 @@ namespace GameServer
 
 			ManualResetEvent stop = new ManualResetEvent(false);
 			Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stop.Set(); };
+			Thread input = new Thread(() =>
+			{
+				string line;
+				while ((line = Console.ReadLine()) != null)
+				{
+					if (line.Trim() == "drop")
+					{
+						Console.WriteLine("dropped " + server.DropGameConnections() + " game connection(s)");
+					}
+				}
+			});
+			input.IsBackground = true;
+			input.Start();
 			stop.WaitOne();
 			server.Stop();
 			return 0;

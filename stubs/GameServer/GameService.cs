@@ -133,8 +133,9 @@ namespace GameServer
 					Team team = new Team { Guid = state.NewTeamGuid(), Name = teamName, RoleId = roleId, Level = settings.TeamLevel };
 					for (short pos = 1; pos <= 5; pos++)
 					{
-						team.Players.Add(new Player { Guid = (ulong)(team.Guid * 10 + pos), ModelId = (uint)pos, Position = pos });
+						team.Players.Add(new Player { Guid = (ulong)(team.Guid * 10 + pos), ModelId = 1000 + (uint)pos, Position = pos });
 					}
+					GiveNewTeamGoods(team);
 					conn.Account.Team = team;
 					code = CreateOk;
 				}
@@ -155,6 +156,7 @@ namespace GameServer
 			uint now = (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			conn.Send(MsgId.GC_CHARACTER_LOGIN_RESP, new BodyWriter().Int32(0).UInt64((ulong)team.Guid).UInt32(now).ToArray());
 			RoleData.Send(conn, team);
+			SendTeamJobsState(conn, team);
 		}
 	}
 }

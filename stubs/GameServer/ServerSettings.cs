@@ -2,6 +2,7 @@
 // Every value can be set on the command line (see Program.cs); the defaults fit
 // StreamingAssets/GlobalSetting.xml of this repository.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace GameServer
@@ -30,6 +31,10 @@ namespace GameServer
 
 		/// <summary>The level of a team created from now on (the level gates of 10 and 20).</summary>
 		public byte TeamLevel = 1;
+
+		/// <summary>The gift codes the game server takes (SystemSettingUI's exchange), each once a
+		/// team: code (upper case), gift id of GiftRewardInfo.dat.</summary>
+		public Dictionary<string, uint> GiftCodes = new Dictionary<string, uint> { { "WELCOME", 30006 }, { "FANCLUB", 30007 } };
 
 		/// <summary>When set, each frame in and out is written to the console.</summary>
 		public bool Verbose;

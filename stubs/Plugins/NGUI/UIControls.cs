@@ -40,7 +40,17 @@ public class UIInput : MonoBehaviour
 
 	string mValue = "";
 
-	public string value { get { return mValue; } set { mValue = value ?? ""; } }
+	// As NGUI's input, the text shows in its label (the first label below it, where the prefab names none).
+	public string value
+	{
+		get { return mValue; }
+		set
+		{
+			mValue = value ?? "";
+			UILabel[] labels = GetComponentsInChildren<UILabel>(true);
+			if (labels.Length > 0) labels[0].text = mValue;
+		}
+	}
 
 	// The input that has the keyboard focus, at most one at a time.
 	public bool isSelected

@@ -120,6 +120,14 @@ namespace Host
 			{
 				if (control.uiRootControl != null)
 				{
+					// a list row's button passes its object up, as its prefab sets it (bSendObject),
+					// to a screen that only takes clicks with the object (CommonList)
+					Type target = control.uiRootControl.GetType();
+					if (!control.bSendObject && target.GetMethod("ButtonClick", new Type[] { typeof(string) }).DeclaringType == typeof(UIRootControl)
+						&& target.GetMethod("ButtonClick", new Type[] { typeof(string), typeof(GameObject) }).DeclaringType != typeof(UIRootControl))
+					{
+						control.uiRootControl.ButtonClick(go.name, go);
+					}
 					return null;
 				}
 			}

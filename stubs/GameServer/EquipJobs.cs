@@ -406,6 +406,11 @@ namespace GameServer
 		[Handles(MsgId.CG_DEC_SCRAP_P)]
 		private void OnResolveEquip(Connection conn, BodyReader reader)
 		{
+			if (reader.Copy().Byte() == 1)
+			{
+				OnResolve(conn, reader);
+				return;
+			}
 			Team team = conn.Account.Team;
 			byte type = reader.Byte();
 			int n = reader.Int32();
@@ -433,12 +438,17 @@ namespace GameServer
 			conn.Send(MsgId.GC_DEC_SCRAP_P, w.ToArray());
 		}
 
-		/// <summary>Body: byte 2 (equipment chips), int64 chip stack. FragmentCompoundInfo.dat names the
+		/// <summary>Body: byte 2 (equipment chips; 1, player chips, goes to PlayerJobs.OnComposeChips), int64 chip stack. FragmentCompoundInfo.dat names the
 		/// piece, the chips and the gold. The chips go (517), the piece comes (412), then the money.
 		/// Reply: int32 0, byte 2, int64 new piece, int32 its id; or int32 14012 (chips short) / 12.</summary>
 		[Handles(MsgId.CG_COM_SCRAP_P)]
 		private void OnCompoundChips(Connection conn, BodyReader reader)
 		{
+			if (reader.Copy().Byte() == 1)
+			{
+				OnComposeChips(conn, reader);
+				return;
+			}
 			Team team = conn.Account.Team;
 			byte type = reader.Byte();
 			long guid = reader.Int64();

@@ -136,6 +136,7 @@ namespace GameServer
 						team.Players.Add(new Player { Guid = (ulong)(team.Guid * 10 + pos), ModelId = (uint)(1000 + pos), Position = pos });
 					}
 					OnTeamCreated(team);
+					GiveNewTeamGoods(team);
 					conn.Account.Team = team;
 					code = CreateOk;
 				}
@@ -159,6 +160,7 @@ namespace GameServer
 			OnTeamDataSent(conn, team);
 			SendRewardState(conn, team);
 			OnTeamEntered(conn, team);
+			SendTeamJobsState(conn, team);
 		}
 	}
 }

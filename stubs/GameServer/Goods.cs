@@ -96,8 +96,8 @@ namespace GameServer
 		/// energy, speed-up cards.</summary>
 		private static void SendMoney(Connection conn, Team team)
 		{
-			conn.Send(MsgId.nGC_PLAYER_MONEYINFO_P, new BodyWriter().UInt32(team.Money).UInt32(team.Diamond)
-				.UInt32(team.Honor).UInt32(0).UInt32(0).UInt32(team.Phy).UInt32(team.Energy).UInt32(0).ToArray());
+			conn.Send(MsgId.nGC_PLAYER_MONEYINFO_P, new BodyWriter().UInt32(team.Money).UInt32(team.Diamond).UInt32(team.Honor)
+				.UInt32(team.Soul).UInt32(team.EvolveStones).UInt32(team.Phy).UInt32(team.Energy).UInt32(team.AccelerateCards).ToArray());
 		}
 
 		/// <summary>The goods of a gift of GiftRewardInfo.dat (123 bytes a row: uint32 id, char[64]

@@ -63,8 +63,7 @@ namespace GameServer
 		/// <summary>The money push (80) that the top bar reads after a change.</summary>
 		private static void MatchSendMoney(Connection conn, Team team)
 		{
-			conn.Send(MsgId.nGC_PLAYER_MONEYINFO_P, new BodyWriter().UInt32(team.Money).UInt32(team.Diamond)
-				.UInt32(team.MatchHonor).UInt32(0).UInt32(0).UInt32(team.Phy).UInt32(team.Energy).UInt32(0).ToArray());
+			SendMoney(conn, team);
 		}
 
 		/// <summary>Players the team gained (push 497): int32 count, 53-byte player records.</summary>
@@ -205,13 +204,12 @@ namespace GameServer
 		{
 			team.Money += (uint)Math.Max(0, money);
 			team.Exp += (uint)Math.Max(0, exp);
-			team.MatchHonor += (uint)Math.Max(0, honor);
+			team.Honor += (uint)Math.Max(0, honor);
 		}
 	}
 
 	public partial class Team
 	{
-		public uint MatchHonor;
 		/// <summary>How many matches the team has played (the seed of the next one).</summary>
 		public int MatchCount;
 		private ulong matchPlayerCounter;

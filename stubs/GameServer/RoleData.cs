@@ -22,7 +22,7 @@ namespace GameServer
 
 			// money: uint32 money, diamond, honor, soul, evolve, phy, energy, speed-up cards
 			conn.Send(MsgId.nGC_PLAYER_MONEYINFO_P, new BodyWriter().UInt32(team.Money).UInt32(team.Diamond)
-				.UInt32(team.Honor).UInt32(0).UInt32(0).UInt32(team.Phy).UInt32(team.Energy).UInt32(0).ToArray());
+				.UInt32(team.Honor).UInt32(team.Soul).UInt32(team.EvolveStones).UInt32(team.Phy).UInt32(team.Energy).UInt32(team.AccelerateCards).ToArray());
 
 			// starting five: int32 count, count x (int16 position, player)
 			BodyWriter starters = new BodyWriter();

@@ -2,6 +2,7 @@
 // Every value can be set on the command line (see Program.cs); the defaults fit
 // StreamingAssets/GlobalSetting.xml of this repository.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace GameServer
@@ -37,6 +38,9 @@ namespace GameServer
 		public string NewsTitle = "News";
 		public string News = "Welcome to the stand-in server.";
 		public string Broadcast = "The stand-in server is up.";
+		/// <summary>The gift codes the game server takes (SystemSettingUI's exchange), each once a
+		/// team: code (upper case), gift id of GiftRewardInfo.dat.</summary>
+		public Dictionary<string, uint> GiftCodes = new Dictionary<string, uint> { { "WELCOME", 30006 }, { "FANCLUB", 30007 } };
 
 		/// <summary>When set, each frame in and out is written to the console.</summary>
 		public bool Verbose;

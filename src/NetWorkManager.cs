@@ -606,7 +606,14 @@ public class NetWorkManager
         }
         // The next read is posted only after parsing finishes. So only one receive is outstanding
         // at a time, and ParseBuf2 is never touched by two callbacks at once.
-        gameSocket.BeginReceive(GameReadPacket, 0, GameReadPacket.Length, 0, new AsyncCallback(ReceiveGameServerCallBack), GameReadPacket);
+        try
+        {
+            gameSocket.BeginReceive(GameReadPacket, 0, GameReadPacket.Length, 0, new AsyncCallback(ReceiveGameServerCallBack), GameReadPacket);
+        }
+        catch (ObjectDisposedException)
+        {
+            // 连接已被本端关闭,不再侦听
+        }
 
     }
 
@@ -660,7 +667,14 @@ public class NetWorkManager
             return;
         }
         //开始下一轮数据侦听
-        globalSocket.BeginReceive(GlobalReadPacket, 0, GlobalReadPacket.Length, 0, new AsyncCallback(ReceiveGlobalServerCallBack), GlobalReadPacket);
+        try
+        {
+            globalSocket.BeginReceive(GlobalReadPacket, 0, GlobalReadPacket.Length, 0, new AsyncCallback(ReceiveGlobalServerCallBack), GlobalReadPacket);
+        }
+        catch (ObjectDisposedException)
+        {
+            // 连接已被本端关闭,不再侦听
+        }
     }
 
     /// <summary>

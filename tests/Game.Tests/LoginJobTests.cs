@@ -10,6 +10,7 @@ using Xunit;
 // the server stand-in started here: resource path and version, a new account, the refusal of the
 // same name, the login with its server list, the game server, the team creation and the character
 // login up to the data the main window needs.
+[Collection("engine")]
 public class LoginJobTests : IDisposable
 {
 	private readonly StandInServer server;
@@ -24,6 +25,18 @@ public class LoginJobTests : IDisposable
 			?? ServerSettings.FindAssetsDir(Path.GetDirectoryName(SourceFile()));
 		server = new StandInServer(settings);
 		server.Start();
+
+		// the game's document folder with the shipped tables, which the pushes after the login read
+		string data = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		UnityEngine.Application.SetPaths(settings.AssetsDir, data);
+		define.InitDataPath();
+		string files = define.GetLocalDocumentDirAssetsPath() + "file/";
+		Directory.CreateDirectory(files);
+		foreach (string table in Directory.GetFiles(Path.Combine(settings.AssetsDir, "file")))
+		{
+			File.Copy(table, files + Path.GetFileName(table));
+		}
+		StandardDataScript.GetInstance().ClearConfigFileNameList();
 
 		GlobalSetting.server_ip_address = "127.0.0.1";
 		GlobalSetting.server_port = settings.AccountPort;

@@ -192,7 +192,7 @@ namespace Host
 		{
 			foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
 			{
-				if (script.GetType().Assembly == typeof(UIRootControl).Assembly && !(script is UIButtonControl) && !(script is UIRootControl))
+				if (script.GetType().Assembly == typeof(UIRootControl).Assembly && !(script is UIButtonControl) && !(script is UIRootControl && Answers((UIRootControl)script)))
 				{
 					return true;
 				}
@@ -200,13 +200,23 @@ namespace Host
 			return false;
 		}
 
+		/// <summary>Whether a screen script answers ButtonClick (by name, or by name and object).</summary>
+		static bool Answers(UIRootControl screen)
+		{
+			Type type = screen.GetType();
+			return type.GetMethod("ButtonClick", new Type[] { typeof(string) }).DeclaringType != typeof(UIRootControl)
+				|| type.GetMethod("ButtonClick", new Type[] { typeof(string), typeof(GameObject) }).DeclaringType != typeof(UIRootControl);
+		}
+
+		/// <summary>The nearest enabled screen script above the object that answers clicks: a list row's
+		/// script that answers none (ClubApplyItem) leaves its buttons to the screen above, as its prefab wires them.</summary>
 		static UIRootControl NearestScreen(GameObject go)
 		{
 			for (Transform t = go.transform; t != null; t = t.parent)
 			{
 				foreach (UIRootControl screen in t.gameObject.GetComponents<UIRootControl>())
 				{
-					if (screen.enabled)
+					if (screen.enabled && Answers(screen))
 					{
 						return screen;
 					}

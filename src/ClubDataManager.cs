@@ -323,6 +323,9 @@ public class ClubDataManager  {
                 if (info.my_status == 2)
                 {
                     myClubInfo = info;
+                    // the club's level and construction, which the club screens read from RoleManager
+                    RoleManager.getInstance().MyClubLv = info.club_level;
+                    RoleManager.getInstance().MyClubCurConstruction = info.club_contribution_exp;
                     return info;
                 }
             }

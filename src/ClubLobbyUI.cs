@@ -151,6 +151,10 @@ public class ClubLobbyUI : UIRootControl
                 // the id the manager stored.
                 club_donate_info clubDonateInfoByDonateId = StandardDataScript.GetInstance().GetClubDonateInfoByDonateId(this.clubDataManager.curDonateId);
                 UnityHelp.ShowNoteUIByErrorID(this, (short)2283, new string[] { clubDonateInfoByDonateId.supplied_contribution.ToString(), clubDonateInfoByDonateId.supplied_construction.ToString() }, null, 2f, true, false);
+                // the contribution and construction the note tells of reach the left panel
+                RoleManager.getInstance().MyClubContribution += clubDonateInfoByDonateId.supplied_contribution;
+                RoleManager.getInstance().MyClubCurConstruction += clubDonateInfoByDonateId.supplied_construction;
+                this.UpdateLeftPanelInfo();
             }
         }
         if (RoleManager.getInstance().isRefreshPlayerInfo)

@@ -158,7 +158,8 @@ public class ClubMainUI : UIRootControl
                 {
                     // Dissolving or leaving returns to the main window and closes the hub, since
                     // the player no longer has a club to show.
-                    UnityHelp.ShowNoteUIByErrorID(this, (short)2255, new string[] { this.clubDataManager.GetClubInfoByClubGUID(this.clubDataManager.clubBaseOperationResult.clubGUID).club_name }, null, 2f, true, false);
+                    // the reply's club name: the dissolved club has already left the club list
+                    UnityHelp.ShowNoteUIByErrorID(this, (short)2255, new string[] { this.clubDataManager.clubBaseOperationResult.clubName }, null, 2f, true, false);
                     this.commonDataManager.OpenFunctionUI("MainWindowUI", null, null, null, null, null);
                     this.Hide();
                 }

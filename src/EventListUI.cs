@@ -153,7 +153,9 @@ public class EventListUI : UIRootControl
             }
             _dataManager.CloseBlocklayer();
         }
-        if(EventManager.GetInstance().getFriendEventList) {
+        // The lists wait for the row prefab as the markers do: a reply that comes before its bundle
+        // has loaded is shown once it has.
+        if(EventManager.GetInstance().getFriendEventList && isLoadPrefabsFinished) {
             EventManager.GetInstance().getFriendEventList = false;
             AddGridListItem(EVENT_TYPE.FRIEND_EVENT);
         }
@@ -162,7 +164,7 @@ public class EventListUI : UIRootControl
             UnityHelp.ShowNoteUIByErrorID(this, 10022, null, transform);
             _dataManager.CloseBlocklayer();
         }
-        if(EventManager.GetInstance().getSystemEventList) {
+        if(EventManager.GetInstance().getSystemEventList && isLoadPrefabsFinished) {
             EventManager.GetInstance().getSystemEventList = false;
             AddGridListItem(EVENT_TYPE.SYSTEM_ENENT);
         }

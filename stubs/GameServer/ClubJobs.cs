@@ -16,6 +16,10 @@ namespace GameServer
 		public const ushort GC_GROUP_MEMBER_LIST_P = 279;
 		public const ushort CG_GROUP_DONATE_P = 281;
 		public const ushort GC_GROUP_DONATE_P = 282;
+		public const ushort CG_GROUP_DONE_CHAPTER_P = 287;
+		public const ushort GC_GROUP_DONE_CHAPTER_P = 288;
+		public const ushort CG_GROUP_NEXT_CHAPTER_P = 290;
+		public const ushort GC_GROUP_NEXT_CHAPTER_P = 291;
 	}
 
 	/// <summary>A club: its leader, members (first is the leader), applicants, level and construction points.</summary>
@@ -28,6 +32,9 @@ namespace GameServer
 		public List<long> Members = new List<long>();
 		public List<long> Applicants = new List<long>();
 		public Dictionary<long, uint> Contribution = new Dictionary<long, uint>();
+		/// <summary>The legend mission the leader chose (guildlegendinfo.dat id; 0 none yet) and the last passed.</summary>
+		public ushort LegendMission;
+		public ushort LegendPassed;
 	}
 
 	public partial class GameService
@@ -38,6 +45,246 @@ namespace GameServer
 		private static Club ClubOf(Team team)
 		{
 			return clubs.Find(c => c.Members.Contains(team.Guid));
+		}
+
+		// operation flags (ClubDataManager.ClubOperationFlag)
+		const byte OpCreate = 1, OpApply = 2, OpAgree = 3, OpReject = 4, OpFire = 5, OpChangeLeader = 6, OpDissolve = 7,
+			OpLeave = 8, OpCancelApply = 9;
+		// refusals, by the texts the screens show: 2238 no such club, 2314 join a club first, 2227 enter a
+		// club name, 11 not enough diamonds, 82 not enough gold
+		const uint NoClub = 2238, NotMember = 2314, NoName = 2227;
+
+		private static Club FindClub(ulong guid)
+		{
+			return clubs.Find(c => c.Guid == guid);
+		}
+
+		/// <summary>79 bytes: byte my status (1 applied, 2 member), uint64 club, char[30] name, uint64 leader,
+		/// char[20] leader name, uint16 level, uint16 members, uint32 strength, uint32 construction.</summary>
+		private static void WriteClub(BodyWriter w, Club c, Team team)
+		{
+			Team leader = FindTeam(c.Members[0]);
+			uint strength = 0;
+			foreach (long m in c.Members)
+			{
+				Team t = FindTeam(m);
+				if (t != null) strength += t.Strength;
+			}
+			byte status = (byte)(c.Members.Contains(team.Guid) ? 2 : c.Applicants.Contains(team.Guid) ? 1 : 0);
+			w.Byte(status).UInt64(c.Guid).Fixed(c.Name, 30).Int64(leader.Guid).Fixed(leader.Name, 20).UInt16(c.Level)
+				.UInt16((ushort)c.Members.Count).UInt32(strength).UInt32(c.Exp);
+		}
+
+		/// <summary>Body: byte type (1 the list, 3 by name), uint64 team, char[30] name. Reply: uint16 count,
+		/// count x club (79 bytes).</summary>
+		[Handles(MsgId.CG_GROUP_LIST_P)]
+		private void OnClubList(Connection conn, BodyReader reader)
+		{
+			Team team = conn.Account.Team;
+			byte type = reader.Byte();
+			reader.Skip(8);
+			string name = reader.Fixed(30);
+			List<Club> found = clubs.FindAll(c => type != 3 || c.Name == name);
+			BodyWriter w = new BodyWriter().UInt16((ushort)found.Count);
+			foreach (Club c in found) WriteClub(w, c, team);
+			conn.Send(MsgId.GC_GROUP_LIST_P, w.ToArray());
+		}
+
+		/// <summary>Body: byte flag, uint64 team, uint64 club, char[30] name, uint64 other team. Reply: byte flag,
+		/// uint32 error; on 0 uint64 team, uint64 club, char[30] club name, uint64 other team. Creating costs the
+		/// diamonds of parameter 6001; the leader agrees, refuses, fires or hands over; a leader leaving
+		/// dissolves the club.</summary>
+		[Handles(MsgId.CG_GROUP_OPERATION_P)]
+		private void OnClubOperation(Connection conn, BodyReader reader)
+		{
+			Team team = conn.Account.Team;
+			byte flag = reader.Byte();
+			reader.Skip(8);
+			ulong clubGuid = reader.UInt64();
+			string name = reader.Fixed(30);
+			long other = reader.Int64();
+			Club mine = ClubOf(team);
+			Club club = flag == OpCreate ? null : (mine ?? FindClub(clubGuid));
+			bool leader = mine != null && mine.Members[0] == team.Guid;
+			uint error = 0;
+			switch (flag)
+			{
+				case OpCreate:
+					uint cost = Parameter(6001);
+					if (mine != null) error = 2238;
+					else if (name.Trim().Length == 0) error = NoName;
+					else if (team.Diamond < cost) error = 11;
+					else
+					{
+						GiveGoods(conn, team, Diamond, -(long)cost);
+						SendMoney(conn, team);
+						club = new Club { Guid = nextClubGuid++, Name = name };
+						club.Members.Add(team.Guid);
+						clubs.Add(club);
+						foreach (Club c in clubs) c.Applicants.Remove(team.Guid);
+					}
+					break;
+				case OpApply:
+				case OpCancelApply:
+					club = FindClub(clubGuid);
+					if (club == null) error = NoClub;
+					else if (mine != null) error = 2238;
+					else if (flag == OpApply && !club.Applicants.Contains(team.Guid)) club.Applicants.Add(team.Guid);
+					else if (flag == OpCancelApply) club.Applicants.Remove(team.Guid);
+					break;
+				case OpAgree:
+				case OpReject:
+					if (!leader || !mine.Applicants.Contains(other)) error = NotMember;
+					else
+					{
+						mine.Applicants.Remove(other);
+						Team joined = FindTeam(other);
+						if (flag == OpAgree && joined != null && ClubOf(joined) == null)
+						{
+							mine.Members.Add(other);
+							foreach (Club c in clubs) c.Applicants.Remove(other);
+						}
+					}
+					break;
+				case OpFire:
+				case OpChangeLeader:
+					if (!leader || other == team.Guid || !mine.Members.Contains(other)) error = NotMember;
+					else if (flag == OpFire) mine.Members.Remove(other);
+					else
+					{
+						mine.Members.Remove(other);
+						mine.Members.Insert(0, other);
+					}
+					break;
+				case OpDissolve:
+				case OpLeave:
+					if (mine == null || (flag == OpDissolve && !leader)) error = NotMember;
+					else if (flag == OpDissolve || (leader && mine.Members.Count == 1)) clubs.Remove(mine);
+					else
+					{
+						mine.Members.Remove(team.Guid);
+						mine.Contribution.Remove(team.Guid);
+					}
+					break;
+				default:
+					error = NotMember;
+					break;
+			}
+			BodyWriter w = new BodyWriter().Byte(flag).UInt32(error);
+			if (error == 0)
+			{
+				w.Int64(team.Guid).UInt64(club == null ? 0 : club.Guid).Fixed(club == null ? name : club.Name, 30).Int64(other);
+			}
+			conn.Send(MsgId.GC_GROUP_OPERATION_P, w.ToArray());
+		}
+
+		/// <summary>Body: byte type (1 members, 2 applicants), uint64 club. Reply: byte type, uint64 club, uint16
+		/// count, count x (uint64 team, char[20] name, uint16 level, uint16 vip, uint32 strength, then for members
+		/// uint32 score, uint32 contribution, uint32 offline time, for applicants uint32 apply time; byte online).</summary>
+		[Handles(MsgId.CG_GROUP_MEMBER_LIST_P)]
+		private void OnClubMembers(Connection conn, BodyReader reader)
+		{
+			byte type = reader.Byte();
+			ulong guid = reader.UInt64();
+			Club club = FindClub(guid);
+			List<long> list = club == null ? new List<long>() : type == 1 ? club.Members : club.Applicants;
+			BodyWriter w = new BodyWriter().Byte(type).UInt64(guid).UInt16((ushort)list.Count);
+			foreach (long m in list)
+			{
+				Team t = FindTeam(m);
+				w.Int64(t.Guid).Fixed(t.Name, 20).UInt16(t.Level).UInt16(t.VipLevel).UInt32(t.Strength);
+				if (type == 1)
+				{
+					uint given;
+					club.Contribution.TryGetValue(m, out given);
+					w.UInt32(0).UInt32(given).UInt32(0);
+				}
+				else
+				{
+					w.UInt32((uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+				}
+				w.Byte((byte)(Online(t) != null ? 1 : 0));
+			}
+			conn.Send(MsgId.GC_GROUP_MEMBER_LIST_P, w.ToArray());
+		}
+
+		/// <summary>Body: uint64 club, uint32 donation (guiddonateinfo.dat, 84 bytes a row: uint32 id, char[60]
+		/// name, uint32 diamonds, gold, construction, contribution, daily limit). The team pays, the club gains
+		/// the construction (levelling up by guildlvupinfo.dat) and the team the contribution. Reply: uint32 error
+		/// (0, 11 diamonds, 82 gold, 2314 not a member); on 0 uint64 team, uint32 donation.</summary>
+		[Handles(MsgId.CG_GROUP_DONATE_P)]
+		private void OnClubDonate(Connection conn, BodyReader reader)
+		{
+			Team team = conn.Account.Team;
+			reader.Skip(8);
+			uint id = reader.UInt32();
+			Club club = ClubOf(team);
+			BodyReader row = tables.Rows("guiddonateinfo.dat", 84).Find(r => r.Copy().UInt32() == id);
+			uint error = 0, diamonds = 0, gold = 0, construction = 0, contribution = 0;
+			if (row != null)
+			{
+				row.Skip(64);
+				diamonds = row.UInt32();
+				gold = row.UInt32();
+				construction = row.UInt32();
+				contribution = row.UInt32();
+			}
+			if (club == null || row == null) error = NotMember;
+			else if (team.Diamond < diamonds) error = 11;
+			else if (team.Money < gold) error = 82;
+			if (error == 0)
+			{
+				GiveGoods(conn, team, Diamond, -(long)diamonds);
+				GiveGoods(conn, team, Gold, -(long)gold);
+				uint given;
+				club.Contribution.TryGetValue(team.Guid, out given);
+				club.Contribution[team.Guid] = given + contribution;
+				club.Exp += construction;
+				foreach (BodyReader lv in tables.Rows("guildlvupinfo.dat", 275))
+				{
+					uint level = lv.UInt32(), need = lv.UInt32();
+					if (level == club.Level && club.Exp >= need && need > 0)
+					{
+						club.Exp -= need;
+						club.Level++;
+					}
+				}
+			}
+			BodyWriter w = new BodyWriter().UInt32(error);
+			if (error == 0) w.Int64(team.Guid).UInt32(id);
+			conn.Send(MsgId.GC_GROUP_DONATE_P, w.ToArray());
+			// after the reply: the money push refreshes the lobby, which then shows the donation
+			if (error == 0) SendMoney(conn, team);
+		}
+
+		// ---------------- 31. club legend ----------------
+
+		/// <summary>No body. Reply: uint16 last passed mission, uint16 chosen mission, uint16 next mission.</summary>
+		[Handles(MsgId.CG_GROUP_DONE_CHAPTER_P)]
+		private void OnLegendInfo(Connection conn, BodyReader reader)
+		{
+			Club club = ClubOf(conn.Account.Team);
+			ushort passed = club == null ? (ushort)0 : club.LegendPassed, chosen = club == null ? (ushort)0 : club.LegendMission;
+			conn.Send(MsgId.GC_GROUP_DONE_CHAPTER_P, new BodyWriter().UInt16(passed).UInt16(chosen).UInt16(chosen).ToArray());
+		}
+
+		/// <summary>Body: uint64 club, uint32 mission (guildlegendinfo.dat). The leader chooses the mission the
+		/// club plays. Reply: uint32 error (0, 2314 not the leader or no such mission); on 0 uint16 mission.</summary>
+		[Handles(MsgId.CG_GROUP_NEXT_CHAPTER_P)]
+		private void OnLegendNext(Connection conn, BodyReader reader)
+		{
+			Team team = conn.Account.Team;
+			reader.Skip(8);
+			uint mission = reader.UInt32();
+			Club club = ClubOf(team);
+			bool known = tables.Rows("guildlegendinfo.dat", 855).Exists(r => r.UInt16() == mission);
+			if (club == null || club.Members[0] != team.Guid || !known)
+			{
+				conn.Send(MsgId.GC_GROUP_NEXT_CHAPTER_P, new BodyWriter().UInt32(NotMember).ToArray());
+				return;
+			}
+			club.LegendMission = (ushort)mission;
+			conn.Send(MsgId.GC_GROUP_NEXT_CHAPTER_P, new BodyWriter().UInt32(0).UInt16((ushort)mission).ToArray());
 		}
 	}
 }

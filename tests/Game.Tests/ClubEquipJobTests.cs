@@ -18,10 +18,10 @@ public class ClubEquipClubTests
 		return ClubDataManager.GetInstance();
 	}
 
-	internal static Body Club(Body b, int status, long guid, string name, int level, int members, uint strength)
+	internal static Body Club(Body b, int status, long guid, string name, int level, int members, uint strength, uint construction = 0)
 	{
 		return b.I8(status).I64(guid).Text(name, 30).I64(guid + 1000).Text("boss" + guid, 20)
-			.I16(level).I16(members).U32(strength).U32(0);
+			.I16(level).I16(members).U32(strength).U32(construction);
 	}
 
 	internal static byte[] Operation(ClubDataManager.ClubOperationFlag flag, long player, long club, string name, long other)
@@ -39,7 +39,7 @@ public class ClubEquipClubTests
 	{
 		Body b = new Body().I16(3);
 		Club(b, 0, 21, "Eagles", 3, 10, 900);
-		Club(b, ownStatus, 22, "Mine", 2, 5, 400);
+		Club(b, ownStatus, 22, "Mine", 2, 5, 400, 150);
 		Club(b, 0, 23, "Owls", 1, 3, 100);
 		wire.Reply((int)GLOBAL_OPCODE.GC_GROUP_LIST_P, b.ToArray());
 	}
@@ -376,14 +376,53 @@ public class ClubEquipClubTests
 	}
 
 	[Fact]
+	public void DissolvingFromTheClubHomeNamesTheClubInItsNote()
+	{
+		using (new ClubEquipTables())
+		using (Wire wire = new Wire())
+		{
+			// the shipped texts
+			File.Copy(Path.Combine(GameServer.ServerSettings.FindAssetsDir(AppContext.BaseDirectory), "file", "TipsOverallInfo.dat"),
+				define.GetLocalDocumentDirAssetsPath() + "file/TipsOverallInfo.dat", true);
+			StandardDataScript.GetInstance().ClearConfigFileNameList();
+			ClubDataManager club = FreshClub();
+			DataManager dm = ClubEquipEquipmentTests.SceneManager();
+			if (!AssetsManager.GetInstance().IsExistUIObjectAsset("NoteUI"))
+			{
+				dm.StartCoroutine(AssetsManager.LoadAssetBundle("NoteUI", "sceneUI/Common/NoteUI.unity3d", true));
+			}
+			EngineLoop.Run(3);
+			ListWithOwnClub(wire);
+			GameObject root = new GameObject("UI Root");
+			root.AddComponent<UIRoot>();
+			GameObject screen = EngineLoop.NewPlaceholder("ClubMainUI");
+			screen.transform.parent = root.transform;
+			try
+			{
+				screen.AddComponent<ClubMainUI>().Show();
+				club.curClubOperationFlag = ClubDataManager.ClubOperationFlag.DISSOLVE_CLUB;
+				wire.Reply((int)GLOBAL_OPCODE.GC_GROUP_OPERATION_P, Operation(ClubDataManager.ClubOperationFlag.DISSOLVE_CLUB, 77, 22, "Mine", 0));
+				EngineLoop.Run(1);
+				Transform note = root.transform.Find("NoteUI(Clone)/WindowsBg/TextBoxBg/Label");
+				Assert.Contains("Mine", note.GetComponent<UILabel>().text);
+			}
+			finally
+			{
+				UIPageManager.GetInstance().HideUiPages();
+				UnityEngine.Object.DestroyImmediate(root);
+			}
+		}
+	}
+
+	[Fact]
 	public void ClubHomeShowsTheOwnClubAndItsLevel()
 	{
 		using (Wire wire = new Wire())
 		{
 			FreshClub();
 			ClubEquipEquipmentTests.SceneManager();
+			// the level comes with the own club of the list
 			ListWithOwnClub(wire);
-			RoleManager.getInstance().MyClubLv = 2;
 			GameObject screen = EngineLoop.NewPlaceholder("ClubMainUI");
 			try
 			{
@@ -444,8 +483,7 @@ public class ClubEquipClubTests
 			ClubEquipEquipmentTests.SceneManager();
 			ListWithOwnClub(wire);
 			Money(wire, 500, 100);
-			RoleManager.getInstance().MyClubLv = 2;
-			RoleManager.getInstance().MyClubCurConstruction = 150;
+			ClubDataManager.GetInstance().GetMyClubInfo();
 			GameObject screen = EngineLoop.NewPlaceholder("ClubLobbyUI");
 			try
 			{
@@ -461,6 +499,12 @@ public class ClubEquipClubTests
 				byte[] sent = wire.Next(GLOBAL_OPCODE.CG_GROUP_DONATE_P);
 				Assert.Equal(22ul, BitConverter.ToUInt64(sent, 0));
 				Assert.Equal(2u, BitConverter.ToUInt32(sent, 8));
+
+				// the donation's 5 contribution and 10 construction reach the left panel
+				wire.Reply((int)GLOBAL_OPCODE.GC_GROUP_DONATE_P, new Body().I32(0).I64(77).U32(2).ToArray());
+				EngineLoop.Run(1);
+				Assert.EndsWith("     5[-]", screen.transform.FindChild("LeftPanel/ContributionInfo/Sp_Contribution/Lb_Contribution").GetComponent<UILabel>().text);
+				Assert.EndsWith("     40", screen.transform.FindChild("LeftPanel/NeedConstructionInfo/Sp_Construction/Lb_Construction").GetComponent<UILabel>().text);
 			}
 			finally
 			{

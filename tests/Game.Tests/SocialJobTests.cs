@@ -1181,7 +1181,7 @@ public class SocialJobTests : IDisposable
 	}
 
 	/// <summary>The event window as the main window opens it, with no event flags left from before.</summary>
-	static EventListUI OpenEvents(bool newFriendEvents)
+	static EventListUI OpenEvents(bool newFriendEvents, Action beforeFrames = null)
 	{
 		EventManager events = EventManager.GetInstance();
 		events.getFriendEventList = events.getSystemEventList = events.getEventDealResult = events.isReceivedMsg = false;
@@ -1192,8 +1192,33 @@ public class SocialJobTests : IDisposable
 		ui.BtnFriend = ui.transform.Find("Btn_Group/Btn_Friend").gameObject;
 		ui.BtnSystem = ui.transform.Find("Btn_Group/Btn_System").gameObject;
 		ui.Show(null);
+		if (beforeFrames != null) beforeFrames();
 		Frames(5);
 		return ui;
+	}
+
+	[Fact]
+	public void EventListReplyBeforeTheRowPrefabIsShownOnceItHasLoaded()
+	{
+		// the row prefab's bundle is not loaded yet when the reply comes
+		AssetsManager.GetInstance().UnloadUIObjectAssetsExceptLoginUI();
+		using (Wire wire = new Wire())
+		{
+			EventListUI ui = OpenEvents(true, () =>
+			{
+				wire.Next(GLOBAL_OPCODE.CG_MAIL_LIST_P);
+				wire.Reply((int)OPCODE.nGC_GET_EVENT_LIST, EventList(EVENT_TYPE.FRIEND_EVENT,
+					EventRecord(31, EVENT_STATE.FRIEND_APPLY_UNTREATED, "Friend request", 601, "Ann")));
+			});
+			try
+			{
+				Assert.Equal("Ann", Text(Assert.Single(EventRows(ui)), "Event/MainInfo/Lb_Content"));
+			}
+			finally
+			{
+				Close(ui);
+			}
+		}
 	}
 
 	static List<CommonListItemUI> EventRows(EventListUI ui)

@@ -32,6 +32,9 @@ namespace GameServer
 		public List<long> Members = new List<long>();
 		public List<long> Applicants = new List<long>();
 		public Dictionary<long, uint> Contribution = new Dictionary<long, uint>();
+		/// <summary>Each member's donations on the day of DonationDay.</summary>
+		public Dictionary<long, uint> DonationsToday = new Dictionary<long, uint>();
+		public DateTime DonationDay = DateTime.Today;
 		/// <summary>The legend mission the leader chose (guildlegendinfo.dat id; 0 none yet) and the last passed.</summary>
 		public ushort LegendMission;
 		public ushort LegendPassed;
@@ -52,7 +55,8 @@ namespace GameServer
 			OpLeave = 8, OpCancelApply = 9;
 		// refusals, by the texts the screens show: 2238 no such club, 2314 join a club first, 2227 enter a
 		// club name, 11 not enough diamonds, 82 not enough gold
-		const uint NoClub = 2238, NotMember = 2314, NoName = 2227;
+		// 2317 "{0} donations a day": the donations a member may make a day at the club's level are made
+		const uint NoClub = 2238, NotMember = 2314, NoName = 2227, DonationLimit = 2317;
 
 		private static Club FindClub(ulong guid)
 		{
@@ -210,8 +214,9 @@ namespace GameServer
 
 		/// <summary>Body: uint64 club, uint32 donation (guiddonateinfo.dat, 84 bytes a row: uint32 id, char[60]
 		/// name, uint32 diamonds, gold, construction, contribution, daily limit). The team pays, the club gains
-		/// the construction (levelling up by guildlvupinfo.dat) and the team the contribution. Reply: uint32 error
-		/// (0, 11 diamonds, 82 gold, 2314 not a member); on 0 uint64 team, uint32 donation.</summary>
+		/// the construction (levelling up by guildlvupinfo.dat) and the team the contribution, as many times a day as
+		/// the club level's row allows. Reply: uint32 error (0, 11 diamonds, 82 gold, 2314 not a member, 2317 the
+		/// day's donations made); on 0 uint64 team, uint32 donation.</summary>
 		[Handles(MsgId.CG_GROUP_DONATE_P)]
 		private void OnClubDonate(Connection conn, BodyReader reader)
 		{
@@ -229,7 +234,24 @@ namespace GameServer
 				construction = row.UInt32();
 				contribution = row.UInt32();
 			}
+			uint today = 0, limit = 0;
+			if (club != null)
+			{
+				if (club.DonationDay != DateTime.Today)
+				{
+					club.DonationsToday.Clear();
+					club.DonationDay = DateTime.Today;
+				}
+				club.DonationsToday.TryGetValue(team.Guid, out today);
+				BodyReader lv = tables.Rows("guildlvupinfo.dat", 275).Find(r => r.Copy().UInt32() == club.Level);
+				if (lv != null)
+				{
+					lv.Skip(12);
+					limit = lv.UInt32();
+				}
+			}
 			if (club == null || row == null) error = NotMember;
+			else if (today >= limit) error = DonationLimit;
 			else if (team.Diamond < diamonds) error = 11;
 			else if (team.Money < gold) error = 82;
 			if (error == 0)
@@ -239,6 +261,7 @@ namespace GameServer
 				uint given;
 				club.Contribution.TryGetValue(team.Guid, out given);
 				club.Contribution[team.Guid] = given + contribution;
+				club.DonationsToday[team.Guid] = today + 1;
 				club.Exp += construction;
 				foreach (BodyReader lv in tables.Rows("guildlvupinfo.dat", 275))
 				{

@@ -1201,7 +1201,7 @@ public class SocialJobTests : IDisposable
 	public void EventListReplyBeforeTheRowPrefabIsShownOnceItHasLoaded()
 	{
 		// the row prefab's bundle is not loaded yet when the reply comes
-		AssetsManager.GetInstance().UnloadUIObjectAssetsExceptLoginUI();
+		typeof(AssetsManager).GetMethod("RemoveAsset", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(AssetsManager.GetInstance(), new object[] { "CommonListItemUI" });
 		using (Wire wire = new Wire())
 		{
 			EventListUI ui = OpenEvents(true, () =>

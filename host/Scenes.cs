@@ -17,6 +17,23 @@ namespace Host
 			// what the loading screen's two bundles hold: textures (LoadingSence loads them untyped)
 			EngineLoop.DeclareAsset("loading_background", typeof(Texture2D));
 			EngineLoop.DeclareAsset("loading_foreground", typeof(Texture2D));
+
+			// the lineup's cards and change buttons (TeamInfoListUI: RoleCard_PG.., Sp_ChangePG..): the
+			// position their name ends with; a change button goes back to the lineup, a card loads its
+			// player itself (SYSTEM_OPEN)
+			EngineLoop.DeclarePrefabValues(typeof(RoleInfoScript), c =>
+			{
+				RoleInfoScript card = (RoleInfoScript)c;
+				foreach (PlayerPos pos in new[] { PlayerPos.PG, PlayerPos.SG, PlayerPos.SF, PlayerPos.PF, PlayerPos.C })
+				{
+					if (c.name.EndsWith(pos.ToString()))
+					{
+						card.Pos = (int)pos;
+						break;
+					}
+				}
+				card.prevUI = c.name.StartsWith("Sp_Change") ? BackToPage.TeamInfoListUI : BackToPage.SYSTEM_OPEN;
+			});
 		}
 
 		/// <summary>The first scene: the NGUI root with the login screen's script. _SceneManager is not

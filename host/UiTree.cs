@@ -206,7 +206,10 @@ namespace Host
 			{
 				foreach (UIRootControl screen in t.gameObject.GetComponents<UIRootControl>())
 				{
-					if (screen.enabled)
+					// a script that answers no click (a list box of a screen) passes it up
+					Type type = screen.GetType();
+					if (screen.enabled && (type.GetMethod("ButtonClick", new Type[] { typeof(string) }).DeclaringType != typeof(UIRootControl)
+						|| type.GetMethod("ButtonClick", new Type[] { typeof(string), typeof(GameObject) }).DeclaringType != typeof(UIRootControl)))
 					{
 						return screen;
 					}

@@ -92,6 +92,10 @@ namespace UnityEngine
 		// (Resources.Load(path), AssetBundle.Load(name)) is a blank one of this type, not a prefab.
 		public static void DeclareAsset(string name, Type type) { Placeholders.s_Declared[name] = type; }
 
+		// For the host: what a prefab sets in a script of this type beyond its references (values the
+		// code reads and never sets), called when the script is added to a placeholder.
+		public static void DeclarePrefabValues(Type type, Action<Component> set) { PrefabReferences.s_Values[type] = set; }
+
 		// The loaded scene's root objects, in order.
 		public static GameObject[] GetRoots() { return Roots(); }
 

@@ -4,7 +4,8 @@
 // above it (a screen its buttons answer to), or else a child named after the field holding that
 // component, as the prefab would have set it; array and list fields still null get an empty one.
 // Such a child takes the prefab's name when code or a click first asks for a name that the field's
-// name ends with (trans_btn_receive is Btn_Receive), see Transform.Find.
+// name ends with (trans_btn_receive is Btn_Receive), see Transform.Find. The host may declare other
+// values a prefab sets in a script (EngineLoop.DeclarePrefabValues).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,6 +16,7 @@ namespace UnityEngine
 	static class PrefabReferences
 	{
 		[ThreadStatic] static int s_Depth;
+		internal static readonly Dictionary<Type, Action<Component>> s_Values = new Dictionary<Type, Action<Component>>();
 
 		internal static void Fill(Component c)
 		{
@@ -27,6 +29,7 @@ namespace UnityEngine
 						if (Serialised(f) && f.GetValue(c) == null) f.SetValue(c, Make(c, f));
 			}
 			finally { s_Depth--; }
+			if (s_Values.TryGetValue(c.GetType(), out Action<Component> set)) set(c);
 		}
 
 		/// <summary>The child made for a field whose name ends with the name asked for (letters alone,

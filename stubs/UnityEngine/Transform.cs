@@ -48,7 +48,16 @@ namespace UnityEngine
 
 		public int childCount { get { return m_Children.Count; } }
 
-		public Transform GetChild(int index) { return m_Children[index]; }
+		// A placeholder makes the children it lacks up to the index (Child0, Child1, ...), as Find does.
+		public Transform GetChild(int index)
+		{
+			while (gameObject.m_Placeholder && index >= m_Children.Count && index >= 0)
+			{
+				GameObject go = GameObject.CreatePlaceholder("Child" + m_Children.Count);
+				go.transform.SetParent(this, false);
+			}
+			return m_Children[index];
+		}
 
 		public int GetChildCount() { return m_Children.Count; }
 

@@ -34,6 +34,13 @@ namespace Host
 				}
 				card.prevUI = c.name.StartsWith("Sp_Change") ? BackToPage.TeamInfoListUI : BackToPage.SYSTEM_OPEN;
 			});
+			// the upgrade screen's training slots (PlayerUpUI: PlayerBox_1..5): the slot their name ends with
+			EngineLoop.DeclarePrefabValues(typeof(PlayerTrainingBox), c =>
+			{
+				int slot;
+				int.TryParse(c.name.Substring(c.name.LastIndexOf('_') + 1), out slot);
+				((PlayerTrainingBox)c).trainingPos = slot;
+			});
 		}
 
 		/// <summary>The first scene: the NGUI root with the login screen's script. _SceneManager is not

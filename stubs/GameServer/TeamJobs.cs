@@ -59,19 +59,21 @@ namespace GameServer
 		private const int PlayerRow = 337, ItemBaseRow = 861, GiftRow = 123, TeamLevelRow = 482;
 
 		/// <summary>What a new team gets to try the team and player jobs with (README): besides the
-		/// starting five, players 1006 (PG), 1007 (SG), 1008 (SF), 1011 and 1012 (blue), 1016 (purple, it can
-		/// be broken down), 1009 at
-		/// level 20 (it can evolve), 1010 at level 5 (it can respawn) and the star player 1021; one
-		/// rename card, five of each intimacy gift (10101-10103), the chips that compose 1006, 30
-		/// evolve stones.</summary>
+		/// starting five, players 1006 (PG), 1007 (SG), 1008 (SF), 1010 and 1011 (white, blue), 1016
+		/// (purple, it can be broken down), 1009 at level 20 (it can evolve), 1012 and 1013 (blue) at level
+		/// 5 (one to train at a diamond price, one to return: the client offers green or better players
+		/// above level 1) and the star player
+		/// 1021; one rename card, five of each intimacy gift (10101-10103), the chips that compose 1006,
+		/// 30 evolve stones.</summary>
 		private void GiveNewTeamGoods(Team team)
 		{
-			foreach (uint model in new uint[] { 1006, 1007, 1008, 1011, 1012, 1016, 1021 })
+			foreach (uint model in new uint[] { 1006, 1007, 1008, 1010, 1011, 1016, 1021 })
 			{
 				NewPlayer(team, model, 1);
 			}
 			NewPlayer(team, 1009, 20);
-			NewPlayer(team, 1010, 5);
+			NewPlayer(team, 1012, 5);
+			NewPlayer(team, 1013, 5);
 			AddGoods(team, GoodsItem, RenameCard, 1, null);
 			for (uint gift = 10101; gift <= 10103; gift++)
 			{

@@ -81,7 +81,7 @@ namespace Host
 					}
 					catch (Exception e)
 					{
-						Console.WriteLine(line.Trim() + ": " + e);
+						Console.WriteLine(line.Trim() + ": " + e.Message);
 					}
 					Console.Out.Flush();
 				}

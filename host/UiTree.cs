@@ -192,12 +192,21 @@ namespace Host
 		{
 			foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
 			{
-				if (script.GetType().Assembly == typeof(UIRootControl).Assembly && !(script is UIButtonControl) && !(script is UIRootControl))
+				if (script.GetType().Assembly == typeof(UIRootControl).Assembly && !(script is UIButtonControl)
+					&& !(script is UIRootControl control && AnswersClicks(control)))
 				{
 					return true;
 				}
 			}
 			return false;
+		}
+
+		/// <summary>Whether the script answers a click (overrides a ButtonClick): a screen, not a list row.</summary>
+		static bool AnswersClicks(UIRootControl script)
+		{
+			Type type = script.GetType();
+			return type.GetMethod("ButtonClick", new Type[] { typeof(string) }).DeclaringType != typeof(UIRootControl)
+				|| type.GetMethod("ButtonClick", new Type[] { typeof(string), typeof(GameObject) }).DeclaringType != typeof(UIRootControl);
 		}
 
 		static UIRootControl NearestScreen(GameObject go)
@@ -207,9 +216,7 @@ namespace Host
 				foreach (UIRootControl screen in t.gameObject.GetComponents<UIRootControl>())
 				{
 					// a script that answers no click (a list box of a screen) passes it up
-					Type type = screen.GetType();
-					if (screen.enabled && (type.GetMethod("ButtonClick", new Type[] { typeof(string) }).DeclaringType != typeof(UIRootControl)
-						|| type.GetMethod("ButtonClick", new Type[] { typeof(string), typeof(GameObject) }).DeclaringType != typeof(UIRootControl)))
+					if (screen.enabled && AnswersClicks(screen))
 					{
 						return screen;
 					}

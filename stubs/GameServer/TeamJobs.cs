@@ -61,8 +61,7 @@ namespace GameServer
 		/// <summary>What a new team gets to try the team and player jobs with (README): besides the
 		/// starting five, players 1006 (PG), 1007 (SG), 1008 (SF), 1010 and 1011 (white, blue), 1016
 		/// (purple, it can be broken down), 1009 at level 20 (it can evolve), 1012 and 1013 (blue) at level
-		/// 5 (one to train at a diamond price, one to return: the client offers green or better players
-		/// above level 1) and the star player
+		/// 5 (they can return: the client offers green or better players above level 1) and the star player
 		/// 1021; one rename card, five of each intimacy gift (10101-10103), the chips that compose 1006,
 		/// 30 evolve stones.</summary>
 		private void GiveNewTeamGoods(Team team)

@@ -12,7 +12,7 @@ namespace Host
 	public static class UiTree
 	{
 		/// <summary>The object at "Root/Child/Grandchild", or null ("Child#2": the second child of that
-		/// name). Active objects win over inactive ones of the same name; below a placeholder a missing
+		/// name; "Child[Script]": the child holds that script of the project, as its prefab does). Active objects win over inactive ones of the same name; below a placeholder a missing
 		/// child is made.</summary>
 		public static GameObject Find(string path)
 		{
@@ -30,6 +30,14 @@ namespace Host
 				GameObject next = null;
 				Transform parent = found.transform;
 				// "Name#n": the n-th child of that name (from 1), for lists of copies of one prefab
+				// "Name[Script]": the object holds the project's script Script, as its prefab does
+				string script = null;
+				int bracket = names[i].IndexOf('[');
+				if (bracket > 0 && names[i].EndsWith("]"))
+				{
+					script = names[i].Substring(bracket + 1, names[i].Length - bracket - 2);
+					names[i] = names[i].Substring(0, bracket);
+				}
 				int hash = names[i].LastIndexOf('#');
 				int nth = 0;
 				if (hash > 0 && int.TryParse(names[i].Substring(hash + 1), out nth))
@@ -52,6 +60,11 @@ namespace Host
 					}
 				}
 				found = next != null ? next : parent.Find(names[i]) != null ? parent.Find(names[i]).gameObject : null;
+				Type type = script == null ? null : typeof(UIRootControl).Assembly.GetType(script);
+				if (found != null && type != null && found.GetComponent(type) == null)
+				{
+					found.AddComponent(type);
+				}
 			}
 			return found;
 		}

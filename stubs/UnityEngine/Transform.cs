@@ -48,7 +48,13 @@ namespace UnityEngine
 
 		public int childCount { get { return m_Children.Count; } }
 
-		public Transform GetChild(int index) { return m_Children[index]; }
+		// A placeholder makes the children it lacks up to the index asked for, as its prefab holds them.
+		public Transform GetChild(int index)
+		{
+			while (gameObject.m_Placeholder && index >= m_Children.Count)
+				GameObject.CreatePlaceholder(name + "_" + m_Children.Count).transform.SetParent(this, false);
+			return m_Children[index];
+		}
 
 		public int GetChildCount() { return m_Children.Count; }
 

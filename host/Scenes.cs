@@ -39,8 +39,9 @@ namespace Host
 		/// <summary>The main scene: the NGUI root (every function window is put under it) with the main
 		/// scene's script, its main button (UIMainPage, which reopens the main window) and the top bar
 		/// (UIPlayerInfo: team name, level, money; its labels are the prefab's references; its buttons,
-		/// NameAndLevel and the + buttons, answer to the screen showing). No code adds these two scripts,
-		/// so they are the scene's own. The root holds only this art (not a placeholder): a screen the
+		/// NameAndLevel and the + buttons, answer to the screen showing), and the reconnect watch
+		/// (ReConnectServerUI, on the root as in the match scene). No code adds these scripts, so they
+		/// are the scene's own. The root holds only this art (not a placeholder): a screen the
 		/// code looks for under it (BatchBuyGoodsUI asks for the three shops) is there only once opened.</summary>
 		static void BuildMainUI()
 		{
@@ -51,6 +52,7 @@ namespace Host
 			}
 			root.AddComponent<UIRoot>();
 			root.AddComponent<MainUIScence>();
+			root.AddComponent<ReConnectServerUI>();
 			root.transform.Find("MainBtn").gameObject.AddComponent<UIMainPage>();
 			GameObject bar = root.transform.Find("PlayerInfo").gameObject;
 			bar.AddComponent<UIPlayerInfo>();

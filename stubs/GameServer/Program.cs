@@ -4,7 +4,7 @@
 //
 //   dotnet run --project stubs/GameServer -- [--account-port N] [--game-port N] [--http-port N]
 //        [--assets DIR] [--patch N] [--team-level N] [--diamonds N] [--news TEXT] [--broadcast TEXT]
-//        [--verbose]
+//        [--guide] [--verbose]
 using System;
 using System.Threading;
 
@@ -28,6 +28,7 @@ namespace GameServer
 					case "--diamonds": settings.TeamDiamonds = uint.Parse(args[++i]); break;
 					case "--news": settings.News = args[++i]; break;
 					case "--broadcast": settings.Broadcast = args[++i]; break;
+					case "--guide": settings.Guide = true; break;
 					case "--verbose": settings.Verbose = true; break;
 					default:
 						Console.Error.WriteLine("unknown option " + args[i]);

@@ -42,6 +42,9 @@ namespace GameServer
 		/// team: code (upper case), gift id of GiftRewardInfo.dat.</summary>
 		public Dictionary<string, uint> GiftCodes = new Dictionary<string, uint> { { "WELCOME", 30006 }, { "FANCLUB", 30007 } };
 
+		/// <summary>When set, a team created from now on starts the main window's newbie guide.</summary>
+		public bool Guide;
+
 		/// <summary>When set, each frame in and out is written to the console.</summary>
 		public bool Verbose;
 

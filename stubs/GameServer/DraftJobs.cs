@@ -144,6 +144,7 @@ namespace GameServer
 				if (!draftRankers.TryGetValue(p.Id, out rankers)) draftRankers[p.Id] = rankers = new List<Team>();
 				if (!rankers.Contains(team)) rankers.Add(team);
 			}
+			LivenessTask(team, TaskDraft);
 			MatchSendMoney(conn, team);
 			MatchSendAddedPlayers(conn, drawn);
 			BodyWriter w = new BodyWriter().Int32(0).Int16((short)p.Id).Int32((int)(s.FreeAt > now ? s.FreeAt - now : 0))

@@ -51,7 +51,7 @@ namespace GameServer
 		/// take), already taken.</summary>
 		public const uint RewardNotReached = 59, RewardTaken = 58;
 		/// <summary>Liveness tasks (LivenessSourceInfo.dat action ids) done through these jobs.</summary>
-		public const uint TaskBuyGold = 6, TaskBuyEnergy = 7, TaskBuyPhysical = 8, TaskLogin = 13;
+		public const uint TaskBuyGold = 6, TaskBuyEnergy = 7, TaskBuyPhysical = 8, TaskDraft = 9, TaskLogin = 13;
 
 		/// <summary>What the reward screens read after the login: the gifts taken (493: int32 count,
 		/// count x (byte type, uint32 gift id, byte 1)), the month's sign-in (660: uint16 days, uint16
@@ -72,6 +72,7 @@ namespace GameServer
 			conn.Send(MsgId.GC_SEND_LIVENESS_REWARD_P, new BodyWriter().UInt32(0).Fixed(string.Empty, 256)
 				.Fixed(Join(team.LivenessChests), 256).ToArray());
 			SendAwards(conn, team);
+			SendOperationState(conn, team);
 		}
 
 		private static string Join(List<uint> ids)
@@ -116,19 +117,22 @@ namespace GameServer
 							uint amount = row.UInt32();
 							row.Skip(4);
 							giftId = row.UInt32();
-							// spending events (2, 5) count the diamonds spent; recharge ones what was recharged
-							reached = (eventType == 2 || eventType == 5 ? team.DiamondsSpent : team.TotalRecharge) >= amount;
+							// spending events (2, 5) count the diamonds spent, online gifts (7) the minutes
+							// online; recharge ones what was recharged
+							reached = (eventType == 2 || eventType == 5 ? team.DiamondsSpent : eventType == 7 ? MinutesOnline(team) : team.TotalRecharge) >= amount;
 						}
 					}
 					break;
 			}
-			uint error = giftId == 0 || !reached ? RewardNotReached : Taken(team, type, giftId) ? RewardTaken : 0;
+			// an event's gift is known to the client by its index (the key)
+			uint taken = type >= 5 && type != 7 && type != 14 ? key : giftId;
+			uint error = giftId == 0 || !reached ? RewardNotReached : Taken(team, type, taken) ? RewardTaken : 0;
 			conn.Send(MsgId.GC_GIFT_RECEIVE_P, new BodyWriter().UInt32(error).ToArray());
 			if (error != 0)
 			{
 				return;
 			}
-			team.GiftsTaken.Add(new KeyValuePair<byte, uint>(type, giftId));
+			team.GiftsTaken.Add(new KeyValuePair<byte, uint>(type, taken));
 			GiveGoodsList(conn, team, GiftGoods(giftId));
 			SendMoney(conn, team);
 		}

@@ -13,10 +13,12 @@ namespace GameServer
 			BodyWriter info = new BodyWriter().Int64(team.Guid).Int32(0).Fixed(team.Name, 20).Byte(team.Level).Byte(team.VipLevel);
 			info.UInt32(team.Exp).UInt32(team.TotalRecharge).UInt32(team.PhyBuys).UInt32(team.EnergyBuys).UInt32(team.GoldBuys).UInt32(team.SnackTime)
 				.UInt32(team.LoginDays).UInt32(team.LoginDays);
-			for (int i = 0; i < 9; i++)
+			for (int i = 0; i < 7; i++)
 			{
 				info.UInt32(0);
 			}
+			// diamonds spent in the events' time, in all and today (the spending events)
+			info.UInt32(team.DiamondsSpent).UInt32(team.DiamondsSpent);
 			info.UInt32(team.GuideBigId);
 			conn.Send(MsgId.nCG_CHARACTER_LOGIN_P, info.ToArray());
 

@@ -31,6 +31,8 @@ namespace GameServer
 	{
 		/// <summary>The shops' currency items: equip soul (currency 2), bingo jewel (currency 3).</summary>
 		public const uint EquipSoul = 140001, BingoJewel = 10003;
+		/// <summary>The equipment soul a new team gets, for a piece of the equipment city.</summary>
+		public const uint NewTeamEquipSoul = 200;
 		/// <summary>Buy refusals the shop screens show (tips 27007-27009): too few diamonds (or other
 		/// currency), the limit reached.</summary>
 		public const uint ShopShort = 1, ShopLimit = 2;

@@ -82,6 +82,7 @@ namespace GameServer
 				team.Chips[11006] = compound[2];
 			}
 			team.EvolveStones = 30;
+			AddGoods(team, GoodsItem, EquipSoul, NewTeamEquipSoul, null);
 		}
 
 		/// <summary>A player of the model (playerinfo.dat), with the table's attributes, added to the

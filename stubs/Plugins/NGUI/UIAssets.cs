@@ -16,7 +16,7 @@ public class UIAtlas : MonoBehaviour
 
 	public UISpriteData GetSprite(string name)
 	{
-		if (string.IsNullOrEmpty(name)) return null;
+		name = name ?? string.Empty;
 		if (!mSprites.TryGetValue(name, out UISpriteData sd)) mSprites[name] = sd = new UISpriteData();
 		return sd;
 	}

@@ -90,7 +90,12 @@ public class UIBasicSprite : UIWidget
 
 public class UISprite : UIBasicSprite
 {
-	public UIAtlas atlas { get; set; }
+	static readonly UIAtlas s_Blank = new UIAtlas();
+	UIAtlas mAtlas;
+
+	/// <summary>The atlas set, or else a blank one: a prefab's sprite holds the atlas of its art,
+	/// which the repo does not have.</summary>
+	public UIAtlas atlas { get { return mAtlas ?? s_Blank; } set { mAtlas = value; } }
 
 	public string spriteName { get; set; }
 }

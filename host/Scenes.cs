@@ -17,6 +17,26 @@ namespace Host
 			// what the loading screen's two bundles hold: textures (LoadingSence loads them untyped)
 			EngineLoop.DeclareAsset("loading_background", typeof(Texture2D));
 			EngineLoop.DeclareAsset("loading_foreground", typeof(Texture2D));
+			// the match scene's hair models, which it takes from their bundle by name
+			// (playerinfo.dat's hair ids 1-10: RoleHairModel_01..10)
+			string[] hair = new string[11];
+			for (int i = 0; i < hair.Length; i++) hair[i] = "RoleHairModel_" + i.ToString("00");
+			EngineLoop.DeclareBundle("RoleHairModelList", hair);
+			// the player model carries the match's player script
+			EngineLoop.DeclarePrefab("RoleModel_Normal", typeof(Player));
+			// the match's one-shot animation clips: length, the time of their event and the function
+			// it calls on the player (Player.SetAnimation names the clip of each)
+			EngineLoop.DeclareClip("n_Block_2", 1f, 0.3f, "OnJumpBall");
+			EngineLoop.DeclareClip("b_Stand_Jumpshot_Short", 2f, 0.4f, "OnShotBall");
+			foreach (string dunk in new[] { "b_Stand_Dunk_Two_1", "b_Stand_Dunk_Two_2", "b_Stand_Dunk_F01", "b_Stand_Dunk_B01" })
+				EngineLoop.DeclareClip(dunk, 1.5f, 0.6f, "OnDunkBall");
+			EngineLoop.DeclareClip("n_Cap_Right", 1f, 0.3f, "OnCapRight");
+			EngineLoop.DeclareClip("n_Steal_Right", 1f, 0.3f, "OnStealBall");
+			EngineLoop.DeclareClip("n_Block_1", 1f, 0.3f, "OnRboundBall");
+			EngineLoop.DeclareClip("n_Stand_Fastpass_Front", 1f, 0.3f, "OnCatchBall");
+			foreach (string pass in new[] { "b_Stand_Pass_Chest", "b_Stand_Pass_Serve", "b_Stand_Allyoop_Pass", "b_Stand_Pass_Overhead_Right" })
+				EngineLoop.DeclareClip(pass, 1f, 0.3f, "OnPassBall");
+			EngineLoop.DeclareClip("b_Through_Crossover_Right", 1f, 0.5f, "OnCrossOver");
 		}
 
 		/// <summary>The first scene: the NGUI root with the login screen's script. _SceneManager is not

@@ -46,7 +46,7 @@ public class AssetsManager
                                    "sound/sfx_bingo_new.unity3d", "sound/sfx_bingo_poker.unity3d" } },
         { "PVPScene", new string[] { "sound/bgm_match.unity3d", "sound/sfx_button_1.unity3d", "sound/sfx_catch.unity3d",
                                      "sound/sfx_crowd.unity3d", "sound/sfx_dribble.unity3d", "sound/sfx_floor.unity3d",
-                                     "sound/sfx_skill.unity3d", "sound/sfx_whistle.unity3d",
+                                     "sound/sfx_skill.unity3d", "sound/sfx_whistle.unity3d", "effect/FX_Role_Start.unity3d",
                                      "effect/FX_DunkStart_Particle_Hips.unity3d", "effect/FX_DunkStart_Particle_Head.unity3d",
                                      "effect/FX_DunkStart_Particle_Foot_Left.unity3d", "effect/FX_DunkStart_Particle_Foot_Right.unity3d",
                                      "effect/FX_DunkStart_Particle_Hand_Left.unity3d", "effect/FX_DunkStart_Particle_Hand_Right.unity3d" } },

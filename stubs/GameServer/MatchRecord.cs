@@ -158,7 +158,8 @@ namespace GameServer
 		}
 
 		/// <summary>One round: every offense player's data, then every defence player's (17 bytes each,
-		/// no skills). side 0: the offense attacks.</summary>
+		/// no skills). side 0: the offense attacks. The assist is counted in the statistics only (a
+		/// pass in the record would need its catcher's round before the shot).</summary>
 		private static byte[] Round(Random rnd, WarSide off, WarSide def, int side, int[,] sums, int[] score)
 		{
 			WarSide att = side == 0 ? off : def;
@@ -222,15 +223,12 @@ namespace GameServer
 					byte action = 0, holding = 0, result = 0, target = 0, baseRate = 0;
 					if (attacking && i == shooter)
 					{
-						action = (byte)(dunk ? 6 : 1);
+						// a dunk that is missed or blocked is recorded as a shot (the client's dunk always goes in)
+						action = (byte)(dunk && made ? 6 : 1);
 						holding = 1;
 						result = (byte)(made ? (three ? 3 : 2) : 1);
 						target = (byte)(rate * 100);
 						baseRate = target;
-					}
-					else if (attacking && i == passer)
-					{
-						action = 3;
 					}
 					else if (!attacking && i == guardIndex)
 					{

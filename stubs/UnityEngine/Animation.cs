@@ -14,8 +14,10 @@ namespace UnityEngine
 
 	public class AnimationClip : Object
 	{
-		readonly List<AnimationEvent> m_Events = new List<AnimationEvent>();
+		internal readonly List<AnimationEvent> m_Events = new List<AnimationEvent>();
 		public WrapMode wrapMode { get; set; }
+		// seconds (blank clips have none unless the host gives one)
+		public float length { get; set; }
 		public void AddEvent(AnimationEvent evt) { m_Events.Add(evt); }
 	}
 
@@ -38,10 +40,21 @@ namespace UnityEngine
 
 		public AnimationClip clip { get; set; }
 
-		// the clips are blank (no length): nothing is ever playing
-		public bool isPlaying { get { return false; } }
+		float m_PlayingUntil;
+
+		// the clips are blank: a one-shot clip plays for the length the host gave it (none by default)
+		public bool isPlaying { get { return Time.time < m_PlayingUntil; } }
 
 		public bool Play() { return clip != null; }
+
+		// A clip started: it plays for its length, and its events are sent to the object at their
+		// times, in the animation step of a frame (after Update), as the engine sends them.
+		void Started(AnimationState s)
+		{
+			if (s == null || s.clip == null) return;
+			m_PlayingUntil = s.clip.wrapMode == WrapMode.Loop ? 0f : Time.time + s.clip.length;
+			foreach (AnimationEvent e in s.clip.m_Events) EngineLoop.QueueAnimationEvent(gameObject, e.functionName, Time.time + e.time);
+		}
 
 		// The clip's state by name; a placeholder (art not held) answers a clip it lacks with a blank one.
 		public AnimationState this[string name]
@@ -59,7 +72,7 @@ namespace UnityEngine
 		}
 
 		public void CrossFade(string animation) { CrossFade(animation, 0.3f); }
-		public void CrossFade(string animation, float fadeLength) { AnimationState s = this[animation]; if (s != null) s.time = 0f; }
+		public void CrossFade(string animation, float fadeLength) { AnimationState s = this[animation]; if (s != null) s.time = 0f; Started(s); }
 
 		public void AddClip(AnimationClip clip, string newName)
 		{

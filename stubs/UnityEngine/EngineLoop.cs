@@ -43,6 +43,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
 				if (Live(mb) && mb.m_Started) CallLife(mb, "Update");
 
+			RunAnimationEvents();
 			RunInvokes();
 			RunCoroutines(false);
 
@@ -91,6 +92,40 @@ namespace UnityEngine
 		// For the host: an asset of that name (last part of its path) loaded without a type
 		// (Resources.Load(path), AssetBundle.Load(name)) is a blank one of this type, not a prefab.
 		public static void DeclareAsset(string name, Type type) { Placeholders.s_Declared[name] = type; }
+
+		// For the host: the assets a bundle (its file name without extension) holds, which
+		// AssetBundle.LoadAll gives.
+		public static void DeclareBundle(string bundle, params string[] names) { Placeholders.s_Bundles[bundle] = names; }
+
+		// For the host: the project's scripts a prefab of that name carries (a copy of it has them,
+		// awoken when it is made, as the engine awakes a prefab's copy).
+		public static void DeclarePrefab(string name, params Type[] scripts) { Placeholders.s_Scripts[name] = scripts; }
+
+		// For the host: an animation clip of that name: its length in seconds and the animation
+		// events it holds (at eventTime, the functions it calls on the object that plays it).
+		public static void DeclareClip(string clip, float length, float eventTime, params string[] functions)
+		{
+			Placeholders.s_Clips[clip] = new KeyValuePair<float, float>(length, eventTime);
+			Placeholders.s_ClipEvents[clip] = functions;
+		}
+
+		class AnimationEventEntry { public GameObject go; public string function; public float time; }
+		static readonly List<AnimationEventEntry> s_AnimationEvents = new List<AnimationEventEntry>();
+
+		internal static void QueueAnimationEvent(GameObject go, string function, float time)
+		{
+			s_AnimationEvents.Add(new AnimationEventEntry { go = go, function = function, time = time });
+		}
+
+		static void RunAnimationEvents()
+		{
+			foreach (var e in s_AnimationEvents.ToArray())
+			{
+				if (e.time > Time.time) continue;
+				s_AnimationEvents.Remove(e);
+				if (e.go && e.go.activeInHierarchy) e.go.SendMessage(e.function, SendMessageOptions.DontRequireReceiver);
+			}
+		}
 
 		// The loaded scene's root objects, in order.
 		public static GameObject[] GetRoots() { return Roots(); }

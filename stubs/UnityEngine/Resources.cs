@@ -47,9 +47,12 @@ namespace UnityEngine
 			return o;
 		}
 
-		// the assets of that type taken from the bundle so far (its other contents are art not held)
+		// the assets of that type taken from the bundle so far and those the host declared it holds
+		// (its other contents are art not held)
 		public Object[] LoadAll(Type type)
 		{
+			if (Placeholders.s_Bundles.TryGetValue(name, out string[] names))
+				foreach (string n in names) Load(n, type);
 			var list = new List<Object>();
 			foreach (Object o in m_Loaded.Values) if (o && type.IsInstanceOfType(o)) list.Add(o);
 			return list.ToArray();
@@ -80,6 +83,14 @@ namespace UnityEngine
 	{
 		// what an untyped load of a name gives (a prefab unless the host declared otherwise)
 		internal static readonly Dictionary<string, Type> s_Declared = new Dictionary<string, Type>();
+		// the asset names a bundle (file name without extension) holds, for LoadAll
+		internal static readonly Dictionary<string, string[]> s_Bundles = new Dictionary<string, string[]>();
+		// the project's scripts a prefab carries (so its copies have them, awake, from the start)
+		internal static readonly Dictionary<string, Type[]> s_Scripts = new Dictionary<string, Type[]>();
+		// the animation events an animation clip holds
+		internal static readonly Dictionary<string, string[]> s_ClipEvents = new Dictionary<string, string[]>();
+		// an animation clip's length and the time of its events
+		internal static readonly Dictionary<string, KeyValuePair<float, float>> s_Clips = new Dictionary<string, KeyValuePair<float, float>>();
 
 		// A blank stand-in for an asset the repo does not hold, named after its path's last part.
 		internal static Object Make(string path, Type type)
@@ -88,13 +99,24 @@ namespace UnityEngine
 			int slash = name.LastIndexOf('/');
 			if (slash >= 0) name = name.Substring(slash + 1);
 			if (type == typeof(Object) && s_Declared.TryGetValue(name, out Type declared)) type = declared;
-			if (type == typeof(Object) || type == typeof(GameObject)) return GameObject.CreatePlaceholder(name);
+			if (type == typeof(Object) || type == typeof(GameObject))
+			{
+				GameObject go = GameObject.CreatePlaceholder(name);
+				if (s_Scripts.TryGetValue(name, out Type[] scripts))
+					foreach (Type t in scripts) go.AddComponent(t);
+				return go;
+			}
 			if (typeof(Component).IsAssignableFrom(type))
 				return GameObject.CreatePlaceholder(name).GetComponent(type);
 			Object o;
 			if (type.IsAssignableFrom(typeof(Texture2D))) o = new Texture2D(2, 2);
 			else o = (Object)Activator.CreateInstance(type, true);
 			o.name = name;
+			if (o is AnimationClip clip && s_Clips.TryGetValue(name, out KeyValuePair<float, float> timing))
+			{
+				clip.length = timing.Key;
+				foreach (string f in s_ClipEvents[name]) clip.AddEvent(new AnimationEvent { functionName = f, time = timing.Value });
+			}
 			return o;
 		}
 	}

@@ -2,7 +2,8 @@
 // a placeholder (a prefab whose contents are art) gets, for each public or [SerializeField] field of
 // type GameObject, Transform or a component that is still null, the component of that type on it or
 // above it (a screen its buttons answer to), or else a child named after the field holding that
-// component, as the prefab would have set it; array and list fields still null get an empty one.
+// component, as the prefab would have set it; array and list fields still null get an empty one, and
+// an array the script sized itself gets a child for each empty slot.
 // Such a child takes the prefab's name when code or a click first asks for a name that the field's
 // name ends with (trans_btn_receive is Btn_Receive), see Transform.Find.
 using System;
@@ -24,7 +25,11 @@ namespace UnityEngine
 			{
 				for (Type t = c.GetType(); t != null && t.Assembly.GetName().Name == "Game"; t = t.BaseType)
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						if (Serialised(f) && f.GetValue(c) == null) f.SetValue(c, Make(c, f));
+						if (Serialised(f))
+						{
+							if (f.GetValue(c) == null) f.SetValue(c, Make(c, f));
+							else if (f.GetValue(c) is Array a) FillElements(c, f, a);
+						}
 			}
 			finally { s_Depth--; }
 		}
@@ -53,6 +58,21 @@ namespace UnityEngine
 		{
 			if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
 			return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
+		}
+
+		// An array the script sized itself (new UISprite[3]) holds what the prefab put in each slot:
+		// a child named after the field and the slot's number (spRestChallenge_0).
+		static void FillElements(Component owner, FieldInfo f, Array a)
+		{
+			Type et = f.FieldType.GetElementType();
+			if (et != typeof(GameObject) && !typeof(Component).IsAssignableFrom(et)) return;
+			for (int i = 0; i < a.Length; i++)
+			{
+				if (a.GetValue(i) != null) continue;
+				Transform child = owner.transform.Find(f.Name + "_" + i);
+				child.gameObject.m_ForField = true;
+				a.SetValue(et == typeof(GameObject) ? child.gameObject : et == typeof(Transform) ? child : (object)child.gameObject.GetComponent(et), i);
+			}
 		}
 
 		static object Make(Component owner, FieldInfo f)

@@ -57,6 +57,8 @@ namespace UnityEngine
 		static bool Serialised(FieldInfo f)
 		{
 			if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
+			// a field hidden from the editor holds nothing the prefab set (the code fills it)
+			if (f.IsDefined(typeof(HideInInspector), false)) return false;
 			return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
 		}
 

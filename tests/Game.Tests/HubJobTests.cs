@@ -1101,7 +1101,9 @@ namespace HubJobTests
 			Directory.CreateDirectory(persistent);
 			foreach (string file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
 			{
-				File.Copy(file, Path.Combine(streaming, Path.GetRelativePath(shipped, file)), true);
+				string copy = Path.Combine(streaming, Path.GetRelativePath(shipped, file));
+				Directory.CreateDirectory(Path.GetDirectoryName(copy));
+				File.Copy(file, copy, true);
 			}
 
 			GameServer.ServerSettings settings = new GameServer.ServerSettings();

@@ -410,7 +410,7 @@ namespace GameServer
 				if (ok)
 				{
 					int quality = Quality(player);
-					diamonds += quality >= 4 && quality <= 7 ? OverallParameter(5001 + (uint)quality - 4) : 0;
+					diamonds += quality >= 4 && quality <= 7 ? Parameter(5001 + (uint)quality - 4) : 0;
 					players.Add(player);
 				}
 			}
@@ -444,20 +444,6 @@ namespace GameServer
 			PushTeamMoney(conn, team);
 			conn.Send(MsgId.GC_RELIVE_PLAYER_P, new BodyWriter().UInt32(0).UInt32(gold).UInt32(stones).UInt32(cards).UInt16(0)
 				.Raw(guids.ToArray()).ToArray());
-		}
-
-		/// <summary>overallparameterinfo.dat (10 bytes: uint32 id, uint16 type, uint32 value).</summary>
-		private uint OverallParameter(uint id)
-		{
-			foreach (BodyReader row in tables.Rows("overallparameterinfo.dat", 10))
-			{
-				if (row.UInt32() == id)
-				{
-					row.Skip(2);
-					return row.UInt32();
-				}
-			}
-			return 0;
 		}
 
 		/// <summary>starintimacyinfo.dat (32 bytes: uint32 index, level, position, intimacy to the next

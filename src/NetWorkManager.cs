@@ -629,6 +629,13 @@ public class NetWorkManager
         {
             recLen = globalSocket.EndReceive(ar);
             int iTotalBLeng = ParseBufleng + recLen;
+            // A read of 0 bytes means the server closed the connection: it is closed here too and
+            // no further read is posted, as on a socket error.
+            if (recLen <= 0)
+            {
+                DisGlobalServerConnect(0);
+                return;
+            }
             if (iTotalBLeng <= 0)
             {
                 globalSocket.BeginReceive(GlobalReadPacket, 0, GlobalReadPacket.Length, 0, new AsyncCallback(ReceiveGlobalServerCallBack), GlobalReadPacket);

@@ -1777,7 +1777,8 @@ public class ClubEquipGuideTests
 }
 
 // Reconnect (area 36): a game server that hangs up closes the client's game connection, so the next
-// send asks ReConnectServerUI for the reconnect.
+// send asks ReConnectServerUI for the reconnect; an account server that hangs up closes the account
+// connection the same way.
 public class ClubEquipReconnectTests
 {
 	[Fact]
@@ -1799,6 +1800,31 @@ public class ClubEquipReconnectTests
 		finally
 		{
 			net.isStartReConnectImmediately = false;
+			listener.Stop();
+		}
+	}
+
+	[Fact]
+	public void AnAccountServerThatHangsUpClosesTheAccountConnection()
+	{
+		System.Net.Sockets.TcpListener listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		listener.Start();
+		NetWorkManager net = NetWorkManager.GetInstance();
+		string ip = GlobalSetting.server_ip_address;
+		int port = GlobalSetting.server_port;
+		try
+		{
+			GlobalSetting.server_ip_address = "127.0.0.1";
+			GlobalSetting.server_port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+			Assert.True(net.ConnectGlobalServer());
+			listener.AcceptSocket().Close();
+			for (int i = 0; i < 100 && net.GetGlobalConnectState(); i++) System.Threading.Thread.Sleep(20);
+			Assert.False(net.GetGlobalConnectState());
+		}
+		finally
+		{
+			GlobalSetting.server_ip_address = ip;
+			GlobalSetting.server_port = port;
 			listener.Stop();
 		}
 	}

@@ -158,14 +158,6 @@ namespace Host
 			{
 				if (control.uiRootControl != null)
 				{
-					// a list row's button passes its object up, as its prefab sets it (bSendObject),
-					// to a screen that only takes clicks with the object (CommonList)
-					Type target = control.uiRootControl.GetType();
-					if (!control.bSendObject && target.GetMethod("ButtonClick", new Type[] { typeof(string) }).DeclaringType == typeof(UIRootControl)
-						&& target.GetMethod("ButtonClick", new Type[] { typeof(string), typeof(GameObject) }).DeclaringType != typeof(UIRootControl))
-					{
-						control.uiRootControl.ButtonClick(go.name, go);
-					}
 					return null;
 				}
 			}
@@ -245,9 +237,7 @@ namespace Host
 			UIRootControl showing = null;
 			foreach (UIRootControl screen in go.transform.root.GetComponentsInChildren<UIRootControl>())
 			{
-				Type type = screen.GetType();
-				if (screen.enabled && screen.transform.parent != null && (type.GetMethod("ButtonClick", new Type[] { typeof(string) }).DeclaringType != typeof(UIRootControl)
-					|| type.GetMethod("ButtonClick", new Type[] { typeof(string), typeof(GameObject) }).DeclaringType != typeof(UIRootControl)))
+				if (screen.enabled && screen.transform.parent != null && Answers(screen))
 				{
 					showing = screen;
 				}

@@ -56,7 +56,7 @@ namespace GameServer
 		public const uint TipNoDiamond = 11, TipNoGold = 12, TipNameShort = 2043, TipNameTaken = 2046, TipNoRenameCard = 2062,
 			TipRefused = 2402;
 		public const uint RenameCard = 10104;
-		private const int PlayerRow = 337, ItemBaseRow = 861, GiftRow = 123, TeamLevelRow = 482;
+		private const int PlayerRow = 337, ItemBaseRow = 861, TeamLevelRow = 482;
 
 		/// <summary>What a new team gets to try the team and player jobs with (README): besides the
 		/// starting five, players 1006 (PG), 1007 (SG), 1008 (SF), 1010 and 1011 (white, blue), 1016
@@ -365,29 +365,21 @@ namespace GameServer
 			conn.Send(MsgId.GC_EXCHANGE_CODE_P, sdk ? reply.ToArray() : new BodyWriter().UInt32(0).UInt32(giftId).ToArray());
 		}
 
-		/// <summary>The goods of a gift (GiftRewardInfo.dat, 123 bytes: uint32 id, char[64] name,
-		/// byte type, six x (byte goods type, uint32 id, uint32 count)); null if there is no such gift.</summary>
+		/// <summary>The goods of a gift of GiftRewardInfo.dat (Goods.cs GiftGoods) as (type, id, count);
+		/// null if the gift has none.</summary>
 		private List<uint[]> GiftRewards(uint giftId)
 		{
-			foreach (BodyReader row in tables.Rows("GiftRewardInfo.dat", GiftRow))
+			List<uint[]> goods = new List<uint[]>();
+			foreach (string entry in GiftGoods(giftId).Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries))
 			{
-				if (row.UInt32() != giftId)
+				string[] parts = entry.Split(',');
+				uint[] g = { uint.Parse(parts[0]), uint.Parse(parts[1]), uint.Parse(parts[2]) };
+				if (g[1] != 0 && g[2] != 0)
 				{
-					continue;
+					goods.Add(g);
 				}
-				row.Skip(65);
-				List<uint[]> goods = new List<uint[]>();
-				for (int i = 0; i < 6; i++)
-				{
-					uint type = row.Byte(), id = row.UInt32(), count = row.UInt32();
-					if (type != 0 && id != 0 && count != 0)
-					{
-						goods.Add(new uint[] { type, id, count });
-					}
-				}
-				return goods;
 			}
-			return null;
+			return goods.Count > 0 ? goods : null;
 		}
 
 		/// <summary>Starter change (134): uint64 player guid, int16 position 1-5. A player who does not

@@ -8,7 +8,6 @@
 // name ends with (trans_btn_receive is Btn_Receive), see Transform.Find. The host may declare other
 // values a prefab sets in a script (EngineLoop.DeclarePrefabValues).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 

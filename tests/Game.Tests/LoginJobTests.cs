@@ -50,6 +50,8 @@ public class LoginJobTests : IDisposable
 		NetWorkManager.GetInstance().DisGlobalServerConnect(0);
 		Thread.Sleep(100);
 		server.Stop();
+		// the next test reads its own tables
+		StandardDataScript.GetInstance().ClearConfigFileNameList();
 	}
 
 	private static string SourceFile([CallerFilePath] string path = "")

@@ -161,6 +161,7 @@ namespace GameServer
 			SendRewardState(conn, team);
 			OnTeamEntered(conn, team);
 			SendTeamJobsState(conn, team);
+			SendPositions(conn, team);
 		}
 	}
 }

@@ -195,6 +195,7 @@ namespace GameServer
 				case 0: done = team.GoldBuys; goods = Gold; amount = Parameter(2007); priceColumn = 3; limitOffset = 32; break;
 				case 2: done = team.PhyBuys; goods = Physical; amount = Parameter(2005); priceColumn = 1; limitOffset = 8; break;
 				case 3: done = team.EnergyBuys; goods = Energy; amount = Parameter(2003); priceColumn = 2; limitOffset = 12; break;
+				case CupTicketBuyType: CupTicketBuy(conn, team, times); return;
 				default: conn.Send(MsgId.GC_CONSUME_BUY_P, new BodyWriter().Int32(BuyNoTimes).UInt32(0).ToArray()); return;
 			}
 			limit = VipValue(team.VipLevel, limitOffset, limitOffset == 32);

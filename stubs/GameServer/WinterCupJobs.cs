@@ -4,7 +4,9 @@
 // quarterfinal list, then the winners of each stage (4, 2, 1). The team's own pair is played as a
 // seeded match (MatchRecord.cs) or won outright; the other pairs are seeded matches of NPC teams.
 // A won stage gives the Participation Reward (GiftRewardInfo 30095) and 10 points, the cup the
-// Champion Reward (30091), a lost final the Runner-up Reward (30092). Layouts: WinterCupDataMgr
+// Champion Reward (30091), a lost final the Runner-up Reward (30092). A run starts free (the client
+// checks nothing); cup tickets (WGCTicketUI, a buy request of ShopJobs) bring entries that the cup
+// state reports. Layouts: WinterCupDataMgr
 // OnGolednCupStart / OnGolednCupInfo / OnStartGoldenCup / OnWinGoldenCup / OnGoldenCupRankingInfo.
 using System;
 using System.Collections.Generic;
@@ -41,14 +43,14 @@ namespace GameServer
 			conn.Send(MsgId.GC_GOLD_CUP_START_P, new BodyWriter().UInt32(0).ToArray());
 		}
 
-		/// <summary>Push 753: uint16 round, whether out, uint32 runs started, points, wins, uint16 team
+		/// <summary>Push 753: uint16 round, whether out, uint32 entries bought, points, wins, uint16 team
 		/// count, teams (guid, name 20, level), then the stage lists of 8, 4, 2, 1 (uint16 count, guids).</summary>
 		private void CupSendInfo(Connection conn, Team team)
 		{
 			List<List<long>> stages = team.CupStages ?? new List<List<long>>();
 			List<long> seats = stages.Count > 0 ? stages[0] : new List<long>();
 			BodyWriter w = new BodyWriter().UInt16((ushort)stages.Count).UInt16((ushort)(CupOut(team) ? 1 : 0))
-				.UInt32(team.CupRuns).UInt32(team.CupPoints).UInt32(team.CupWins).UInt16((ushort)seats.Count);
+				.UInt32(team.CupEntries).UInt32(team.CupPoints).UInt32(team.CupWins).UInt16((ushort)seats.Count);
 			foreach (long id in seats)
 			{
 				WarSide side = CupSide(team, id);
@@ -173,6 +175,31 @@ namespace GameServer
 			return next;
 		}
 
+		/// <summary>The buy type of a cup ticket (moneyType.ACTIVITYNUM) in a buy request (431, ShopJobs).</summary>
+		public const byte CupTicketBuyType = 37;
+
+		/// <summary>Buys cup tickets as WGCTicketUI asks: each costs the diamonds of its place in
+		/// today's buys (OverallTimeInfo.dat, cost_dimond_activity) within the VIP level's cup_times
+		/// (VipLvInfo.dat) and brings overallparameterinfo 2001 entries (the 753 push's new_times).
+		/// Reply: int32 error (0, 11 too few diamonds, 77 no buys left), uint32 buys made; then the
+		/// money push.</summary>
+		private void CupTicketBuy(Connection conn, Team team, int times)
+		{
+			long cost = 0;
+			for (int i = 1; i <= times; i++) cost += TimePrice(team.CupTicketBuys + (uint)i, 10);
+			int error = times <= 0 || team.CupTicketBuys + times > VipValue(team.VipLevel, 364, true) ? BuyNoTimes : cost > team.Diamond ? BuyShort : 0;
+			if (error != 0)
+			{
+				conn.Send(MsgId.GC_CONSUME_BUY_P, new BodyWriter().Int32(error).UInt32(0).ToArray());
+				return;
+			}
+			GiveGoods(conn, team, Diamond, -cost);
+			team.CupTicketBuys += (uint)times;
+			team.CupEntries += Parameter(2001) * (uint)times;
+			conn.Send(MsgId.GC_CONSUME_BUY_P, new BodyWriter().Int32(0).UInt32((uint)times).ToArray());
+			SendMoney(conn, team);
+		}
+
 		/// <summary>No body. Reply 762: uint16 my rank, uint32 my points, uint32 count, entries (uint16
 		/// rank, uint64 guid, name 20, uint16 level, uint32 points): the teams with points, best first.</summary>
 		[Handles(MsgId.CG_GOLD_CUP_INTERGRAL_P)]
@@ -199,6 +226,6 @@ namespace GameServer
 	{
 		/// <summary>The current cup run: the eight seats, then each stage's winners (null: none yet).</summary>
 		public List<List<long>> CupStages;
-		public uint CupRuns, CupPoints, CupWins;
+		public uint CupRuns, CupPoints, CupWins, CupTicketBuys, CupEntries;
 	}
 }

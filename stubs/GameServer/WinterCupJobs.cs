@@ -1,12 +1,12 @@
 // Plain stand-in for the game server: the winter golden cup (area 19: start a run, the cup state,
-// play or win the next rival, the points ranking). A run is the team and the seven NPC teams of
-// lowest level in NpcTeamInfo.dat (not ToPeak's floor teams, 10001 on), seated by a seeded draw, in a bracket of eight: the
-// quarterfinal list, then the winners of each stage (4, 2, 1). The team's own pair is played as a
-// seeded match (MatchRecord.cs) or won outright; the other pairs are seeded matches of NPC teams.
-// A won stage gives the Participation Reward (GiftRewardInfo 30095) and 10 points, the cup the
-// Champion Reward (30091), a lost final the Runner-up Reward (30092). A run starts free (the client
-// checks nothing); cup tickets (WGCTicketUI, a buy request of ShopJobs) bring entries that the cup
-// state reports. Layouts: WinterCupDataMgr
+// play or win the next rival, the points ranking, tickets). A run is the team and the seven NPC
+// teams of lowest level in NpcTeamInfo.dat (not ToPeak's floor teams, 10001 on), seated by a
+// seeded draw, in a bracket of eight: the quarterfinal list, then the winners of each stage (4, 2,
+// 1). The team's own pair is played as a seeded match (MatchRecord.cs) or won outright; the other
+// pairs are seeded matches of NPC teams. A won stage gives the Participation Reward (GiftRewardInfo
+// 30095) and 10 points, the cup the Champion Reward (30091), a lost final the Runner-up Reward
+// (30092). A run starts free (the client checks nothing); cup tickets (WGCTicketUI, a buy request
+// of ShopJobs) bring entries that the cup state reports. Layouts: WinterCupDataMgr
 // OnGolednCupStart / OnGolednCupInfo / OnStartGoldenCup / OnWinGoldenCup / OnGoldenCupRankingInfo.
 using System;
 using System.Collections.Generic;

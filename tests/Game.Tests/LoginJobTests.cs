@@ -37,6 +37,8 @@ public class LoginJobTests : IDisposable
 			File.Copy(table, files + Path.GetFileName(table));
 		}
 		StandardDataScript.GetInstance().ClearConfigFileNameList();
+		// managers of an earlier test may be bound to a network manager that is gone
+		RoleManager.DisposeInstance();
 
 		GlobalSetting.server_ip_address = "127.0.0.1";
 		GlobalSetting.server_port = settings.AccountPort;

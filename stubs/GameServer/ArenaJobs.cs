@@ -101,7 +101,7 @@ namespace GameServer
 				challengeRanks[at] = team.Guid;
 			}
 			MatchGive(team, 0, 0, honor);
-			string url = result.Publish(settings, new List<int[]> { new int[] { 4, 0, honor } }, null);
+			string url = result.Publish(settings, new List<int[]> { new int[] { 6, 0, honor } }, null);
 			MatchSendMoney(conn, team);
 			conn.Send(MsgId.GC_CHALLENGE_P, new BodyWriter().UInt32(0).Fixed(url, 100).ToArray());
 		}

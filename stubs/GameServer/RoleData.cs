@@ -13,9 +13,11 @@ namespace GameServer
 			BodyWriter info = new BodyWriter().Int64(team.Guid).Int32(0).Fixed(team.Name, 20).Byte(team.Level).Byte(team.VipLevel);
 			info.UInt32(team.Exp).UInt32(team.TotalRecharge).UInt32(team.PhyBuys).UInt32(team.EnergyBuys).UInt32(team.GoldBuys).UInt32(team.SnackTime)
 				.UInt32(team.LoginDays).UInt32(team.LoginDays);
+			// chat messages, shot games, liveness, challenge cooldown clears, winter cup tickets bought,
+			// charge event counts: the shot games and tickets are kept
 			for (int i = 0; i < 7; i++)
 			{
-				info.UInt32(0);
+				info.UInt32(i == 1 ? (uint)team.ShotGames : i == 4 ? team.CupTicketBuys : 0u);
 			}
 			// diamonds spent in the events' time, in all and today (the spending events)
 			info.UInt32(team.DiamondsSpent).UInt32(team.DiamondsSpent);

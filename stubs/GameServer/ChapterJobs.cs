@@ -16,7 +16,8 @@ namespace GameServer
 		/// <summary>A GameInfo.dat row (2194 bytes).</summary>
 		private class StageRow
 		{
-			public short GameId, ChapterId, TimeLimit, Stamina, NpcTeam, Exp, Gold, OddsOrange;
+			public short GameId, ChapterId, TimeLimit, Stamina, NpcTeam, AchieveValue, Exp, Gold, OddsOrange;
+			public byte AchieveType;
 			public bool IsEnd, DrawPlayer;
 			public uint Orange;
 			public string Purple, Items;
@@ -30,7 +31,7 @@ namespace GameServer
 				if (s.GameId != gameId) continue;
 				r.Skip(64 + 4);
 				s.IsEnd = r.Byte() == 1; s.TimeLimit = r.Int16(); s.Stamina = r.Int16(); s.NpcTeam = r.Int16();
-				r.Skip(1 + 2 + 100);
+				s.AchieveType = r.Byte(); s.AchieveValue = r.Int16(); r.Skip(100);
 				s.Exp = r.Int16(); s.Gold = r.Int16(); s.Items = r.Fixed(255);
 				s.DrawPlayer = r.Byte() > 0; s.OddsOrange = r.Int16(); r.Int16(); s.Orange = r.UInt32(); s.Purple = r.Fixed(32);
 				return s;
@@ -87,7 +88,7 @@ namespace GameServer
 				WarSide npc = MatchNpcSide(stage.NpcTeam) ?? new WarSide { Id = stage.NpcTeam };
 				WarSide mine = MatchTeamSide(team);
 				result = WarSimulation.Play(2, 1, mine, npc, MatchSeed(team));
-				star = ChapterStar(result);
+				star = ChapterStar(result, stage);
 				List<int[]> rewards = new List<int[]>();
 				if (star > 0)
 				{
@@ -129,11 +130,25 @@ namespace GameServer
 			conn.Send(MsgId.GC_WAR_P, w.ToArray());
 		}
 
-		/// <summary>Stars of a match: none for a loss, 3 for a win by 15 or more, 2 by 8 or more, else 1.</summary>
-		private static byte ChapterStar(WarResult r)
+		/// <summary>Stars of a match (CheckPointItem.SetWinCondition): none for a loss, 1 for a win,
+		/// 2 when it meets half the stage's achieve_vuale, 3 when it meets all of it; achieve_type 1
+		/// is the winning margin, 4 the team's shooting percentage (from the record's statistics).</summary>
+		private static byte ChapterStar(WarResult r, StageRow stage)
 		{
-			int margin = r.OffenseScore - r.DefenceScore;
-			return (byte)(margin <= 0 ? 0 : margin >= 15 ? 3 : margin >= 8 ? 2 : 1);
+			if (!r.Won) return 0;
+			int value = r.OffenseScore - r.DefenceScore;
+			if (stage.AchieveType == 4)
+			{
+				// the record ends with ten players' position and eight statistics; the offense comes first
+				int made = 0, tried = 0;
+				for (int i = 0, at = r.Body.Length - 90; i < 5 && at >= 0; i++, at += 9)
+				{
+					made += r.Body[at + 1] + r.Body[at + 3];
+					tried += r.Body[at + 2] + r.Body[at + 4];
+				}
+				value = tried > 0 ? made * 100 / tried : 0;
+			}
+			return (byte)(value >= stage.AchieveValue ? 3 : value >= stage.AchieveValue / 2 ? 2 : 1);
 		}
 
 		/// <summary>The card a chapter's finale gives when it is won the first time: its orange player
@@ -160,8 +175,8 @@ namespace GameServer
 			return new int[] { stage.GameId, (int)player };
 		}
 
-		/// <summary>Chest type 3 needs 6 stars in the chapter, 2 needs 12, 1 needs 18; its reward is
-		/// ChapterInfo.dat's reward_1..3 ("type,id,count|..."; type 1 is gold). Reply 317: uint32
+		/// <summary>Chest type 3 needs 6 stars in the chapter (9 in chapter 1), 2 needs 12, 1 needs 18;
+		/// its reward is ChapterInfo.dat's reward_1..3 ("type,id,count|..."). Reply 317: uint32
 		/// code, then on success byte chest type.</summary>
 		private void ChapterChest(Connection conn, Team team, uint chapter, byte chest)
 		{
@@ -171,7 +186,7 @@ namespace GameServer
 				short gameId = r.Int16();
 				if (r.Int16() == chapter) stars += team.ChapterStage((uint)gameId).Star;
 			}
-			int need = chest == 3 ? 6 : chest == 2 ? 12 : chest == 1 ? 18 : int.MaxValue;
+			int need = chest == 3 ? (chapter == 1 ? 9 : 6) : chest == 2 ? 12 : chest == 1 ? 18 : int.MaxValue;
 			string reward = null;
 			foreach (BodyReader r in tables.Rows("ChapterInfo.dat", 206))
 			{
@@ -184,12 +199,7 @@ namespace GameServer
 				conn.Send(MsgId.GC_DOUBLE_REWARD_P, new BodyWriter().UInt32(WarRefused).ToArray());
 				return;
 			}
-			foreach (string entry in reward.Split('|'))
-			{
-				string[] f = entry.Split(',');
-				int count;
-				if (f.Length == 3 && f[0].Trim() == "1" && int.TryParse(f[2], out count)) MatchGive(team, count, 0, 0);
-			}
+			GiveGoodsList(conn, team, reward);
 			MatchSendMoney(conn, team);
 			conn.Send(MsgId.GC_DOUBLE_REWARD_P, new BodyWriter().UInt32(0).Byte(chest).ToArray());
 		}

@@ -193,7 +193,7 @@ public class ToPeakUI : UIRootControl
 
                     string str = UnityHelp.GetTipsStringById(1013);
                     // Tag 1 tells PromptBoxResponse that this is the reset confirmation.
-                    UnityHelp.ShowPromptBoxByMsg(this, 1, str);
+                    UnityHelp.ShowPromptBoxByMsg(this, 1, str, null, PROMPTBOXTYPE.DETERMINE_AND_CANCLE);
                 }
                 break;
             case "Btn_Challenge":   //点击挑战按钮

@@ -1,6 +1,6 @@
 // Plain stand-in for the game server: the challenge (area 17: opponents, challenge, ranking) and
 // ToPeak (area 18: floor info, challenge a floor, reset). Opponents are the shipped NPC teams
-// (NpcTeamInfo.dat): teams 1-10 hold challenge ranks 1-10, floor n of ToPeak is team 10001 + n.
+// (NpcTeamInfo.dat): teams 10-1 hold challenge ranks 1-10 (the strongest first), floor n of ToPeak is team 10001 + n.
 // Each match is the seeded simulation of MatchRecord.cs, served as a match file. Layouts:
 // ChallengeManager.GetPlayerInfo / GetChallengeRes / GetRankInfo, ToPeakManager.GetPeakRoadInfo /
 // GetPeakRoadChallengeInfo / GetPeakRoadResetInfo.
@@ -18,14 +18,14 @@ namespace GameServer
 		/// <summary>ToPeak: two tries and one reset a day (ToPeakManager resets to 2 tries).</summary>
 		public const ushort PeakTries = 2, PeakResets = 1;
 
-		/// <summary>The challenge ranks: NPC teams 1-10 on ranks 1-10, then the teams in the order they came.</summary>
+		/// <summary>The challenge ranks: NPC teams 10-1 on ranks 1-10, then the teams in the order they came.</summary>
 		private static readonly List<long> challengeRanks = new List<long>();
 
 		private uint ChallengeRank(Team team)
 		{
 			if (challengeRanks.Count == 0)
 			{
-				for (long id = 1; id <= 10; id++) challengeRanks.Add(-id);
+				for (long id = 10; id >= 1; id--) challengeRanks.Add(-id);
 			}
 			int i = challengeRanks.IndexOf(team.Guid);
 			if (i < 0)

@@ -51,7 +51,7 @@ namespace HubJobTests
 			}
 			File.WriteAllBytes(fileDir + "TipsOverallInfo.dat", Tips(
 				(2037, RenameDone), (2062, "no rename card"), (25013, "bad name"), (2092, "bad word"),
-				(4001, "name taken"), (14102, "bad code"), (25000, "link lost"), (12044, "new app"), (1018, "W"), (11030, "log out?"), (11026, "quit?"),
+				(4001, "name taken"), (14102, "bad code"), (25000, "link lost"), (12044, "new app"), (1018, "W"), (11030, "log out?"), (11026, "quit?"), (1013, "reset?"),
 				(LoadingTipId, LoadingTip)));
 			List<byte> words = new List<byte>(BitConverter.GetBytes(1));
 			words.AddRange(BitConverter.GetBytes(1u));

@@ -320,6 +320,36 @@ namespace MatchJobTests
 				Assert.Equal(5600u, mgr.sweepEndTime);
 			}
 		}
+
+		[Fact]
+		public void ResetPromptHasAConfirmButtonThatSendsTheReset()
+		{
+			HubJobTests.Hub.Tables();
+			using (Wire wire = War.Open())
+			{
+				ToPeakManager.DisposeInstance();
+				ToPeakUI ui = HubJobTests.Hub.Screen<ToPeakUI>("ToPeakUI");
+				try
+				{
+					ui.Show();
+					Assert.Empty(wire.Next(GLOBAL_OPCODE.CG_REPEAK_ROAD_INFO_P));
+					wire.Reply((int)OPCODE.nGC_GET_PEAK_ROAD_INFO, new Body().I16(2).I16(1).I16(1).I16(1).I32(0).ToArray());
+					ui.ButtonClick("Btn_Reset", null);
+					UnityEngine.Transform root = NGUITools.GetRoot(ui.gameObject).transform;
+					UnityEngine.Transform box = null;
+					for (int i = 0; i < root.childCount; i++)
+						if (root.GetChild(i).name.StartsWith("CommonPromptBox")) box = root.GetChild(i);
+					UnityEngine.Transform ok = box.Find("Panel/Btn_PromptBox_Determine");
+					Assert.True(ok.gameObject.activeSelf);
+					box.GetComponent<PromptBoxUI>().ButtonClick(ok.name);
+					Assert.Empty(wire.Next(GLOBAL_OPCODE.CG_REPEAK_ROAD_RESET_P));
+				}
+				finally
+				{
+					HubJobTests.Hub.Close(ui);
+				}
+			}
+		}
 	}
 
 	public class WinterCupTests

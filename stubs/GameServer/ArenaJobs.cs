@@ -1,6 +1,7 @@
-// Plain stand-in for the game server: the challenge (area 17: opponents, challenge, ranking) and
-// ToPeak (area 18: floor info, challenge a floor, reset). Opponents are the shipped NPC teams
-// (NpcTeamInfo.dat): teams 10-1 hold challenge ranks 1-10 (the strongest first), floor n of ToPeak is team 10001 + n.
+// Plain stand-in for the game server: the challenge (area 17: opponents, challenge, cooldown,
+// ranking) and ToPeak (area 18: floor info, challenge a floor, reset). Opponents are the shipped
+// NPC teams (NpcTeamInfo.dat): teams 10-1 hold challenge ranks 1-10 (the strongest first), floor n
+// of ToPeak is team 10001 + n.
 // Each match is the seeded simulation of MatchRecord.cs, served as a match file. Layouts:
 // ChallengeManager.GetPlayerInfo / GetChallengeRes / GetRankInfo, ToPeakManager.GetPeakRoadInfo /
 // GetPeakRoadChallengeInfo / GetPeakRoadResetInfo.
@@ -101,7 +102,7 @@ namespace GameServer
 				challengeRanks[at] = team.Guid;
 			}
 			MatchGive(team, 0, 0, honor);
-			string url = result.Publish(settings, new List<int[]> { new int[] { 4, 0, honor } }, null);
+			string url = result.Publish(settings, new List<int[]> { new int[] { 6, 0, honor } }, null);
 			MatchSendMoney(conn, team);
 			conn.Send(MsgId.GC_CHALLENGE_P, new BodyWriter().UInt32(0).Fixed(url, 100).ToArray());
 		}
@@ -120,6 +121,25 @@ namespace GameServer
 				ArenaEntry(w, challengeRanks[i], (uint)i + 1);
 			}
 			conn.Send(MsgId.GC_CHALLENGE_RANK_P, w.ToArray());
+		}
+
+		/// <summary>No body: clears the cooldown after a challenge for today's n-th price (OverallTimeInfo.dat
+		/// cost_diamond_clear_cd) within the VIP level's clear_cd_times. Reply: uint32 code (36 no times
+		/// left, 11 diamonds short).</summary>
+		[Handles(MsgId.CG_CLEAR_CHALLENGE_TIME_P)]
+		private void OnClearChallengeTime(Connection conn, BodyReader reader)
+		{
+			Team team = conn.Account.Team;
+			uint cost = TimePrice(team.ChallengeClears + 1, 6);
+			uint error = team.ChallengeClears >= VipValue(team.VipLevel, 340, false) ? 36u : team.Diamond < cost ? 11u : 0;
+			if (error == 0)
+			{
+				team.ChallengeClears++;
+				team.LastChallenge = 0;
+				GiveGoods(conn, team, Diamond, -(long)cost);
+				SendMoney(conn, team);
+			}
+			conn.Send(MsgId.GC_CLEAR_CHALLENGE_TIME_P, new BodyWriter().UInt32(error).ToArray());
 		}
 
 		/// <summary>No body. Reply: uint16 tries left, resets left, best floor, current floor, uint32
@@ -190,6 +210,7 @@ namespace GameServer
 	public partial class Team
 	{
 		public ulong LastChallenge;
+		public uint ChallengeClears;
 		public ushort PeakFloor, PeakTop, PeakLosses, PeakResetsUsed;
 	}
 }

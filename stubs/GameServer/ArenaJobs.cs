@@ -1,6 +1,7 @@
-// Plain stand-in for the game server: the challenge (area 17: opponents, challenge, ranking) and
-// ToPeak (area 18: floor info, challenge a floor, reset). Opponents are the shipped NPC teams
-// (NpcTeamInfo.dat): teams 1-10 hold challenge ranks 1-10, floor n of ToPeak is team 10001 + n.
+// Plain stand-in for the game server: the challenge (area 17: opponents, challenge, cooldown,
+// ranking) and ToPeak (area 18: floor info, challenge a floor, reset). Opponents are the shipped
+// NPC teams (NpcTeamInfo.dat): teams 10-1 hold challenge ranks 1-10 (the strongest first), floor n
+// of ToPeak is team 10001 + n.
 // Each match is the seeded simulation of MatchRecord.cs, served as a match file. Layouts:
 // ChallengeManager.GetPlayerInfo / GetChallengeRes / GetRankInfo, ToPeakManager.GetPeakRoadInfo /
 // GetPeakRoadChallengeInfo / GetPeakRoadResetInfo.
@@ -18,14 +19,14 @@ namespace GameServer
 		/// <summary>ToPeak: two tries and one reset a day (ToPeakManager resets to 2 tries).</summary>
 		public const ushort PeakTries = 2, PeakResets = 1;
 
-		/// <summary>The challenge ranks: NPC teams 1-10 on ranks 1-10, then the teams in the order they came.</summary>
+		/// <summary>The challenge ranks: NPC teams 10-1 on ranks 1-10, then the teams in the order they came.</summary>
 		private static readonly List<long> challengeRanks = new List<long>();
 
 		private uint ChallengeRank(Team team)
 		{
 			if (challengeRanks.Count == 0)
 			{
-				for (long id = 1; id <= 10; id++) challengeRanks.Add(-id);
+				for (long id = 10; id >= 1; id--) challengeRanks.Add(-id);
 			}
 			int i = challengeRanks.IndexOf(team.Guid);
 			if (i < 0)
@@ -122,6 +123,25 @@ namespace GameServer
 			conn.Send(MsgId.GC_CHALLENGE_RANK_P, w.ToArray());
 		}
 
+		/// <summary>No body: clears the cooldown after a challenge for today's n-th price (OverallTimeInfo.dat
+		/// cost_diamond_clear_cd) within the VIP level's clear_cd_times. Reply: uint32 code (36 no times
+		/// left, 11 diamonds short).</summary>
+		[Handles(MsgId.CG_CLEAR_CHALLENGE_TIME_P)]
+		private void OnClearChallengeTime(Connection conn, BodyReader reader)
+		{
+			Team team = conn.Account.Team;
+			uint cost = TimePrice(team.ChallengeClears + 1, 6);
+			uint error = team.ChallengeClears >= VipValue(team.VipLevel, 340, false) ? 36u : team.Diamond < cost ? 11u : 0;
+			if (error == 0)
+			{
+				team.ChallengeClears++;
+				team.LastChallenge = 0;
+				GiveGoods(conn, team, Diamond, -(long)cost);
+				SendMoney(conn, team);
+			}
+			conn.Send(MsgId.GC_CLEAR_CHALLENGE_TIME_P, new BodyWriter().UInt32(error).ToArray());
+		}
+
 		/// <summary>No body. Reply: uint16 tries left, resets left, best floor, current floor, uint32
 		/// sweep start (0: none).</summary>
 		[Handles(MsgId.CG_REPEAK_ROAD_INFO_P)]
@@ -190,6 +210,7 @@ namespace GameServer
 	public partial class Team
 	{
 		public ulong LastChallenge;
+		public uint ChallengeClears;
 		public ushort PeakFloor, PeakTop, PeakLosses, PeakResetsUsed;
 	}
 }

@@ -1,10 +1,10 @@
 // Plain stand-in for the game server: the challenge (area 17: opponents, challenge, cooldown,
-// ranking) and ToPeak (area 18: floor info, challenge a floor, reset). Opponents are the shipped
-// NPC teams (NpcTeamInfo.dat): teams 10-1 hold challenge ranks 1-10 (the strongest first), floor n
-// of ToPeak is team 10001 + n.
+// ranking, battle records) and ToPeak (area 18: floor info, challenge a floor, sweep, reset).
+// Opponents are the shipped NPC teams (NpcTeamInfo.dat): teams 10-1 hold challenge ranks 1-10 (the
+// strongest first), floor n of ToPeak is team 10001 + n.
 // Each match is the seeded simulation of MatchRecord.cs, served as a match file. Layouts:
-// ChallengeManager.GetPlayerInfo / GetChallengeRes / GetRankInfo, ToPeakManager.GetPeakRoadInfo /
-// GetPeakRoadChallengeInfo / GetPeakRoadResetInfo.
+// ChallengeManager.GetPlayerInfo / GetChallengeRes / GetRankInfo / GetRecordInfo,
+// ToPeakManager.GetPeakRoadInfo / GetPeakRoadChallengeInfo / GetSweepInfo / GetPeakRoadResetInfo.
 using System;
 using System.Collections.Generic;
 
@@ -103,8 +103,28 @@ namespace GameServer
 			}
 			MatchGive(team, 0, 0, honor);
 			string url = result.Publish(settings, new List<int[]> { new int[] { 6, 0, honor } }, null);
+			// the battle record, for both teams: rank now, time, attacker, defender, result, rank change, file
+			uint newRank = ChallengeRank(team);
+			BodyWriter record = new BodyWriter().UInt32(newRank).UInt32((uint)team.LastChallenge)
+				.UInt32((uint)team.Guid).Fixed(team.Name, 30).UInt32(team.Level)
+				.UInt32((uint)id).Fixed(other != null ? other.Name : "", 30).UInt32(other != null ? other.Level : 0u)
+				.Int16((short)(result.Won ? 1 : 0)).UInt32(myRank - newRank).Fixed(url, 100);
+			team.ChallengeRecords.Insert(0, record.ToArray());
+			if (rival != null) rival.ChallengeRecords.Insert(0, record.ToArray());
 			MatchSendMoney(conn, team);
 			conn.Send(MsgId.GC_CHALLENGE_P, new BodyWriter().UInt32(0).Fixed(url, 100).ToArray());
+		}
+
+		/// <summary>No body. Reply: byte count, a skipped byte, the team's battle records (newest first,
+		/// ten at most; 190 bytes each).</summary>
+		[Handles(MsgId.CG_CHALLENGE_GAME_P)]
+		private void OnChallengeRecords(Connection conn, BodyReader reader)
+		{
+			List<byte[]> records = conn.Account.Team.ChallengeRecords;
+			int count = Math.Min(10, records.Count);
+			BodyWriter w = new BodyWriter().Byte((byte)count).Byte(0);
+			for (int i = 0; i < count; i++) w.Raw(records[i]);
+			conn.Send(MsgId.GC_CHALLENGE_GAME_P, w.ToArray());
 		}
 
 		/// <summary>Body: int16 page (from 1). Reply: uint32 code, uint16 count, entries (ten ranks a page).</summary>
@@ -143,13 +163,14 @@ namespace GameServer
 		}
 
 		/// <summary>No body. Reply: uint16 tries left, resets left, best floor, current floor, uint32
-		/// sweep start (0: none).</summary>
+		/// start of the sweep running (0: none).</summary>
 		[Handles(MsgId.CG_REPEAK_ROAD_INFO_P)]
 		private void OnPeakInfo(Connection conn, BodyReader reader)
 		{
 			Team team = conn.Account.Team;
 			conn.Send(MsgId.GC_REPEAK_ROAD_INFO_P, new BodyWriter().UInt16((ushort)(PeakTries - team.PeakLosses))
-				.UInt16((ushort)(PeakResets - team.PeakResetsUsed)).UInt16(team.PeakTop).UInt16(team.PeakFloor).UInt32(0).ToArray());
+				.UInt16((ushort)(PeakResets - team.PeakResetsUsed)).UInt16(team.PeakTop).UInt16(team.PeakFloor)
+				.UInt32(DateTimeOffset.UtcNow.ToUnixTimeSeconds() < team.PeakSweepEnd ? team.PeakSweepStart : 0).ToArray());
 		}
 
 		/// <summary>No body: the current floor's NPC team (10001 + floor). Reply: uint32 code, int16
@@ -190,6 +211,35 @@ namespace GameServer
 				.Int16((short)team.PeakFloor).Fixed(url, 100).ToArray());
 		}
 
+		/// <summary>No body: sweeps from the current floor to the best one, each floor's coin given
+		/// (RoadPeakInfo.dat: consume time at 271). Reply: uint32 code (1: nothing to sweep, 2: a sweep
+		/// runs), uint32 start, uint32 duration (the floors' consume times).</summary>
+		[Handles(MsgId.CG_REPEAK_ROAD_QUICK_CHALLENGE_P)]
+		private void OnPeakSweep(Connection conn, BodyReader reader)
+		{
+			Team team = conn.Account.Team;
+			uint now = (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			uint error = team.PeakFloor >= team.PeakTop ? 1u : now < team.PeakSweepEnd ? 2u : 0u;
+			uint duration = 0;
+			if (error == 0)
+			{
+				foreach (BodyReader r in tables.Rows("RoadPeakInfo.dat", 344))
+				{
+					uint floor = r.UInt32();
+					if (floor <= team.PeakFloor || floor > team.PeakTop) continue;
+					r.Skip(8);
+					MatchGive(team, (int)r.UInt32(), 0, 0);
+					r.Skip(255);
+					duration += r.UInt32();
+				}
+				team.PeakFloor = team.PeakTop;
+				team.PeakSweepStart = now;
+				team.PeakSweepEnd = now + duration;
+				MatchSendMoney(conn, team);
+			}
+			conn.Send(MsgId.GC_REPEAK_ROAD_QUICK_CHALLENGE_P, new BodyWriter().UInt32(error).UInt32(now).UInt32(duration).ToArray());
+		}
+
 		/// <summary>No body: back to floor 0 with the tries restored. Reply: uint32 code (1: no reset left).</summary>
 		[Handles(MsgId.CG_REPEAK_ROAD_RESET_P)]
 		private void OnPeakReset(Connection conn, BodyReader reader)
@@ -212,5 +262,8 @@ namespace GameServer
 		public ulong LastChallenge;
 		public uint ChallengeClears;
 		public ushort PeakFloor, PeakTop, PeakLosses, PeakResetsUsed;
+		public uint PeakSweepStart, PeakSweepEnd;
+		/// <summary>The challenge's battle records, newest first.</summary>
+		public List<byte[]> ChallengeRecords = new List<byte[]>();
 	}
 }

@@ -510,7 +510,7 @@ public class NetWorkManager
         {
             gameSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
             gameSocket.Connect(sIpAddress, iPort);
-            gameSocket.BeginReceive(GameReadPacket, 0, GameReadPacket.Length, 0, new AsyncCallback(ReceiveGameServerCallBack), GameReadPacket);
+            gameSocket.BeginReceive(GameReadPacket, 0, GameReadPacket.Length, 0, new AsyncCallback(ReceiveGameServerCallBack), gameSocket);
             isConnectToGS = true;
             Debug.Log("连接游戏服务器成功！");
             return true;
@@ -553,15 +553,17 @@ public class NetWorkManager
     public void ReceiveGameServerCallBack(IAsyncResult ar)
     {
         int recLen = 0;
+        // The read's own socket: a read of a socket closed here may end after a new one is made.
+        Socket socket = (Socket)ar.AsyncState;
         try
         {
-            recLen = gameSocket.EndReceive(ar);
+            recLen = socket.EndReceive(ar);
             int iTotalBLeng = ParseBufleng2 + recLen;
             // A read of 0 bytes means the server closed the connection: it is closed here too and
             // no further read is posted, as on a socket error.
             if (recLen <= 0)
             {
-                DisGameServerConnect(0);
+                if (socket == gameSocket) DisGameServerConnect(0);
                 return;
             }
 
@@ -594,9 +596,9 @@ public class NetWorkManager
         }
         catch (SocketException)
         {
-            // On a socket error the connection is closed and no further read is posted. This
-            // socket stops reading until ConnectGameServer makes a new one.
-            DisGameServerConnect(0);
+            // On a socket error the connection is closed, if it is still the current one, and no
+            // further read is posted. This socket stops reading until ConnectGameServer makes a new one.
+            if (socket == gameSocket) DisGameServerConnect(0);
             return;
         }
         catch (ObjectDisposedException)
@@ -608,7 +610,7 @@ public class NetWorkManager
         // at a time, and ParseBuf2 is never touched by two callbacks at once.
         try
         {
-            gameSocket.BeginReceive(GameReadPacket, 0, GameReadPacket.Length, 0, new AsyncCallback(ReceiveGameServerCallBack), GameReadPacket);
+            socket.BeginReceive(GameReadPacket, 0, GameReadPacket.Length, 0, new AsyncCallback(ReceiveGameServerCallBack), socket);
         }
         catch (ObjectDisposedException)
         {

@@ -929,6 +929,25 @@ namespace HubJobTests
 		}
 
 		[Fact]
+		public void AReadOfTheClosedSocketEndingAfterTheNewConnectionLeavesItOpen()
+		{
+			using (Wire wire = Hub.Open())
+			{
+				NetWorkManager net = NetWorkManager.GetInstance();
+				TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+				listener.Start();
+				Socket old = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+				old.Connect((IPEndPoint)listener.LocalEndpoint);
+				IAsyncResult read = old.BeginReceive(new byte[16], 0, 16, 0, null, old);
+				old.Close();
+				read.AsyncWaitHandle.WaitOne(1000);
+				net.ReceiveGameServerCallBack(read);
+				listener.Stop();
+				Assert.True(net.GetServerConnectState());
+			}
+		}
+
+		[Fact]
 		public void TeamMissingOnTheServerFailsTheReconnectAndTheNextDropAsksThePlayer()
 		{
 			using (Wire wire = Hub.Open())

@@ -23,9 +23,8 @@ namespace PlayerJobTests
 			return body.I16(60).I8(star).I8(locked);
 		}
 
-		/// <summary>The harness's game connection, once the connection of the test before is gone: the
-		/// client's read of a socket it closed ends later, on a pool thread, and then closes whatever
-		/// game socket it holds by then (ReceiveGameServerCallBack's SocketException path).</summary>
+		/// <summary>The harness's game connection, once the connection of the test before is gone (the
+		/// client's read of a socket it closed ends later, on a pool thread).</summary>
 		public static Wire Open()
 		{
 			System.Threading.Thread.Sleep(100);

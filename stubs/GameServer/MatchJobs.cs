@@ -199,6 +199,19 @@ namespace GameServer
 			return (int)(team.Guid * 31 + (++team.MatchCount));
 		}
 
+		/// <summary>A goods list ("type,id,count|...") as a match record's rewards: gold (type 4, or
+		/// goods 40001) as money, items (type 1) as items.</summary>
+		private static void MatchRewards(List<int[]> rewards, string goods)
+		{
+			foreach (string entry in goods.Split('|'))
+			{
+				string[] f = entry.Split(',');
+				if (f.Length < 3) continue;
+				if (f[0] == "4" || f[1] == Gold.ToString()) rewards.Add(new int[] { 1, 0, int.Parse(f[2]) });
+				else if (f[0] == "1") rewards.Add(new int[] { 5, int.Parse(f[1]), int.Parse(f[2]) });
+			}
+		}
+
 		/// <summary>Gives a match's money and exp rewards to the team.</summary>
 		private static void MatchGive(Team team, int money, int exp, int honor)
 		{

@@ -222,12 +222,7 @@ namespace GameServer
 			List<int[]> rewards = new List<int[]>();
 			if (result.Won)
 			{
-				foreach (string entry in reward.Split('|'))
-				{
-					string[] f = entry.Split(',');
-					if (f.Length < 3) continue;
-					rewards.Add(f[0] == "4" ? new int[] { 1, 0, int.Parse(f[2]) } : new int[] { 5, int.Parse(f[1]), int.Parse(f[2]) });
-				}
+				MatchRewards(rewards, reward);
 				GiveGoodsList(conn, team, reward);
 			}
 			string url = result.Publish(settings, rewards, null);

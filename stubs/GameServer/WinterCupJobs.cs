@@ -161,14 +161,8 @@ namespace GameServer
 			if (gift != 0)
 			{
 				string list = GiftGoods(gift);
-				foreach (string entry in list.Split('|'))
-				{
-					string[] parts = entry.Split(',');
-					if (parts.Length < 3) continue;
-					if (goods != null) goods.Add(entry);
-					if (rewards != null && parts[1] == Gold.ToString()) rewards.Add(new int[] { 1, 0, int.Parse(parts[2]) });
-					else if (rewards != null && parts[0] == "1") rewards.Add(new int[] { 5, int.Parse(parts[1]), int.Parse(parts[2]) });
-				}
+				if (goods != null) goods.AddRange(Array.FindAll(list.Split('|'), entry => entry.Split(',').Length >= 3));
+				if (rewards != null) MatchRewards(rewards, list);
 				GiveGoodsList(conn, team, list);
 				MatchSendMoney(conn, team);
 			}

@@ -25,8 +25,9 @@ namespace UnityEngine
 		static string s_StreamingAssets = Path.GetFullPath("StreamingAssets");
 		static string s_PersistentData = Path.Combine(Path.GetTempPath(), "game-persistent");
 		static string s_LoadedLevel = "";
+		static RuntimePlatform s_Platform = RuntimePlatform.WindowsEditor;
 
-		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsEditor; } }
+		public static RuntimePlatform platform { get { return s_Platform; } }
 		public static string streamingAssetsPath { get { return s_StreamingAssets; } }
 		public static string persistentDataPath { get { Directory.CreateDirectory(s_PersistentData); return s_PersistentData; } }
 		public static string loadedLevelName { get { return s_LoadedLevel; } }
@@ -39,6 +40,9 @@ namespace UnityEngine
 			s_PersistentData = Path.GetFullPath(persistentData);
 			PlayerPrefs.Reload();
 		}
+
+		// For the host: the platform the game runs on (the editor unless the host names another).
+		public static void SetPlatform(RuntimePlatform p) { s_Platform = p; }
 
 		// For the host: the builder that LoadLevel(name) runs.
 		public static void RegisterScene(string name, Action build) { EngineLoop.RegisterScene(name, build); }

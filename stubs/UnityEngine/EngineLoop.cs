@@ -20,6 +20,7 @@ namespace UnityEngine
 		static readonly List<Object> s_DestroyQueue = new List<Object>();
 		static readonly List<KeyValuePair<float, Object>> s_DelayedDestroy = new List<KeyValuePair<float, Object>>();
 		static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
+		static readonly List<Action> s_Posted = new List<Action>();
 		static string s_PendingLevel;
 		static AsyncOperation s_PendingOp;
 
@@ -39,6 +40,10 @@ namespace UnityEngine
 
 			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
 				if (Live(mb) && mb.m_Started) CallLife(mb, "FixedUpdate");
+
+			Action[] posted;
+			lock (s_Posted) { posted = s_Posted.ToArray(); s_Posted.Clear(); }
+			foreach (Action call in posted) call();
 
 			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
 				if (Live(mb) && mb.m_Started) CallLife(mb, "Update");
@@ -76,6 +81,9 @@ namespace UnityEngine
 			for (int i = 0; i < frames; i++) Frame();
 		}
 
+		// A call from outside the scripts (a plug-in's Java side): it runs at the next frame, before Update.
+		public static void Post(Action call) { lock (s_Posted) s_Posted.Add(call); }
+
 		// Scene builder that Application.LoadLevel(name) calls after the old scene's roots are gone.
 		public static void RegisterScene(string name, Action build) { s_Scenes[name] = build; }
 
@@ -103,6 +111,10 @@ namespace UnityEngine
 		// For the host: the project's scripts a prefab of that name carries (a copy of it has them,
 		// awoken when it is made, as the engine awakes a prefab's copy).
 		public static void DeclarePrefab(string name, params Type[] scripts) { Placeholders.s_Scripts[name] = scripts; }
+
+		// For the host: scripts that no prefab carries (the code adds them itself and sets them up): a
+		// placeholder's GetComponent does not make them.
+		public static void DeclareNotInPrefabs(params Type[] scripts) { Placeholders.s_NotInPrefabs.UnionWith(scripts); }
 
 		// For the host: an animation clip of that name: its length in seconds and the animation
 		// events it holds (at eventTime, the functions it calls on the object that plays it).

@@ -94,7 +94,7 @@ namespace UnityEngine
 		static bool CanAdd(Type t)
 		{
 			return typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface
-				&& t != typeof(Transform) && !t.ContainsGenericParameters;
+				&& t != typeof(Transform) && !t.ContainsGenericParameters && !Placeholders.s_NotInPrefabs.Contains(t);
 		}
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }

@@ -87,6 +87,8 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, string[]> s_Bundles = new Dictionary<string, string[]>();
 		// the project's scripts a prefab carries (so its copies have them, awake, from the start)
 		internal static readonly Dictionary<string, Type[]> s_Scripts = new Dictionary<string, Type[]>();
+		// scripts no prefab carries
+		internal static readonly HashSet<Type> s_NotInPrefabs = new HashSet<Type>();
 		// the animation events an animation clip holds
 		internal static readonly Dictionary<string, string[]> s_ClipEvents = new Dictionary<string, string[]>();
 		// an animation clip's length and the time of its events

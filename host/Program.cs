@@ -2,12 +2,17 @@
 // registers the scene builders, loads the first scene (Login) and runs the frame loop at the
 // engine's steady rate, reading commands (see Commands.cs) between frames.
 //
-//   dotnet run --project host -- [--data DIR] [--script FILE] [--assets DIR]
+//   dotnet run --project host -- [--data DIR] [--script FILE] [--assets DIR] [--platform android]
+//                                  [--sdk-user NAME]
 //     --data DIR     writable folder of the game (Application.persistentDataPath); default under
 //                    the user's data folder
 //     --script FILE  read the commands from FILE and end after the last one
 //     --assets DIR   the shipped files (Application.streamingAssetsPath); default: the repository's
 //                    StreamingAssets/
+//     --platform android  run as on an Android phone (Application.platform): the game takes its
+//                    phone branches, and the activity it reaches through the Java bridge is the
+//                    SF platform stand-in (stubs/Plugins/SFPlatform)
+//     --sdk-user NAME  the user that stand-in signs in (default sfplayer)
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -25,6 +30,8 @@ namespace Host
 			string dataDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "game-host");
 			string scriptFile = null;
 			string assetsDir = null;
+			bool android = false;
+			string sdkUser = "sfplayer";
 			for (int i = 0; i < args.Length; i++)
 			{
 				switch (args[i])
@@ -32,6 +39,15 @@ namespace Host
 					case "--data": dataDir = args[++i]; break;
 					case "--script": scriptFile = args[++i]; break;
 					case "--assets": assetsDir = args[++i]; break;
+					case "--platform":
+						if (args[++i] != "android")
+						{
+							Console.Error.WriteLine("unknown platform " + args[i] + " (android)");
+							return 2;
+						}
+						android = true;
+						break;
+					case "--sdk-user": sdkUser = args[++i]; break;
 					default:
 						Console.Error.WriteLine("unknown option " + args[i]);
 						return 2;
@@ -49,6 +65,13 @@ namespace Host
 			Directory.CreateDirectory(dataDir);
 
 			Application.SetPaths(assetsDir, dataDir);
+			if (android)
+			{
+				Application.SetPlatform(RuntimePlatform.Android);
+				AndroidJavaObject.RegisterClass("com.unity3d.player.UnityPlayer", typeof(UnityPlayer));
+				AndroidJavaObject.RegisterClass("com.lanvario.cba.GetuiSDK", typeof(GetuiPush));
+				UnityPlayer.currentActivity = new SFPlatformActivity(sdkUser);
+			}
 			Scenes.Register();
 			Application.LoadLevel("Login");
 

@@ -48,6 +48,8 @@ namespace Host
 			EngineLoop.DeclareBundle("RoleHairModelList", hair);
 			// the player model carries the match's player script
 			EngineLoop.DeclarePrefab("RoleModel_Normal", typeof(Player));
+			// the phone's push and SF platform clients, which LoginSceneUI adds to _SceneManager (and sets up)
+			EngineLoop.DeclareNotInPrefabs(typeof(GetuiSDK), typeof(SFPlatformSDK));
 			// the match's one-shot animation clips: length, the time of their event and the function
 			// it calls on the player (Player.SetAnimation names the clip of each)
 			EngineLoop.DeclareClip("n_Block_2", 1f, 0.3f, "OnJumpBall");

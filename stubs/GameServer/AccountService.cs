@@ -1,6 +1,8 @@
 // Plain stand-in for the account server: answers what LoginDataManager sends on the account
 // socket (resource path, version, register, login, logout) and pushes the server list after a
-// register or a login. The reply layouts are the ones LoginDataManager and ServerLstData read.
+// register or a login. A channel's login (an SDK platform byte other than 0) names the SDK's uid
+// and session: the account is made on first sight, keyed by the uid; the session is taken as the
+// SDK gave it (there is no SDK server to ask). The reply layouts are the ones LoginDataManager and ServerLstData read.
 using System;
 using System.IO;
 using System.Text;
@@ -64,8 +66,22 @@ namespace GameServer
 					break;
 
 				case MsgId.CL_ACCOUNT_LOGIN:
-					OnLogin(conn, reader.Counted(), reader.Counted());
+				{
+					// account, password, then the bytes device platform, language, SDK platform
+					string name = reader.Counted();
+					string password = reader.Counted();
+					reader.Skip(2);
+					byte sdk = reader.Byte();
+					if (sdk != 0)
+					{
+						LoggedIn(conn, state.Channel(sdk, name));
+					}
+					else
+					{
+						OnLogin(conn, name, password);
+					}
 					break;
+				}
 
 				case MsgId.CL_GET_SERVER_LIST:
 					SendServerList(conn);
@@ -104,6 +120,11 @@ namespace GameServer
 				conn.Send(MsgId.LC_ACCOUNT_LOGIN_RESP, new BodyWriter().Int32(ErrWrongPassword).ToArray());
 				return;
 			}
+			LoggedIn(conn, account);
+		}
+
+		private void LoggedIn(Connection conn, Account account)
+		{
 			conn.Account = account;
 			conn.Send(MsgId.LC_ACCOUNT_LOGIN_RESP, new BodyWriter().Int32(0).UInt32(account.Id).ToArray());
 			SendServerList(conn);

@@ -79,7 +79,8 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>Body: char[64] account name, char[128] password, uint32 account id, byte reconnect.
+		/// <summary>Body: char[64] account name, char[128] password, uint32 account id, byte reconnect;
+		/// a channel's client sends its account id as name and password.
 		/// Reply: byte 1 = logged in, 0 = refused.</summary>
 		private void OnLoginGameServer(Connection conn, BodyReader reader)
 		{
@@ -87,7 +88,9 @@ namespace GameServer
 			string password = reader.Fixed(128);
 			uint accountId = reader.UInt32();
 			Account account = state.FindById(accountId);
-			if (account == null || account.Name != name || account.Password != password)
+			if (account == null || (account.Sdk != 0
+				? name != accountId.ToString() || password != accountId.ToString()
+				: account.Name != name || account.Password != password))
 			{
 				conn.Send(MsgId.GC_ACCOUNT_LOGIN_GS_RESP, new byte[] { 0 });
 				return;

@@ -27,6 +27,22 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>The account of a channel's user (SDK platform and uid), made on first sight.</summary>
+		public Account Channel(byte sdk, string uid)
+		{
+			lock (Lock)
+			{
+				string key = sdk + "/" + uid;
+				Account account;
+				if (!accounts.TryGetValue(key, out account))
+				{
+					account = new Account { Id = nextAccountId++, Name = uid, Sdk = sdk };
+					accounts.Add(key, account);
+				}
+				return account;
+			}
+		}
+
 		public Account Find(string name)
 		{
 			lock (Lock)

@@ -81,6 +81,10 @@ public class DailyActivity05 : UIRootControl
                     break;
                 case GameSDKPltform.TBLSDK:
                     break;
+                case GameSDKPltform.SFPLATFORMSDK:
+                    //获取支付组件
+                    sfPlatformSDK = GameObject.Find("_SceneManager").GetComponent<SFPlatformSDK>();
+                    break;
                 default:
                     break;
             }

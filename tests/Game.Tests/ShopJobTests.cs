@@ -594,6 +594,53 @@ public class ShopJobTests : IDisposable
 		}
 	}
 
+	/// <summary>A test's own Java side of the SF platform's activity: it keeps the orders it is given.</summary>
+	public class OrderKeepingActivity
+	{
+		public readonly List<string> Orders = new List<string>();
+
+		public void ToPay(string orderNum, string cpUserInfo, string goodsId, string goodsName, int gold, int payAmount, int roleLv, string roleName, string roleUID, string serverID)
+		{
+			// the pack's part of the game's own order data: amount, bonus, month card flag
+			string[] cp = cpUserInfo.Split('|');
+			Orders.Add(goodsId + " " + gold + " " + payAmount + " " + cp[2] + "|" + cp[3] + "|" + cp[4]);
+		}
+	}
+
+	[Fact]
+	public void MonthCardIsPaidThroughTheSFPlatformOnAndroid()
+	{
+		Tables();
+		GameSDKPltform kit = GlobalSetting.game_SDKPltform;
+		GlobalSetting.game_SDKPltform = GameSDKPltform.SFPLATFORMSDK;
+		Application.SetPlatform(RuntimePlatform.Android);
+		AndroidJavaObject.RegisterClass("com.unity3d.player.UnityPlayer", typeof(UnityPlayer));
+		OrderKeepingActivity activity = new OrderKeepingActivity();
+		UnityPlayer.currentActivity = activity;
+		// as LoginSceneUI adds it on Android
+		SFPlatformSDK sdk = SceneManager().gameObject.AddComponent<SFPlatformSDK>();
+		using (Wire wire = new Wire())
+		{
+			DailyActivity05 page = Screen<DailyActivity05>("DailyActivity05");
+			try
+			{
+				EngineLoop.Frame();
+				page.ButtonClick("Btn_Buy");
+				// pack 7 of the test tables: 420 diamonds and 42 more for 42, the month card marked by the last 1
+				Assert.Equal(new List<string> { "7 462 42 420|42|1" }, activity.Orders);
+			}
+			finally
+			{
+				Close(page);
+				UnityEngine.Object.Destroy(sdk);
+				UnityPlayer.currentActivity = null;
+				Application.SetPlatform(RuntimePlatform.WindowsEditor);
+				GlobalSetting.game_SDKPltform = kit;
+				NetWorkManager.GetInstance().OnGiftReceive = null;
+			}
+		}
+	}
+
 	// ---------------- 21. temple ----------------
 
 	static Body TempleInfo(bool forever, params int[] goodsIds)

@@ -405,6 +405,10 @@ public class ClubEquipClubTests
 				EngineLoop.Run(1);
 				Transform note = root.transform.Find("NoteUI(Clone)/WindowsBg/TextBoxBg/Label");
 				Assert.Contains("Mine", note.GetComponent<UILabel>().text);
+				// and back to the main window, with the guide where one is due: both open over a few
+				// frames (under this root, taken away below)
+				for (int i = 0; i < 100 && (root.transform.Find("MainWindowUI") == null || UnityHelp.CanCreateNewGuideUI()); i++) EngineLoop.Frame();
+				Assert.NotNull(root.transform.Find("MainWindowUI"));
 			}
 			finally
 			{

@@ -137,6 +137,9 @@ namespace PlayerJobTests
 	/// named after them.</summary>
 	static class Screens
 	{
+		// the roots opened since the last Close: a screen that closes itself (Destroy) leaves its root
+		static readonly List<GameObject> opened = new List<GameObject>();
+
 		public static T Open<T>(string name) where T : MonoBehaviour
 		{
 			// the scene's manager object stands for art too: it holds DataManager and the plug-ins
@@ -147,6 +150,7 @@ namespace PlayerJobTests
 			UIPageManager.GetInstance().CurShowUIList.Clear();
 			GameObject root = EngineLoop.NewPlaceholder("UI Root");
 			root.AddComponent<UIRoot>();
+			opened.Add(root);
 			GameObject go = EngineLoop.NewPlaceholder(name);
 			go.transform.parent = root.transform;
 			T ui = go.GetComponent<T>();
@@ -161,12 +165,14 @@ namespace PlayerJobTests
 		}
 
 		/// <summary>Hides the pages as the next page would (their Hide drops their reply handlers),
-		/// then takes the root with whatever it still holds away.</summary>
+		/// then takes the roots opened, with whatever they still hold, away.</summary>
 		public static void Close(MonoBehaviour ui)
 		{
 			UIPageManager.GetInstance().HideUiPages();
 			UIPageManager.GetInstance().CurShowUIList.Clear();
 			if (ui != null) UnityEngine.Object.Destroy(NGUITools.GetRoot(ui.gameObject));
+			foreach (GameObject root in opened) if (root != null) UnityEngine.Object.Destroy(root);
+			opened.Clear();
 			EngineLoop.Frame();
 		}
 

@@ -21,6 +21,9 @@ public class SocialJobTests : IDisposable
 	// sound effects off: the clips are loaded at the start of the game, which these tests skip
 	readonly bool oldSoundFx = GlobalSetting.isSoundFxOn;
 
+	// the scene's NGUI root, where DataManager opens its windows: one a test, taken away after it
+	readonly UIRoot sceneRoot = UiRoot();
+
 	public SocialJobTests()
 	{
 		// the receive callback of the last test's game connection reads NetWorkManager's current
@@ -33,6 +36,7 @@ public class SocialJobTests : IDisposable
 	/// <summary>The paths as they were, and the tables read again from there when next asked for.</summary>
 	public void Dispose()
 	{
+		UnityEngine.Object.DestroyImmediate(sceneRoot.gameObject);
 		GlobalSetting.isSoundFxOn = oldSoundFx;
 		Application.SetPaths(oldStreaming, oldPersistent);
 		define.InitDataPath();

@@ -41,6 +41,11 @@ namespace Host
 				int.TryParse(c.name.Substring(c.name.LastIndexOf('_') + 1), out slot);
 				((PlayerTrainingBox)c).trainingPos = slot;
 			});
+			// the tweens of a prefab that its code plays (the settings' switches) are saved switched off,
+			// at their start
+			EngineLoop.DeclareSavedOff(typeof(UITweener));
+			// the item details are saved inactive: their script reads in Awake what Show sets
+			EngineLoop.DeclareInactivePrefab("GoodsDetailInfoUI");
 			// the match scene's hair models, which it takes from their bundle by name
 			// (playerinfo.dat's hair ids 1-10: RoleHairModel_01..10)
 			string[] hair = new string[11];

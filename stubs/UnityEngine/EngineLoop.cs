@@ -104,6 +104,14 @@ namespace UnityEngine
 		// awoken when it is made, as the engine awakes a prefab's copy).
 		public static void DeclarePrefab(string name, params Type[] scripts) { Placeholders.s_Scripts[name] = scripts; }
 
+		// For the host: a prefab saved inactive, whose scripts wake when the code shows a copy of it.
+		public static void DeclareInactivePrefab(string name) { Placeholders.s_Inactive.Add(name); }
+
+		// For the host: a kind of component (or one derived from it) that prefabs save switched off,
+		// such as a tween that the code plays: one that a placeholder makes when the code asks for it
+		// is switched off (one that the code adds itself is not).
+		public static void DeclareSavedOff(Type type) { Placeholders.s_SavedOff.Add(type); }
+
 		// For the host: an animation clip of that name: its length in seconds and the animation
 		// events it holds (at eventTime, the functions it calls on the object that plays it).
 		public static void DeclareClip(string clip, float length, float eventTime, params string[] functions)

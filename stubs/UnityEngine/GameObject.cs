@@ -87,7 +87,16 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			Component c = FindComponent(type);
-			if (c == null && m_Placeholder && CanAdd(type)) c = AddComponent(type);
+			if (c == null && m_Placeholder && CanAdd(type)) c = AddForCode(type);
+			return c;
+		}
+
+		// The component a placeholder makes when the code asks for one, as its prefab holds it: switched
+		// off where the host declared that prefabs save that kind switched off (EngineLoop.DeclareSavedOff).
+		Component AddForCode(Type type)
+		{
+			Component c = AddComponent(type);
+			if (c is Behaviour b && Placeholders.SavedOff(type)) b.enabled = false;
 			return c;
 		}
 
@@ -121,7 +130,7 @@ namespace UnityEngine
 				Component c = t.gameObject.FindComponent(type);
 				if (c != null) return c;
 			}
-			if (m_Placeholder && CanAdd(type)) return AddComponent(type);
+			if (m_Placeholder && CanAdd(type)) return AddForCode(type);
 			return null;
 		}
 

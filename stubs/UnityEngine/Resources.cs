@@ -91,6 +91,12 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, string[]> s_ClipEvents = new Dictionary<string, string[]>();
 		// an animation clip's length and the time of its events
 		internal static readonly Dictionary<string, KeyValuePair<float, float>> s_Clips = new Dictionary<string, KeyValuePair<float, float>>();
+		// the prefabs saved inactive (a copy wakes when the code shows it)
+		internal static readonly HashSet<string> s_Inactive = new HashSet<string>();
+		// the kinds of component that prefabs save switched off
+		internal static readonly List<Type> s_SavedOff = new List<Type>();
+
+		internal static bool SavedOff(Type type) { return s_SavedOff.Exists(t => t.IsAssignableFrom(type)); }
 
 		// A blank stand-in for an asset the repo does not hold, named after its path's last part.
 		internal static Object Make(string path, Type type)
@@ -102,6 +108,7 @@ namespace UnityEngine
 			if (type == typeof(Object) || type == typeof(GameObject))
 			{
 				GameObject go = GameObject.CreatePlaceholder(name);
+				go.m_ActiveSelf = !s_Inactive.Contains(name);
 				if (s_Scripts.TryGetValue(name, out Type[] scripts))
 					foreach (Type t in scripts) go.AddComponent(t);
 				return go;

@@ -1,6 +1,6 @@
 // Stand-in for NGUI's controls (UIButtonColor, UIButton, UIButtonScale, UIToggle, UIInput,
 // UIProgressBar, UIScrollBar): they keep their values; pointer effects (hover and press colours
-// and scales) have no pointer to follow headless.
+// and scales) have no pointer to follow headless. A click on a toggle switches it.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -31,7 +31,24 @@ public class UIButtonScale : MonoBehaviour
 
 public class UIToggle : MonoBehaviour
 {
-	public bool value { get; set; }
+	bool mValue;
+
+	public List<EventDelegate> onChange = new List<EventDelegate>();
+
+	// A change calls onChange while the toggle is active.
+	public bool value
+	{
+		get { return mValue; }
+		set
+		{
+			if (mValue == value) return;
+			mValue = value;
+			if (NGUITools.GetActive(this)) EventDelegate.Execute(onChange);
+		}
+	}
+
+	// A click switches the toggle while it is enabled.
+	void OnClick() { if (enabled) value = !value; }
 }
 
 public class UIInput : MonoBehaviour

@@ -2,6 +2,7 @@
 //   tree [path]          the object tree below a path (all scene roots without one)
 //   click <path>         click the object as the UI camera does
 //   type <path> <text>   fill the object's input with the text
+//   key <name>           press a key (KeyCode name: Escape) for one frame
 //   frames <n>           let the game run n frames
 //   wait <seconds>       let the game run that long
 //   quit                 end
@@ -42,6 +43,10 @@ namespace Host
 				case "type":
 					Type(rest);
 					break;
+				case "key":
+					Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
+					FramesToRun = 1;
+					break;
 				case "frames":
 					FramesToRun = int.Parse(rest, CultureInfo.InvariantCulture);
 					break;
@@ -52,7 +57,7 @@ namespace Host
 					Quit = true;
 					break;
 				default:
-					Console.WriteLine("unknown command: " + verb + " (tree, click, type, frames, wait, quit)");
+					Console.WriteLine("unknown command: " + verb + " (tree, click, type, key, frames, wait, quit)");
 					break;
 			}
 		}

@@ -105,6 +105,10 @@ namespace Host
 					Thread.Sleep((int)ahead);
 				}
 			}
+			if (Application.isQuitRequested)
+			{
+				Console.WriteLine("the game quit");
+			}
 			// as the engine does when the application ends
 			PlayerPrefs.Save();
 			Console.Out.Flush();

@@ -130,13 +130,14 @@ namespace GameServer
 				}
 				else
 				{
-					Team team = new Team { Guid = state.NewTeamGuid(), Name = teamName, RoleId = roleId, Level = settings.TeamLevel, Diamond = settings.TeamDiamonds };
+					Team team = new Team { Guid = state.NewTeamGuid(), Name = teamName, RoleId = roleId, Level = settings.TeamLevel, VipLevel = settings.TeamVip, Diamond = settings.TeamDiamonds, Honor = NewTeamHonor };
 					for (short pos = 1; pos <= 5; pos++)
 					{
 						team.Players.Add(new Player { Guid = (ulong)(team.Guid * 10 + pos), ModelId = (uint)(1000 + pos), Position = pos });
 					}
 					OnTeamCreated(team);
 					GiveNewTeamGoods(team);
+					GiveNewTeamEventGoods(team);
 					conn.Account.Team = team;
 					code = CreateOk;
 				}

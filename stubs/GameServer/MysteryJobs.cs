@@ -38,6 +38,8 @@ namespace GameServer
 	{
 		/// <summary>Goods on show in a mysterious shop at once.</summary>
 		public const int MysterySlots = 5;
+		/// <summary>A new team's honor: a redeem and a refresh of the honor shop (a challenge won gives 20).</summary>
+		public const uint NewTeamHonor = 250;
 		/// <summary>Refusals the shop pages show: too few diamonds (11), too little soul/honor (84), no
 		/// refreshes left (85), VIP level too low (36).</summary>
 		public const uint MysteryNoDiamonds = 11, MysteryNoSoul = 84, MysteryNoRefresh = 85, MysteryVip = 36;
@@ -159,24 +161,26 @@ namespace GameServer
 		}
 
 		/// <summary>Body: uint32 shop type. New goods for the next refresh's diamonds (OverallTimeInfo.dat,
-		/// times the temple's multiple), or a refresh card (10096) where one is held. Reply: uint32
-		/// error (11, 85), then uint32 type and the goods as in 701; then the money push.</summary>
+		/// times the temple's multiple; as much honor in the honor shop), or a refresh card (10096)
+		/// where one is held. Reply: uint32 error (11, 84, 85), then uint32 type and the goods as in 701; then the money push.</summary>
 		[Handles(MsgId.CG_REFRESH_SHOP_P)]
 		private void OnMysteryRefresh(Connection conn, BodyReader reader)
 		{
 			Team team = conn.Account.Team;
 			uint type = reader.UInt32();
 			Team.MysteryShop shop = Mystery(team, type);
-			bool card = Held(team, RefreshCard) > 0;
+			// the honor shop's refresh costs honor (DailyActivity06 checks it), with no refresh card
+			bool card = type != 2 && Held(team, RefreshCard) > 0;
 			uint cost = card ? 0 : TimePrice(shop.Refreshes + 1, 5) * (type == 3 ? Math.Max(1, TempleRow()[4]) : 1);
-			uint error = !card && shop.Refreshes >= MysteryRefreshLimit(team) ? MysteryNoRefresh : team.Diamond < cost ? MysteryNoDiamonds : 0;
+			uint error = !card && shop.Refreshes >= MysteryRefreshLimit(team) ? MysteryNoRefresh
+				: type == 2 ? (team.Honor < cost ? MysteryNoSoul : 0) : team.Diamond < cost ? MysteryNoDiamonds : 0;
 			if (error != 0)
 			{
 				conn.Send(MsgId.GC_REFRESH_SHOP_P, new BodyWriter().UInt32(error).ToArray());
 				return;
 			}
 			if (card) GiveGoods(conn, team, RefreshCard, -1);
-			GiveGoods(conn, team, Diamond, -(long)cost);
+			if (type == 2) team.Honor -= cost; else GiveGoods(conn, team, Diamond, -(long)cost);
 			shop.Refreshes++;
 			Restock(shop, type);
 			BodyWriter w = new BodyWriter().UInt32(0).UInt32(type);

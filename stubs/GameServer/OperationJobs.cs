@@ -1,6 +1,7 @@
 // Plain stand-in for the game server: the operations activities (area 25: the open events of
-// operationeventinfo.dat, the growth plan of PlanInfo.dat) and the snack of the daily activities
-// (area 20), in the layouts ActivityCenterDataManager, GrowUpPlanUI and DailyActivityManager read;
+// operationeventinfo.dat, the growth plan of PlanInfo.dat, the online gifts, the exchange event of
+// exchangeformula.dat) and the snack of the daily activities (area 20), in the layouts
+// ActivityCenterDataManager, GrowUpPlanUI, ExchangeActivityManager and DailyActivityManager read;
 // and their pushes after the login.
 using System;
 using System.Collections.Generic;
@@ -11,6 +12,10 @@ namespace GameServer
 	{
 		/// <summary>When the team last entered (Unix seconds): the online gifts count from it.</summary>
 		public long EnteredAt;
+		/// <summary>The online gifts reached when the client was last told (832).</summary>
+		public uint OnlineGiftsSent;
+		/// <summary>The exchange event: formula id, times exchanged today.</summary>
+		public Dictionary<uint, uint> Exchanges = new Dictionary<uint, uint>();
 		/// <summary>The growth plan: bought, rewards taken (1-based).</summary>
 		public bool PlanBought;
 		public List<uint> PlanTaken = new List<uint>();
@@ -28,6 +33,9 @@ namespace GameServer
 		public const ushort GC_SEND_GROWUP_REWARD_P = 816;
 		public const ushort GC_SEND_OPERATION_P = 830;
 		public const ushort GC_SEND_OPERATION_DATA_P = 832;
+		public const ushort GC_SEND_EXCHANGE_DATA_P = 834;
+		public const ushort CG_EXCHANGE_EVENT_P = 836;
+		public const ushort GC_EXCHANGE_EVENT_P = 837;
 	}
 
 	public partial class GameService
@@ -37,6 +45,8 @@ namespace GameServer
 		public const uint OnlineGiftEvent = 13, SnackPhysical = 50;
 		/// <summary>Refusals: VIP level too low (26027), too few diamonds (11), no snack now (22008).</summary>
 		public const uint PlanVip = 26027, PlanShort = 11, SnackClosed = 22008;
+		/// <summary>An exchange refused for too few of the goods given ("Not enough materials.").</summary>
+		public const uint ExchangeShort = 17055;
 
 		/// <summary>Minutes the team has been in since it entered.</summary>
 		private static uint MinutesOnline(Team team)
@@ -73,6 +83,7 @@ namespace GameServer
 				plan.UInt32(0).UInt32(0).UInt32(0).UInt32(PlanRow().Id).Fixed(string.Join("|", team.PlanTaken.ConvertAll(i => i.ToString()).ToArray()), 64);
 			}
 			conn.Send(MsgId.GC_SEND_GROWUP_REWARD_P, plan.ToArray());
+			SendExchanges(conn, team);
 			SendBingo(conn, team);
 		}
 
@@ -84,7 +95,79 @@ namespace GameServer
 			{
 				reached += row[1] <= MinutesOnline(team) ? 1u : 0u;
 			}
+			team.OnlineGiftsSent = reached;
 			conn.Send(MsgId.GC_SEND_OPERATION_DATA_P, new BodyWriter().Int32(1).UInt32(OnlineGiftEvent).UInt32(reached).ToArray());
+		}
+
+		/// <summary>At each heartbeat of a game connection: the online gifts again once the minutes
+		/// online reach the next one.</summary>
+		public void OnHeartbeat(Connection conn)
+		{
+			lock (state.Lock)
+			{
+				Team team = conn.Account != null ? conn.Account.Team : null;
+				if (team == null || team.EnteredAt == 0) return;
+				uint sent = team.OnlineGiftsSent;
+				uint next = 0;
+				foreach (uint[] row in EventGifts(7))
+				{
+					next += row[1] <= MinutesOnline(team) ? 1u : 0u;
+				}
+				if (next != sent) SendOnlineGifts(conn, team);
+			}
+		}
+
+		/// <summary>exchangeformula.dat (88 bytes a row: uint32 id, char[80] "goods given=goods got",
+		/// uint32 times a day).</summary>
+		private Dictionary<uint, string[]> ExchangeFormulas()
+		{
+			Dictionary<uint, string[]> formulas = new Dictionary<uint, string[]>();
+			foreach (BodyReader r in tables.Rows("exchangeformula.dat", 88))
+			{
+				uint id = r.UInt32();
+				string[] parts = r.Fixed(80).Split('=');
+				if (parts.Length == 2) formulas[id] = new string[] { parts[0].Trim(), parts[1].Trim(), r.UInt32().ToString() };
+			}
+			return formulas;
+		}
+
+		/// <summary>A new team's goods for the exchange event: snowballs and snowmen (an exchange and a
+		/// refusal; the client counts the exchanges after the login's push itself).</summary>
+		public void GiveNewTeamEventGoods(Team team)
+		{
+			AddGoods(team, GoodsItem, Snowball, 15, null);
+			AddGoods(team, GoodsItem, Snowman, 2, null);
+		}
+
+		public const uint Snowball = 10008, Snowman = 10009;
+
+		/// <summary>Body: uint32 formula. Takes the goods given and gives the goods got, as often a day
+		/// as the formula says. Reply (837): uint32 error (58 no times left, 17055 too few goods); then
+		/// the money push. The times exchanged go with the login's pushes (834: int32 n, n x (uint32
+		/// formula, uint32 times)); after a reply the client counts them itself.</summary>
+		[Handles(MsgId.CG_EXCHANGE_EVENT_P)]
+		private void OnExchange(Connection conn, BodyReader reader)
+		{
+			Team team = conn.Account.Team;
+			uint id = reader.UInt32();
+			string[] formula;
+			uint done;
+			team.Exchanges.TryGetValue(id, out done);
+			uint error = !ExchangeFormulas().TryGetValue(id, out formula) || done >= uint.Parse(formula[2]) ? RewardTaken
+				: ParseGoods(formula[0]).Exists(g => Held(team, g[1]) < g[2]) ? ExchangeShort : 0;
+			conn.Send(MsgId.GC_EXCHANGE_EVENT_P, new BodyWriter().UInt32(error).ToArray());
+			if (error != 0) return;
+			foreach (uint[] g in ParseGoods(formula[0])) GiveGoods(conn, team, g[1], -(long)g[2]);
+			GiveGoodsList(conn, team, formula[1]);
+			team.Exchanges[id] = done + 1;
+			SendMoney(conn, team);
+		}
+
+		private static void SendExchanges(Connection conn, Team team)
+		{
+			BodyWriter w = new BodyWriter().Int32(team.Exchanges.Count);
+			foreach (KeyValuePair<uint, uint> e in team.Exchanges) w.UInt32(e.Key).UInt32(e.Value);
+			conn.Send(MsgId.GC_SEND_EXCHANGE_DATA_P, w.ToArray());
 		}
 
 		/// <summary>Rows of GiftEventInfo.dat (531 bytes) of an event type: index, amount, gift.</summary>

@@ -32,6 +32,10 @@ namespace GameServer
 		/// <summary>The level of a team created from now on (the level gates of 10 and 20).</summary>
 		public byte TeamLevel = 1;
 
+		/// <summary>The VIP level of a team created from now on (recharges stay unpaid, so a team's VIP
+		/// level rises no other way): the growth plan, the one-key level-up and the VIP limits.</summary>
+		public byte TeamVip;
+
 		/// <summary>The diamonds of a team created from now on (the draft's ten-pick costs more than 100).</summary>
 		public uint TeamDiamonds = 100;
 		/// <summary>The news notice and the broadcast pushed to a team when it enters (none when empty).</summary>

@@ -1,6 +1,7 @@
 // Plain stand-in for the account and game servers: the whole stand-in in one object, so that a
 // program or a test can start and stop it. It listens on loopback only: the account socket, the
-// game socket and the small web host; it sends the heartbeat on every open connection.
+// game socket and the small web host; it sends the heartbeat on every open connection (and, on a game connection, what has changed
+// with time: the online gifts reached).
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -152,6 +153,7 @@ namespace GameServer
 			foreach (Connection conn in Snapshot())
 			{
 				conn.Send(MsgId.Heartbeat, null);
+				if (conn.Name == "game") gameService.OnHeartbeat(conn);
 			}
 		}
 	}

@@ -280,8 +280,8 @@ namespace GameServer
 			return Math.Max(0, (int)(team.SlotStart[index] + time - Now()));
 		}
 
-		/// <summary>Level up (216): byte mode (0 a finished training, 1 up to the cap at once, paying
-		/// each level's gold), uint64 guid. Reply (218): uint32 result, uint64 guid, int16 level.</summary>
+		/// <summary>Level up (216): byte mode (0 a finished training, 1 up to the cap at once, as far
+		/// as the gold and speed-up cards go), uint64 guid. Reply (218): uint32 result, uint64 guid, int16 level.</summary>
 		[Handles(MsgId.CG_PLAYER_LVUP_P)]
 		private void OnPlayerLevelUp(Connection conn, BodyReader reader)
 		{
@@ -301,19 +301,24 @@ namespace GameServer
 			}
 			else if (result == 0)
 			{
+				// the levels' gold and speed-up cards, as the totals up to a level (the columns a
+				// return gives back) less those up to the player's level, as PlayerUpUI asks for them
 				uint[] star = StarRow(player.Star);
-				int from = player.Level;
+				uint[] from = LevelRow(Quality(player), player.Level);
+				uint[] to = from;
 				while (star != null && player.Level < star[4] && player.Level < team.Level)
 				{
-					uint[] level = LevelRow(Quality(player), player.Level);
-					if (level[0] == 0 || team.Money < level[1])
+					uint[] next = LevelRow(Quality(player), (uint)player.Level + 1);
+					if (next[0] == 0 || next[3] - from[3] > team.Money || next[2] - from[2] > team.AccelerateCards)
 					{
 						break;
 					}
-					team.Money -= level[1];
+					to = next;
 					player.Level++;
 				}
-				result = player.Level == from ? TipNoGold : 0;
+				team.Money -= to[3] - from[3];
+				team.AccelerateCards -= to[2] - from[2];
+				result = to == from ? TipNoGold : 0;
 				PushTeamMoney(conn, team);
 			}
 			conn.Send(MsgId.GC_PLAYER_LVUP_P, new BodyWriter().UInt32(result).UInt64(player == null ? 0 : player.Guid)

@@ -28,7 +28,7 @@ public class ExchangeActivityItemUI : MonoBehaviour
             item.gameObject.SetActive(true);
             item.localPosition = Vector3.zero;
             item.localScale = Vector3.one;
-            item.GetComponent<ItemGoodsUI>().SetGoodsInfo(giftInfo.itemList[i], true, root, true, false);
+            item.GetComponent<ItemGoodsUI>().SetGoodsInfo(giftInfo.itemList[i], true, root);
             costNumLabels.Add(item.FindChild("Lb_Num").GetComponent<UILabel>());
         }
         costGrid.repositionNow = true;

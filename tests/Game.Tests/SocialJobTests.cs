@@ -80,7 +80,7 @@ public class SocialJobTests : IDisposable
 		for (int i = 0; i < 12; i++) plan.I16(0).U32(i < 2 ? 100u * (uint)(i + 1) : 0u);
 		File.WriteAllBytes(dir + "PlanInfo.dat", plan.ToArray());
 		File.WriteAllBytes(dir + "exchangeformula.dat", Rows(2, new Body().U32(1).Text("1,40001,0=3,30001,5", 80).U32(2).ToArray(),
-			new Body().U32(2).Text("1,40002,3=3,30001,9", 80).U32(1).ToArray()));
+			new Body().U32(2).Text("1,30001,3=3,30001,9", 80).U32(1).ToArray()));
 		// the shipped player table (the first-recharge gift's card)
 		if (!File.Exists(dir + "playerinfo.dat")) File.Copy(Path.Combine(ShippedAssets(), "file", "playerinfo.dat"), dir + "playerinfo.dat");
 		StandardDataScript.GetInstance().ClearConfigFileNameList();
@@ -1639,8 +1639,12 @@ public class SocialJobTests : IDisposable
 				ExchangeActivityItemUI open = rows.Find(r => r.exchangeGiftInfo.index == 1);
 				Assert.Equal("1/2", Text(open, "Lb_Times"));
 				Assert.True(open.canExchange);
-				// three of an item the team does not hold
-				Assert.False(rows.Find(r => r.exchangeGiftInfo.index == 2).canExchange);
+				// three of an item the team does not hold: the cost's number shows none held of three
+				ExchangeActivityItemUI shortRow = rows.Find(r => r.exchangeGiftInfo.index == 2);
+				Assert.False(shortRow.canExchange);
+				Transform held = shortRow.GetComponentInChildren<ItemGoodsUI>().transform.Find("Lb_Num");
+				Assert.True(held.gameObject.activeSelf);
+				Assert.EndsWith("0[-]/3", held.GetComponent<UILabel>().text);
 
 				ui.ButtonClick("Btn_Exchange", open.gameObject);
 				Assert.Equal(1u, BitConverter.ToUInt32(wire.Next(GLOBAL_OPCODE.CG_EXCHANGE_EVENT_P), 0));

@@ -41,6 +41,10 @@ namespace Host
 				int.TryParse(c.name.Substring(c.name.LastIndexOf('_') + 1), out slot);
 				((PlayerTrainingBox)c).trainingPos = slot;
 			});
+			// the exchange event's row template (ExchangeActivityUI: MainUI/ScrollView/Grid/Item), which
+			// the prefab holds hidden: the rows are its copies, which the screen shows
+			EngineLoop.DeclarePrefabValues(typeof(ExchangeActivityUI), c =>
+				c.transform.Find("MainUI/ScrollView/Grid/Item").gameObject.SetActive(false));
 			// the match scene's hair models, which it takes from their bundle by name
 			// (playerinfo.dat's hair ids 1-10: RoleHairModel_01..10)
 			string[] hair = new string[11];

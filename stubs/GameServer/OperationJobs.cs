@@ -87,16 +87,22 @@ namespace GameServer
 			SendBingo(conn, team);
 		}
 
-		/// <summary>The online gifts reached by the minutes online (832).</summary>
-		private void SendOnlineGifts(Connection conn, Team team)
+		/// <summary>The online gifts reached by the minutes online.</summary>
+		private uint OnlineGiftsReached(Team team)
 		{
 			uint reached = 0;
 			foreach (uint[] row in EventGifts(7))
 			{
 				reached += row[1] <= MinutesOnline(team) ? 1u : 0u;
 			}
-			team.OnlineGiftsSent = reached;
-			conn.Send(MsgId.GC_SEND_OPERATION_DATA_P, new BodyWriter().Int32(1).UInt32(OnlineGiftEvent).UInt32(reached).ToArray());
+			return reached;
+		}
+
+		/// <summary>The online gifts reached (832).</summary>
+		private void SendOnlineGifts(Connection conn, Team team)
+		{
+			team.OnlineGiftsSent = OnlineGiftsReached(team);
+			conn.Send(MsgId.GC_SEND_OPERATION_DATA_P, new BodyWriter().Int32(1).UInt32(OnlineGiftEvent).UInt32(team.OnlineGiftsSent).ToArray());
 		}
 
 		/// <summary>At each heartbeat of a game connection: the online gifts again once the minutes
@@ -106,14 +112,7 @@ namespace GameServer
 			lock (state.Lock)
 			{
 				Team team = conn.Account != null ? conn.Account.Team : null;
-				if (team == null || team.EnteredAt == 0) return;
-				uint sent = team.OnlineGiftsSent;
-				uint next = 0;
-				foreach (uint[] row in EventGifts(7))
-				{
-					next += row[1] <= MinutesOnline(team) ? 1u : 0u;
-				}
-				if (next != sent) SendOnlineGifts(conn, team);
+				if (team != null && team.EnteredAt != 0 && OnlineGiftsReached(team) != team.OnlineGiftsSent) SendOnlineGifts(conn, team);
 			}
 		}
 

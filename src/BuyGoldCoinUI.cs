@@ -130,6 +130,10 @@ public class MainBuyManager
 				Overall_time_info overallActivityNum = StandardDataScript.GetInstance().GetOverallTimeInfoByTimes( activityNumTimes );
 				num = overallActivityNum.cost_dimond_activity;
 				break;
+            case moneyType.CLUB_LEGEND_CHALLENGE_TIMES_BUY_NUM:    //俱乐部传奇闯关购买次数
+				uint legendTimes = RoleManager.getInstance().ClubLegendChallengeTimesBuyNum + buyNum;
+				num = StandardDataScript.GetInstance().GetOverallTimeInfoByTimes(legendTimes).cost_challenge_times;
+				break;
 		}
 
 		return num;

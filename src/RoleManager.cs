@@ -222,7 +222,9 @@ public class RoleManager
     ///   continueLoginNum, totalLoginNum, todaySendMsgNum, shotGameNum, curLiveness,
     ///   challengeCoolDownCount, wgcTimes, eventChargeNum, eventChargeNumDaily, eventPayNum,
     ///   eventPayNumDaily, guideBigId (新手指引进度: the big guide id to go on with, 0 when
-    ///   every guide is done).
+    ///   every guide is done); then, 122 bytes in all, the club legend's uint32 myLegendScore,
+    ///   legendTotalScore, legendRestChallengeTimes, legendChallengeTimesBuyNum. The server sends
+    ///   it again when these change (a try bought, a legend match played).
     /// </summary>
     private void OnCharacterLoginInfo(byte[] buffer)
     {
@@ -260,6 +262,13 @@ public class RoleManager
         m_eventPayNum = ReadUInt(buffer, ref index);
         m_eventPayNumDaily = ReadUInt(buffer, ref index);
         GuideDataManager.GetInstance().ServerBigId = (int)ReadUInt(buffer, ref index);
+        if (buffer.Length >= index + 16)
+        {
+            MyClubLegendScore = ReadUInt(buffer, ref index);
+            ClubLegendTotalScore = ReadUInt(buffer, ref index);
+            ClubLegendRestChallengeTiems = ReadUInt(buffer, ref index);
+            ClubLegendChallengeTimesBuyNum = ReadUInt(buffer, ref index);
+        }
         bGetCharacterInfo = true;
         isRefreshPlayerInfo = true;
     }

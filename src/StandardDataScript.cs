@@ -3237,6 +3237,7 @@ public class StandardDataScript
                 vip.cup_times = System.BitConverter.ToUInt16(br.ReadBytes(2), 0);
 
 				vip.is_fast_up = System.BitConverter.ToUInt16(br.ReadBytes(2), 0);
+				vip.guild_challenge_times = System.BitConverter.ToUInt32(br.ReadBytes(4), 0);
 				
 
                 m_VipLvInfo.Add(vip);
@@ -3337,6 +3338,8 @@ public class StandardDataScript
             infoTT.cost_bingo_mark = System.BitConverter.ToUInt32(br.ReadBytes(4), 0);
 
             infoTT.cost_dimond_activity = System.BitConverter.ToUInt32(br.ReadBytes(4), 0);
+
+            infoTT.cost_challenge_times = System.BitConverter.ToUInt32(br.ReadBytes(4), 0);
             m_Overall_Time_Info.Add(infoTT);
         }
     }

@@ -113,7 +113,7 @@ namespace GameServer
 		/// rows of OverallTimeInfo.dat.</summary>
 		private uint MysteryRefreshLimit(Team team)
 		{
-			return Math.Min(VipValue(team.VipLevel, 302, true), (uint)tables.Rows("OverallTimeInfo.dat", 44).Count);
+			return Math.Min(VipValue(team.VipLevel, 302, true), (uint)tables.Rows("OverallTimeInfo.dat", 48).Count);
 		}
 
 		/// <summary>Body: uint32 shop type. Reply: uint32 type, refresh limit, refreshes today, uint64

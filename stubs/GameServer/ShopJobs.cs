@@ -222,11 +222,12 @@ namespace GameServer
 			SendMoney(conn, team);
 		}
 
-		/// <summary>A column (uint32, from 0) of the OverallTimeInfo.dat row (44 bytes) for the n-th
-		/// time: 1 physical, 2 energy, 3 gold, 5 shop refresh, 7 bingo reset, 8 bingo flash.</summary>
+		/// <summary>A column (uint32, from 0) of the OverallTimeInfo.dat row (48 bytes) for the n-th
+		/// time: 1 physical, 2 energy, 3 gold, 5 shop refresh, 7 bingo reset, 8 bingo flash, 11 a club
+		/// legend try.</summary>
 		private uint TimePrice(uint times, int column)
 		{
-			foreach (BodyReader row in tables.Rows("OverallTimeInfo.dat", 44))
+			foreach (BodyReader row in tables.Rows("OverallTimeInfo.dat", 48))
 			{
 				if (row.UInt32() == times)
 				{
@@ -237,11 +238,11 @@ namespace GameServer
 			return 0;
 		}
 
-		/// <summary>A field of the VipLvInfo.dat row (368 bytes) of a VIP level, at a byte offset:
+		/// <summary>A field of the VipLvInfo.dat row (372 bytes) of a VIP level, at a byte offset:
 		/// uint32, or uint16 where asked.</summary>
 		private uint VipValue(uint vipLevel, int offset, bool uint16)
 		{
-			foreach (BodyReader row in tables.Rows("VipLvInfo.dat", 368))
+			foreach (BodyReader row in tables.Rows("VipLvInfo.dat", 372))
 			{
 				if (row.UInt32() == vipLevel)
 				{

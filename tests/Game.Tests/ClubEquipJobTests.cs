@@ -596,6 +596,98 @@ public class ClubEquipLegendTests
 		}
 	}
 
+	/// <summary>The team frame as the server sends it at login and again when the legend's values
+	/// change: the team (VIP 0), 17 counters and the guide, then my legend score, the club's score,
+	/// the tries left and the tries bought today.</summary>
+	static void TeamFrame(Wire wire, uint myScore, uint clubScore, uint triesLeft, uint bought)
+	{
+		Body team = new Body().I64(1).I32(0).Text("Tester", 20).I8(20).I8(0);
+		for (int i = 0; i < 17; i++) team.U32(0);
+		team.U32((uint)GuideDataManager.GetInstance().ServerBigId);
+		wire.Reply((int)OPCODE.nCG_CHARACTER_LOGIN_P, team.U32(myScore).U32(clubScore).U32(triesLeft).U32(bought).ToArray());
+	}
+
+	/// <summary>The shipped tables named, in the document folder of the tables in use.</summary>
+	static void Shipped(params string[] files)
+	{
+		foreach (string f in files)
+		{
+			File.Copy(Path.Combine(ClubEquipTables.ShippedFiles(), f), define.GetLocalDocumentDirAssetsPath() + "file/" + f, true);
+		}
+		StandardDataScript.GetInstance().ClearConfigFileNameList();
+	}
+
+	[Fact]
+	public void ChallengeScreenShowsTheServersLegendValuesAndOffersABuyWithNoTriesLeft()
+	{
+		using (new ClubEquipTables())
+		using (Wire wire = new Wire())
+		{
+			Shipped("guildlegendinfo.dat", "NpcTeamInfo.dat", "npcplayerinfo.dat", "VipLvInfo.dat", "OverallTimeInfo.dat");
+			ClubDataManager club = ClubEquipClubTests.FreshClub();
+			club.clubLegend_curSelectMissionId = 1;
+			DataManager dm = ClubEquipEquipmentTests.SceneManager();
+			if (!AssetsManager.GetInstance().IsExistUIObjectAsset("CommonPromptBox"))
+			{
+				dm.StartCoroutine(AssetsManager.LoadAssetBundle("CommonPromptBox", "sceneUI/Common/CommonPromptBox.unity3d", true));
+			}
+			TeamFrame(wire, 80, 500, 1, 0);
+			GameObject root = new GameObject("UI Root");
+			root.AddComponent<UIRoot>();
+			GameObject screen = EngineLoop.NewPlaceholder("ClubLegendMissionChallengeUI");
+			screen.transform.parent = root.transform;
+			try
+			{
+				ClubLegendMissionChallengeUI ui = screen.AddComponent<ClubLegendMissionChallengeUI>();
+				ui.Show(1u);
+				EngineLoop.Run(30);
+				Assert.Equal(UnityHelp.COLORString_Yellow + "80[-]", screen.transform.FindChild("BottomInfo/Bg_MyScore/Value_MyScore").GetComponent<UILabel>().text);
+				Assert.Equal("500/2000", screen.transform.FindChild("BottomInfo/Progress/Value_Progress").GetComponent<UILabel>().text);
+
+				// a try left: mission 1's NPC team is challenged
+				ui.ButtonClick("Btn_StartChallenge");
+				Assert.Equal(1u, BitConverter.ToUInt32(wire.Next(GLOBAL_OPCODE.CG_GROUP_WAR_CHAPTER_P), 0));
+				// the server's frame after the match: the club's score grown, no try left
+				TeamFrame(wire, 150, 570, 0, 0);
+				EngineLoop.Run(1);
+				Assert.Equal("570/2000", screen.transform.FindChild("BottomInfo/Progress/Value_Progress").GetComponent<UILabel>().text);
+				ui.ButtonClick("Btn_StartChallenge");
+				Assert.NotNull(root.transform.Find("CommonPromptBox(Clone)"));
+			}
+			finally
+			{
+				dm.CloseBlocklayer();
+				UIPageManager.GetInstance().CurShowUIList.Remove(GameSceneUI.ClubLegendMissionChallengeUI);
+				UnityEngine.Object.DestroyImmediate(root);
+			}
+		}
+	}
+
+	[Fact]
+	public void BuyTriesBoxPricesTheNextTryAndCountsTheBuysTheVipLevelLeaves()
+	{
+		using (new ClubEquipTables())
+		using (Wire wire = new Wire())
+		{
+			Shipped("VipLvInfo.dat", "OverallTimeInfo.dat");
+			ClubEquipClubTests.FreshClub();
+			ClubEquipEquipmentTests.SceneManager();
+			// VIP 0 buys one try a day (guild_challenge_times), the first for 10 diamonds
+			TeamFrame(wire, 0, 0, 0, 0);
+			GameObject screen = EngineLoop.NewPlaceholder("BuyClubLegendTimesUI");
+			try
+			{
+				screen.AddComponent<BuyClubLegendTimesUI>().Show();
+				Assert.Equal(UnityHelp.COLORString_LightGreen + "10[-]", screen.transform.FindChild("Sp_WinBodyBg/CenterInfo/Label_3").GetComponent<UILabel>().text);
+				Assert.Equal(UnityHelp.COLORString_Yellow + "1[-]", screen.transform.FindChild("Sp_WinHeadBg/Label_TodayTimes_2").GetComponent<UILabel>().text);
+			}
+			finally
+			{
+				UnityEngine.Object.DestroyImmediate(screen);
+			}
+		}
+	}
+
 	[Fact]
 	public void ClubRankingOrdersByFarthestMissionThenStrength()
 	{
@@ -1001,7 +1093,7 @@ sealed class ClubEquipTables : IDisposable
 	}
 
 	/// <summary>The shipped tables (StreamingAssets/file of the repository).</summary>
-	static string ShippedFiles([System.Runtime.CompilerServices.CallerFilePath] string here = "")
+	internal static string ShippedFiles([System.Runtime.CompilerServices.CallerFilePath] string here = "")
 	{
 		return Path.Combine(Path.GetDirectoryName(here), "..", "..", "StreamingAssets", "file");
 	}

@@ -81,7 +81,7 @@ public class ShopJobTests : IDisposable
 		for (uint n = 1; n <= 3; n++)
 		{
 			uint bingo = n == 1 ? 0u : 20u;
-			foreach (uint v in new uint[] { n, 50 * n, 40 * n, 10 * n, 0, 0, 0, bingo, bingo, 5, 0 })
+			foreach (uint v in new uint[] { n, 50 * n, 40 * n, 10 * n, 0, 0, 0, bingo, bingo, 5, 0, 0 })
 			{
 				data.AddRange(BitConverter.GetBytes(v));
 			}
@@ -106,6 +106,7 @@ public class ShopJobTests : IDisposable
 			foreach (uint v in new uint[] { 0, 0, 0, 0, times, times, times }) data.AddRange(BitConverter.GetBytes(v));
 			data.AddRange(BitConverter.GetBytes((ushort)0));
 			data.AddRange(BitConverter.GetBytes((ushort)0));
+			data.AddRange(BitConverter.GetBytes(0u));
 		}
 		return data.ToArray();
 	}

@@ -154,7 +154,7 @@ public class SocialJobTests : IDisposable
 		for (int i = 0; i < 7; i++) row.U32(0);
 		for (int i = 0; i < 7; i++) row.I16(0);
 		row.Text("", 256).I16(0).Text("", 32).U32(0).U32(0).U32(0).U32(chatsADay);
-		return row.U32(0).U32(0).U32(0).I16(0).I16(0).ToArray();
+		return row.U32(0).U32(0).U32(0).I16(0).I16(0).U32(0).ToArray();
 	}
 
 	static byte[] LivenessTask(uint id, string text, ushort times, uint points, ushort screen)

@@ -307,6 +307,8 @@ public class EventListUI : UIRootControl
     /// </summary>
     public void AddGridListItem(EVENT_TYPE listType) {
         ListType = listType;
+        // A list that comes again (after an event is deleted) replaces the rows shown.
+        commonList.Clear();
         GameObject listItemPre = AssetsManager.GetInstance().GetUIObject("CommonListItemUI", string.Empty);
         switch(ListType) {
             case EVENT_TYPE.FRIEND_EVENT:

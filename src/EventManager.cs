@@ -53,6 +53,7 @@ public class EventManager
     public bool getEventChallengeMessageInfo = false;   // 收到好友挑战详情
     public bool getSystemMessageInfo = false;           // 收到系统事件详情
     public uint dealEventId = 0;                // 当前处理的事件ID
+    private byte dealType = 0;                  // 当前处理的方式(3 删除)
     public EVENT_INFO dealEventItem;            // 处理后的事件
 
     public EventManager()
@@ -102,6 +103,7 @@ public class EventManager
     public void SendEventDealResultPack(uint eventId, byte deal)
     {
         dealEventId = eventId;
+        dealType = deal;
         byte[] buffer = new byte[5];
         BitConverter.GetBytes(eventId).CopyTo(buffer, 0);
         buffer[4] = deal;
@@ -205,7 +207,8 @@ public class EventManager
 
     /// <summary>
     /// 处理结果 nGC_EVENT_DEAL_RESULT: int32 errorId; on 0: the event record after the deal
-    /// (121 bytes), which replaces the one in its list.
+    /// (121 bytes), which replaces the one in its list. A deleted event (deal 3) leaves its list,
+    /// which is then shown again as received (the list flag of its type).
     /// </summary>
     private void OnGetEventDealResult(byte[] buffer)
     {
@@ -214,7 +217,13 @@ public class EventManager
             return;
         }
         errorId = BitConverter.ToInt32(buffer, 0);
-        if (errorId == 0 && buffer.Length >= 4 + EVENT_RECORD_LENGTH)
+        if (errorId == 0 && dealType == (byte)MESSAGE_DEAL_RESULT.DELETE_MESSAGE)
+        {
+            uint deleted = dealEventId;
+            getFriendEventList = FriendEventList.RemoveAll(e => e.eventId == deleted) > 0 || getFriendEventList;
+            getSystemEventList = SystemEventList.RemoveAll(e => e.eventId == deleted) > 0 || getSystemEventList;
+        }
+        else if (errorId == 0 && buffer.Length >= 4 + EVENT_RECORD_LENGTH)
         {
             int index = 4;
             EVENT_INFO info = ReadEventInfo(buffer, ref index);

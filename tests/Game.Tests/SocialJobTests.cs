@@ -1299,6 +1299,42 @@ public class SocialJobTests : IDisposable
 	}
 
 	[Fact]
+	public void ReadMessageDeletedFromItsMessageBoxLeavesTheList()
+	{
+		MessageBoxPrefab();
+		using (Wire wire = new Wire())
+		{
+			EventListUI ui = OpenEvents(true);
+			try
+			{
+				wire.Next(GLOBAL_OPCODE.CG_MAIL_LIST_P);
+				wire.Reply((int)OPCODE.nGC_GET_EVENT_LIST, EventList(EVENT_TYPE.FRIEND_EVENT,
+					EventRecord(31, EVENT_STATE.FRIEND_APPLY_ACCEPTED, "Friend request", 601, "Ann"),
+					EventRecord(32, EVENT_STATE.FRIEND_MESSAGE_UNTREATED, "Message", 601, "Ann")));
+				Frames();
+				CommonList list = ui.transform.Find("Windows_Bg/ScrollView").GetComponent<CommonList>();
+				list.ButtonClick("Normal_Btn", EventRows(ui)[0].transform.Find("Button/Normal_Btn").gameObject);
+				Assert.Equal(32u, BitConverter.ToUInt32(wire.Next(GLOBAL_OPCODE.CG_MAIL_VIEW_P), 0));
+				wire.Reply((int)OPCODE.nGC_GET_EVENT_VIEW_INFO, new Body().I32(0)
+					.U32(32).I8(10).Text("Message", 64).I64(601).Text("Ann", 20).Text("12-14 06:00", 20).U32(0)
+					.U32(12).U32(2).U32(4321).Text("See you", 256).I8(0).ToArray());
+				Frames();
+
+				ui.GetComponentInChildren<FriendMessageBoxUI>().ButtonClick("Btn_Sp_Cancle");
+				Assert.Equal(new byte[] { 32, 0, 0, 0, 3 }, wire.Next(GLOBAL_OPCODE.CG_MAIL_DEAL_P));
+				// error 0: the event is gone
+				wire.Reply((int)OPCODE.nGC_EVENT_DEAL_RESULT, new Body().I32(0).ToArray());
+				Frames();
+				Assert.Equal("Friend request", Text(Assert.Single(EventRows(ui)), "Event/MainInfo/Title/Lb_Title"));
+			}
+			finally
+			{
+				Close(ui);
+			}
+		}
+	}
+
+	[Fact]
 	public void NewEventPushLightsTheTabFlags()
 	{
 		using (Wire wire = new Wire())

@@ -1,6 +1,7 @@
 // Plain stand-in for the game server: the clubs (areas 30 and 31): the list, create, apply, agree,
-// members, donation, leave or dissolve, and the club legend missions. Layouts are the ones
-// ClubDataManager reads.
+// members, donation, a member fought, leave or dissolve, and the club legend missions (chosen,
+// challenged, tries bought). Layouts are the ones ClubDataManager reads; the legend's values reach
+// RoleManager in the team frame (RoleData). Matches are the seeded simulation of MatchRecord.cs.
 using System;
 using System.Collections.Generic;
 
@@ -16,10 +17,16 @@ namespace GameServer
 		public const ushort GC_GROUP_MEMBER_LIST_P = 279;
 		public const ushort CG_GROUP_DONATE_P = 281;
 		public const ushort GC_GROUP_DONATE_P = 282;
+		public const ushort CG_GROUP_MEMBER_WAR_P = 284;
+		public const ushort GC_GROUP_MEMBER_WAR_P = 285;
 		public const ushort CG_GROUP_DONE_CHAPTER_P = 287;
 		public const ushort GC_GROUP_DONE_CHAPTER_P = 288;
 		public const ushort CG_GROUP_NEXT_CHAPTER_P = 290;
 		public const ushort GC_GROUP_NEXT_CHAPTER_P = 291;
+		public const ushort CG_GROUP_WAR_CHAPTER_P = 293;
+		public const ushort GC_GROUP_WAR_CHAPTER_P = 294;
+		public const ushort CG_GROUP_BUY_CHALLENGE_TIMES_P = 539;
+		public const ushort GC_GROUP_BUY_CHALLENGE_TIMES_P = 540;
 	}
 
 	/// <summary>A club: its leader, members (first is the leader), applicants, level and construction points.</summary>
@@ -38,6 +45,16 @@ namespace GameServer
 		/// <summary>The legend mission the leader chose (guildlegendinfo.dat id; 0 none yet) and the last passed.</summary>
 		public ushort LegendMission;
 		public ushort LegendPassed;
+		/// <summary>The chosen mission's score: the club's and each member's.</summary>
+		public uint LegendScore;
+		public Dictionary<long, uint> LegendScores = new Dictionary<long, uint>();
+	}
+
+	public partial class Team
+	{
+		/// <summary>The legend matches played and the tries bought on LegendDay.</summary>
+		public uint LegendPlayed, LegendBought;
+		public DateTime LegendDay = DateTime.Today;
 	}
 
 	public partial class GameService
@@ -282,11 +299,13 @@ namespace GameServer
 
 		// ---------------- 31. club legend ----------------
 
-		/// <summary>No body. Reply: uint16 last passed mission, uint16 chosen mission, uint16 next mission.</summary>
+		/// <summary>No body (the screen asks when it opens). The team frame with the legend's values,
+		/// then the reply: uint16 last passed mission, uint16 chosen mission, uint16 next mission.</summary>
 		[Handles(MsgId.CG_GROUP_DONE_CHAPTER_P)]
 		private void OnLegendInfo(Connection conn, BodyReader reader)
 		{
 			Club club = ClubOf(conn.Account.Team);
+			SendLegendValues(conn, conn.Account.Team);
 			ushort passed = club == null ? (ushort)0 : club.LegendPassed, chosen = club == null ? (ushort)0 : club.LegendMission;
 			conn.Send(MsgId.GC_GROUP_DONE_CHAPTER_P, new BodyWriter().UInt16(passed).UInt16(chosen).UInt16(chosen).ToArray());
 		}
@@ -306,8 +325,129 @@ namespace GameServer
 				conn.Send(MsgId.GC_GROUP_NEXT_CHAPTER_P, new BodyWriter().UInt32(NotMember).ToArray());
 				return;
 			}
+			if (club.LegendMission != mission)
+			{
+				club.LegendScore = 0;
+				club.LegendScores.Clear();
+			}
 			club.LegendMission = (ushort)mission;
+			SendLegendValues(conn, team);
 			conn.Send(MsgId.GC_GROUP_NEXT_CHAPTER_P, new BodyWriter().UInt32(0).UInt16((ushort)mission).ToArray());
+		}
+
+		/// <summary>The chosen mission's guildlegendinfo.dat row (855 bytes: uint16 id, char[64] name,
+		/// uint32 npc team, uint32 head, uint16 tries a day, uint32 pass value, ...), or null.</summary>
+		private BodyReader LegendRow(Club club)
+		{
+			ushort mission = club == null ? (ushort)0 : club.LegendMission;
+			BodyReader row = tables.Rows("guildlegendinfo.dat", 855).Find(r => r.Copy().UInt16() == mission);
+			if (row != null) row.Skip(66);
+			return row;
+		}
+
+		/// <summary>The legend's values of the team frame: my score, the club's score, tries left today
+		/// (the mission's tries a day and those bought, less those played), tries bought today.</summary>
+		private uint[] LegendValues(Team team)
+		{
+			if (team.LegendDay != DateTime.Today)
+			{
+				team.LegendDay = DateTime.Today;
+				team.LegendPlayed = team.LegendBought = 0;
+			}
+			Club club = ClubOf(team);
+			BodyReader row = LegendRow(club);
+			uint tries = 0, mine = 0;
+			if (row != null)
+			{
+				row.Skip(8);
+				tries = row.UInt16();
+			}
+			if (club != null) club.LegendScores.TryGetValue(team.Guid, out mine);
+			tries += team.LegendBought;
+			return new uint[] { mine, club == null ? 0 : club.LegendScore, tries > team.LegendPlayed ? tries - team.LegendPlayed : 0, team.LegendBought };
+		}
+
+		/// <summary>The team frame again, with the legend's values as they now stand.</summary>
+		private void SendLegendValues(Connection conn, Team team)
+		{
+			conn.Send(MsgId.nCG_CHARACTER_LOGIN_P, RoleData.TeamInfo(team, LegendValues(team)));
+		}
+
+		/// <summary>Body: uint64 member. A match with a member of the club. Reply: uint32 error (0, 2314
+		/// not in the club), uint64 member, the match file's URL (100 bytes).</summary>
+		[Handles(MsgId.CG_GROUP_MEMBER_WAR_P)]
+		private void OnClubMemberWar(Connection conn, BodyReader reader)
+		{
+			Team team = conn.Account.Team;
+			long guid = reader.Int64();
+			Club club = ClubOf(team);
+			Team rival = FindTeam(guid);
+			if (club == null || rival == null || rival == team || !club.Members.Contains(guid))
+			{
+				conn.Send(MsgId.GC_GROUP_MEMBER_WAR_P, new BodyWriter().UInt32(NotMember).ToArray());
+				return;
+			}
+			WarResult result = WarSimulation.Play(1, 7, MatchTeamSide(team), MatchTeamSide(rival), MatchSeed(team));
+			string url = result.Publish(settings, new List<int[]>(), null);
+			conn.Send(MsgId.GC_GROUP_MEMBER_WAR_P, new BodyWriter().UInt32(0).Int64(guid).Fixed(url, 100).ToArray());
+		}
+
+		/// <summary>Body: uint32 npc team of the chosen mission. A try: the match against the mission's
+		/// NPC team; the points the team scored add to its score and the club's (guildlegendinfo.dat
+		/// extra_grade_type 1, the team's total), which pass the mission at its pass value. Reply: uint32
+		/// error (0; 2314 no club or not the chosen mission's team; 2382 no tries left; 2379 passed),
+		/// uint64 team, the match file's URL (100 bytes); the team frame before it.</summary>
+		[Handles(MsgId.CG_GROUP_WAR_CHAPTER_P)]
+		private void OnLegendWar(Connection conn, BodyReader reader)
+		{
+			Team team = conn.Account.Team;
+			uint npcTeam = reader.UInt32();
+			Club club = ClubOf(team);
+			BodyReader row = LegendRow(club);
+			uint missionTeam = 0, pass = 0;
+			if (row != null)
+			{
+				missionTeam = row.UInt32();
+				row.Skip(6);
+				pass = row.UInt32();
+			}
+			uint error = row == null || missionTeam != npcTeam ? NotMember : LegendValues(team)[2] == 0 ? 2382u : club.LegendScore >= pass ? 2379u : 0;
+			WarSide npc = error == 0 ? MatchNpcSide((int)npcTeam) : null;
+			if (npc == null)
+			{
+				conn.Send(MsgId.GC_GROUP_WAR_CHAPTER_P, new BodyWriter().UInt32(error == 0 ? NotMember : error).ToArray());
+				return;
+			}
+			WarResult result = WarSimulation.Play(2, 6, MatchTeamSide(team), npc, MatchSeed(team));
+			uint score = (uint)result.OffenseScore, mine;
+			club.LegendScores.TryGetValue(team.Guid, out mine);
+			club.LegendScores[team.Guid] = mine + score;
+			club.LegendScore += score;
+			if (club.LegendScore >= pass) club.LegendPassed = club.LegendMission;
+			team.LegendPlayed++;
+			string url = result.Publish(settings, new List<int[]>(), null);
+			SendLegendValues(conn, team);
+			conn.Send(MsgId.GC_GROUP_WAR_CHAPTER_P, new BodyWriter().UInt32(0).Int64(team.Guid).Fixed(url, 100).ToArray());
+		}
+
+		/// <summary>No body: one more try today for the n-th price (OverallTimeInfo.dat
+		/// cost_challenge_times) within the VIP level's guild_challenge_times. Reply: uint32 error (0,
+		/// 36 no buys left, 11 diamonds short, 2314 no club); the money and the team frame before it.</summary>
+		[Handles(MsgId.CG_GROUP_BUY_CHALLENGE_TIMES_P)]
+		private void OnLegendBuyTries(Connection conn, BodyReader reader)
+		{
+			Team team = conn.Account.Team;
+			uint bought = LegendValues(team)[3];
+			uint cost = TimePrice(bought + 1, 11);
+			uint error = ClubOf(team) == null ? NotMember : bought >= VipValue(team.VipLevel, 368, false) ? 36u : team.Diamond < cost ? 11u : 0;
+			if (error == 0)
+			{
+				team.LegendBought++;
+				GiveGoods(conn, team, Diamond, -(long)cost);
+				SendMoney(conn, team);
+				SendLegendValues(conn, team);
+			}
+			conn.Send(MsgId.GC_GROUP_BUY_CHALLENGE_TIMES_P, new BodyWriter().UInt32(error).ToArray());
 		}
 	}
 }

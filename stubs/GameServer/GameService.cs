@@ -156,7 +156,7 @@ namespace GameServer
 			}
 			uint now = (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			conn.Send(MsgId.GC_CHARACTER_LOGIN_RESP, new BodyWriter().Int32(0).UInt64((ulong)team.Guid).UInt32(now).ToArray());
-			RoleData.Send(conn, team);
+			RoleData.Send(conn, team, LegendValues(team));
 			OnTeamDataSent(conn, team);
 			SendRewardState(conn, team);
 			OnTeamEntered(conn, team);

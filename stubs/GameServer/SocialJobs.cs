@@ -1,5 +1,5 @@
 // Plain stand-in for the game server: the social jobs (areas 28, 29, 32 and the news of area 6):
-// friends and their events, chat, the rankings, and the news and broadcast pushed when a team
+// friends (a friend challenged with the seeded simulation of MatchRecord.cs) and their events, chat, the rankings, and the news and broadcast pushed when a team
 // enters. Layouts are the ones FriendManager, EventManager, ChatSystemManager, RankingListManager
 // and NewsNoticeManager read.
 using System;
@@ -28,6 +28,8 @@ namespace GameServer
 		public const ushort GC_MAIL_VIEW_P = 474;
 		public const ushort CG_MAIL_DEAL_P = 476;
 		public const ushort GC_MAIL_DEAL_P = 477;
+		public const ushort CG_CHALLENGE_FRIEND_P = 479;
+		public const ushort GC_CHALLENGE_FRIEND_P = 480;
 		public const ushort CG_PLAYER_RANKINFO_P = 909;
 		public const ushort GC_PLAYER_RANKINFO_P = 910;
 		public const ushort GC_NOTICE_DATA_P = 920;
@@ -79,6 +81,8 @@ namespace GameServer
 		/// <summary>Luck a cheer gives.</summary>
 		const ushort CheerLuck = 1;
 		const int RankPage = 20;
+		/// <summary>Refusals, by the texts the screens show (ChatSystemUI: 2313 MSG_ISFRIEND).</summary>
+		const uint NoSuchTeam = 2042, AlreadyFriends = 2313;
 
 		/// <summary>Every team that has entered the game since the stand-in started, and the
 		/// connection it is on now (null when it has gone).</summary>
@@ -192,7 +196,7 @@ namespace GameServer
 		}
 
 		/// <summary>Body: int64 team, char[300] message. The team gets a friend request event.
-		/// Reply: uint32 error (0 sent; 10024 no such team or already a friend).</summary>
+		/// Reply: uint32 error (0 sent; 2042 no such team, 2313 already a friend).</summary>
 		[Handles(MsgId.CG_FRIEND_ADD_P)]
 		private void OnFriendAdd(Connection conn, BodyReader reader)
 		{
@@ -201,7 +205,7 @@ namespace GameServer
 			string message = reader.Fixed(300);
 			if (target == null || target == team || team.Friends.Contains(target.Guid))
 			{
-				conn.Send(MsgId.GC_FRIEND_ADD_P, new BodyWriter().UInt32(10024).ToArray());
+				conn.Send(MsgId.GC_FRIEND_ADD_P, new BodyWriter().UInt32(target == null ? NoSuchTeam : AlreadyFriends).ToArray());
 				return;
 			}
 			AddEvent(target, team, ApplyUntreated, "Friend request", message, 0);
@@ -252,6 +256,24 @@ namespace GameServer
 				AddEvent(friend, team, MessageUntreated, "Message", message, 0);
 			}
 			conn.Send(MsgId.GC_FRIEND_NOTE_P, new BodyWriter().Int64(guid).ToArray());
+		}
+
+		/// <summary>Body: uint64 friend. A match with the friend's starting five. Reply: uint32 error (0,
+		/// 2042 not a friend), uint64 friend, the match file's URL (100 bytes).</summary>
+		[Handles(MsgId.CG_CHALLENGE_FRIEND_P)]
+		private void OnChallengeFriend(Connection conn, BodyReader reader)
+		{
+			Team team = conn.Account.Team;
+			long guid = reader.Int64();
+			Team friend = FindTeam(guid);
+			if (friend == null || !team.Friends.Contains(guid))
+			{
+				conn.Send(MsgId.GC_CHALLENGE_FRIEND_P, new BodyWriter().UInt32(NoSuchTeam).ToArray());
+				return;
+			}
+			WarResult result = WarSimulation.Play(1, 2, MatchTeamSide(team), MatchTeamSide(friend), MatchSeed(team));
+			string url = result.Publish(settings, new List<int[]>(), null);
+			conn.Send(MsgId.GC_CHALLENGE_FRIEND_P, new BodyWriter().UInt32(0).Int64(guid).Fixed(url, 100).ToArray());
 		}
 
 		/// <summary>Keeps the event for the team and pushes the new-event flags if it is in the game.</summary>
@@ -307,7 +329,8 @@ namespace GameServer
 		}
 
 		/// <summary>Body: uint32 event, byte deal (1 accept/read, 2 refuse, 3 delete). Accepting a friend
-		/// request makes both teams friends. Reply: int32 error; the event as it now stands.</summary>
+		/// request makes both teams friends. Reply: int32 error; the event as it now stands (none when
+		/// deleted).</summary>
 		[Handles(MsgId.CG_MAIL_DEAL_P)]
 		private void OnEventDeal(Connection conn, BodyReader reader)
 		{
@@ -324,6 +347,8 @@ namespace GameServer
 			if (deal == 3)
 			{
 				team.Events.Remove(e);
+				conn.Send(MsgId.GC_MAIL_DEAL_P, new BodyWriter().Int32(0).ToArray());
+				return;
 			}
 			else if (e.State == ApplyUntreated)
 			{

@@ -1,6 +1,6 @@
 // Plain stand-in for the game server: the PVE chapters (area 15) through the war request 300:
 // fight a stage (a simulated match against the stage's NPC team, served as a match file), quick-
-// fight a three-star stage, reset a stage's tries, claim a chapter's star chest. Layouts:
+// fight a three-star stage, reset a stage's tries for diamonds, claim a chapter's star chest. Layouts:
 // CheckPointUI.OnReceiveFightBufferFinished / On_Reset / On_getreward, PVPManager.GetFightMessage.
 using System;
 using System.Collections.Generic;
@@ -58,10 +58,18 @@ namespace GameServer
 			Team.StageRecord rec = team.ChapterStage(gameId);
 			if (warType == 4)
 			{
-				// the reset's price: OverallTimeInfo.dat is the client's; the stand-in resets for free
-				rec.Tries = 0;
-				rec.Resets++;
-				conn.Send(MsgId.GC_CHAPTER_RESET_P, new BodyWriter().UInt32(stage == null ? (uint)WarRefused : 0).ToArray());
+				// the n-th reset of a stage costs OverallTimeInfo.dat's cost_diamond_reset, within the
+				// VIP level's game_reset_times (VipLvInfo.dat)
+				uint cost = TimePrice((uint)rec.Resets + 1, 4);
+				int code = stage == null || rec.Resets >= VipValue(team.VipLevel, 34, true) ? WarRefused : team.Diamond < cost ? WarNoDiamond : 0;
+				if (code == 0)
+				{
+					rec.Tries = 0;
+					rec.Resets++;
+					GiveGoods(conn, team, Diamond, -(long)cost);
+					SendMoney(conn, team);
+				}
+				conn.Send(MsgId.GC_CHAPTER_RESET_P, new BodyWriter().UInt32((uint)code).ToArray());
 				return;
 			}
 			int error = stage == null || (warType == 3 && rec.Star < 3) ? WarRefused
@@ -75,6 +83,8 @@ namespace GameServer
 			}
 
 			Random rnd = new Random(MatchSeed(team));
+			// the experience CheckPointItem shows: reward_exp times the team level
+			int exp = stage.Exp * team.Level;
 			int[] card = null;
 			byte star;
 			WarResult result = null;
@@ -93,7 +103,7 @@ namespace GameServer
 				if (star > 0)
 				{
 					rewards.Add(new int[] { 1, 0, stage.Gold });
-					rewards.Add(new int[] { 2, 0, stage.Exp });
+					rewards.Add(new int[] { 2, 0, exp });
 					rewards.Add(new int[] { 3, 0, star });
 					card = ChapterCard(team, stage, rec, rnd);
 				}
@@ -105,7 +115,8 @@ namespace GameServer
 			{
 				rec.Tries++;
 				rec.Star = Math.Max(rec.Star, star);
-				MatchGive(team, stage.Gold, stage.Exp, 0);
+				MatchGive(team, stage.Gold, exp, 0);
+				ChapterTeamValue(conn, team);
 				if (warType == 3) card = ChapterCard(team, stage, rec, rnd);
 				if (card != null)
 				{
@@ -121,13 +132,35 @@ namespace GameServer
 			if (warType == 3)
 			{
 				w.UInt32(card != null ? (uint)card[1] : 0).Byte(0).Byte(3);
-				w.Byte(1).Int32(0).Int32(stage.Gold).Byte(2).Int32(0).Int32(stage.Exp).Byte(3).Int32(0).Int32(star);
+				w.Byte(1).Int32(0).Int32(stage.Gold).Byte(2).Int32(0).Int32(exp).Byte(3).Int32(0).Int32(star);
 			}
 			else
 			{
 				w.Byte(star).Byte(0).Fixed(url, 100);
 			}
 			conn.Send(MsgId.GC_WAR_P, w.ToArray());
+		}
+
+		/// <summary>Levels the team up while its experience reaches the level's exp_required
+		/// (TeamLvUpInfo.dat), then the push 321 RoleManager.OnTeamValueAdd reads: byte level, uint32
+		/// experience within the level.</summary>
+		private void ChapterTeamValue(Connection conn, Team team)
+		{
+			for (uint need = TeamLevelExp(team.Level); need > 0 && team.Exp >= need; need = TeamLevelExp(team.Level))
+			{
+				team.Exp -= need;
+				team.Level++;
+			}
+			conn.Send(MsgId.GC_TEAMVALUE_ADD_P, new BodyWriter().Byte(team.Level).UInt32(team.Exp).ToArray());
+		}
+
+		private uint TeamLevelExp(byte level)
+		{
+			foreach (BodyReader row in tables.Rows("TeamLvUpInfo.dat", TeamLevelRow))
+			{
+				if (row.UInt32() == level) return row.UInt32();
+			}
+			return 0;
 		}
 
 		/// <summary>Stars of a match (CheckPointItem.SetWinCondition): none for a loss, 1 for a win,

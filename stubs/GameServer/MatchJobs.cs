@@ -17,6 +17,7 @@ namespace GameServer
 		public const ushort CG_WAR_P = 300;
 		public const ushort GC_WAR_P = 303;
 		public const ushort GC_DOUBLE_REWARD_P = 317;
+		public const ushort GC_TEAMVALUE_ADD_P = 321;
 		public const ushort CG_POSTION_TRAIN_P = 418;
 		public const ushort GC_POSTION_TRAIN_P = 419;
 		public const ushort GC_DEL_PLAYER_P = 421;

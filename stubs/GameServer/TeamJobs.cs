@@ -225,15 +225,27 @@ namespace GameServer
 		}
 
 		/// <summary>Bench push (138): int32 count, count x (uint32 place, uint64 guid, float share of
-		/// the bonus), float total bonus (no table names one: 0).</summary>
-		private static void PushBench(Connection conn, Team team)
+		/// the bonus), float total bonus (0.15 is 15%). No table names the bonus; the stand-in's own
+		/// rule: a benched player's share is his grade (playerinfo.dat, shown beside it) / 2000, so
+		/// grade 60 gives 0.03 (3%), and the total is the sum of the shares.</summary>
+		private void PushBench(Connection conn, Team team)
 		{
 			BodyWriter w = new BodyWriter().Int32(team.Bench.Count);
+			double total = 0;
 			foreach (KeyValuePair<short, ulong> place in team.Bench)
 			{
-				w.UInt32((uint)place.Key).UInt64(place.Value).Single(0f);
+				Player player = team.Players.Find(p => p.Guid == place.Value);
+				BodyReader row = player == null ? null : MatchPlayerRow((int)player.ModelId);
+				double share = 0;
+				if (row != null)
+				{
+					row.Skip(74);
+					share = row.Int16() / 2000.0;
+				}
+				total += share;
+				w.UInt32((uint)place.Key).UInt64(place.Value).Single((float)share);
 			}
-			conn.Send(MsgId.GC_BENCH_PLAYERINFO_P, w.Single(0f).ToArray());
+			conn.Send(MsgId.GC_BENCH_PLAYERINFO_P, w.Single((float)total).ToArray());
 		}
 
 		/// <summary>Star player push (240): int32 count, count x (uint32 unique id, uint16 intimacy

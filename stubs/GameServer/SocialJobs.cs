@@ -1,7 +1,7 @@
 // Plain stand-in for the game server: the social jobs (areas 28, 29, 32 and the news of area 6):
-// friends (a friend challenged with the seeded simulation of MatchRecord.cs) and their events, chat, the rankings, and the news and broadcast pushed when a team
-// enters. Layouts are the ones FriendManager, EventManager, ChatSystemManager, RankingListManager
-// and NewsNoticeManager read.
+// friends (a friend challenged with the seeded simulation of MatchRecord.cs) and their events, chat,
+// the rankings, and the news and broadcast pushed when a team enters. Layouts are the ones
+// FriendManager, EventManager, ChatSystemManager, RankingListManager and NewsNoticeManager read.
 using System;
 using System.Collections.Generic;
 

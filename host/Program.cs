@@ -12,7 +12,8 @@
 //     --platform android  run as on an Android phone (Application.platform): the game takes its
 //                    phone branches, and the activity it reaches through the Java bridge is the
 //                    SF platform stand-in (stubs/Plugins/SFPlatform)
-//     --sdk-user NAME  the user that stand-in signs in (default sfplayer)
+//     --sdk-user NAME  the user that stand-in signs in (default sfplayer), and the HJR kit's stand-in
+//                    (stubs/Plugins/HJRSDK) on the LINYOU channel
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -71,6 +72,7 @@ namespace Host
 				AndroidJavaObject.RegisterClass("com.unity3d.player.UnityPlayer", typeof(UnityPlayer));
 				AndroidJavaObject.RegisterClass("com.lanvario.cba.GetuiSDK", typeof(GetuiPush));
 				UnityPlayer.currentActivity = new SFPlatformActivity(sdkUser);
+				HJRSDKKitUnityCore.Instance.SetStandInUser(sdkUser, Scenes.LoginPageUp);
 			}
 			Scenes.Register();
 			Application.LoadLevel("Login");

@@ -81,6 +81,22 @@ namespace Host
 			GameObject root = EngineLoop.NewPlaceholder("UI Root");
 			root.AddComponent<UIRoot>();
 			root.AddComponent<LoginSceneUI>();
+			// the LINYOU channel's login scene on a phone holds the HJR kit's side of the game, which
+			// the kit answers (after LoginSceneUI, which reads the channel from GlobalSetting.xml)
+			if (Application.platform == RuntimePlatform.Android && GlobalSetting.game_SDKPltform == GameSDKPltform.LINYOUSDK)
+			{
+				EngineLoop.NewPlaceholder("LYSDKInvoke").AddComponent(typeof(LoginSceneUI).Assembly.GetType("Asset.LYSDKInvoke"));
+			}
+		}
+
+		/// <summary>The login page is up: the login screen is there and shows neither its main page nor
+		/// the resource update (the version check is over), and a channel's own login screen comes
+		/// over it.</summary>
+		public static bool LoginPageUp()
+		{
+			GameObject login = GameObject.Find("UI Root/Login_UI");
+			return login != null && !login.transform.Find("LoginUI_Main").gameObject.activeSelf
+				&& !login.transform.Find("LoginUI_HotUpdateResource").gameObject.activeSelf;
 		}
 
 		/// <summary>The loading screen between two scenes: one object with its script, which draws with

@@ -1,6 +1,9 @@
 // Stand-in for the HJR SDK kit (HJRSDKKitUnityCore, IHJRSDKKitCallBack), the sign-in and payment
-// service: nobody signs in through it, its reports go nowhere, and every payment or order query
-// answers "unpaid" (status 0) through the callback object that Init named, as the kit answers.
+// service: it answers Init as ready, and its login screen signs in one stand-in user, named by the
+// host (nobody without one), with a uid and an auth token made from the name; its reports go
+// nowhere, and every payment or order query answers "unpaid" (status 0). It answers through the
+// callback object that Init named, as the kit answers.
+using System;
 using UnityEngine;
 
 public interface IHJRSDKKitCallBack
@@ -19,15 +22,61 @@ public class HJRSDKKitUnityCore
 
 	string mCallbackObject;
 
+	string mUserName;
+	string mUid;
+	Func<bool> mLoginPageUp;
+	int mLogins;
+	int mLoginScreen;
+
 	public static HJRSDKKitUnityCore Instance
 	{
 		get { if (s_Instance == null) s_Instance = new HJRSDKKitUnityCore(); return s_Instance; }
 	}
 
-	// Remembers the object whose IHJRSDKKitCallBack methods receive the answers.
-	public void Init(AndroidJavaObject context, string callbackObjectName) { mCallbackObject = callbackObjectName; }
+	// For the host: the user who signs in on the kit's login screen, which shows over the game's
+	// login page once loginPageUp answers true.
+	public void SetStandInUser(string userName, Func<bool> loginPageUp)
+	{
+		mUserName = userName;
+		mLoginPageUp = loginPageUp;
+		// the same name is the same uid at every login (FNV-1a of the name)
+		uint hash = 2166136261;
+		foreach (char c in userName) hash = (hash ^ c) * 16777619;
+		mUid = hash.ToString();
+	}
 
-	public void Login(AndroidJavaObject context) { }
+	// Remembers the object whose IHJRSDKKitCallBack methods receive the answers, and shows the login screen.
+	public void Init(AndroidJavaObject context, string callbackObjectName)
+	{
+		mCallbackObject = callbackObjectName;
+		EngineLoop.Post(() => Answer("InitCallBack", "{\"status\":1,\"message\":\"init success\"}"));
+		ShowLoginScreen();
+	}
+
+	public void Login(AndroidJavaObject context) { ShowLoginScreen(); }
+
+	// The login screen waits for the game's login page, then the stand-in user signs in (a newer
+	// screen replaces one still waiting).
+	void ShowLoginScreen()
+	{
+		if (mUserName == null) return;
+		int screen = ++mLoginScreen;
+		Action wait = null;
+		wait = () =>
+		{
+			if (screen != mLoginScreen) return;
+			if (!mLoginPageUp())
+			{
+				EngineLoop.Post(wait);
+				return;
+			}
+			mLogins++;
+			Debug.Log("HJR kit stand-in: login screen, " + mUserName + " signs in (uid " + mUid + ")");
+			Answer("LoginCallBack", "{\"status\":1,\"message\":\"login success\",\"loginUserId\":\"" + mUid + "\",\"loginOpenId\":\"" + mUid
+				+ "\",\"loginAuthToken\":\"" + mUid + "-" + mLogins + "\",\"loginUserName\":\"" + mUserName + "\",\"loginServerId\":\"\",\"cp\":\"\"}");
+		};
+		EngineLoop.Post(wait);
+	}
 
 	public void UserCenter() { }
 

@@ -73,7 +73,7 @@ public class MainBuyManager
 	}
 
 	/// <summary>
-	/// 购买金、体、精返回 nGC_MAINBUY_INFO: int32 errorNo (0 成功), uint32 购买获得的数量
+	/// 购买金、体、精返回 nGC_MAINBUY_INFO: int32 errorNo (0 成功), uint32 金币为购买成功的次数, 体力、精力为购买获得的数量
 	/// </summary>
 	private void OnGetMainBuyInfo(byte[] buffer)
 	{

@@ -181,7 +181,8 @@ namespace GameServer
 		/// Each buy costs the diamonds of its place in today's buys (OverallTimeInfo.dat) within the
 		/// buys of the VIP level (VipLvInfo.dat) and brings overallparameterinfo 2007 gold, 2005
 		/// physical or 2003 energy. Reply: int32 error (0, 11 too few diamonds, 77 no buys left), uint32
-		/// buys made; then the money push.</summary>
+		/// what the client shows: the buys made for gold, the physical or energy given; then the money
+		/// push.</summary>
 		[Handles(MsgId.CG_CONSUME_BUY_P)]
 		private void OnConsumeBuy(Connection conn, BodyReader reader)
 		{
@@ -218,7 +219,7 @@ namespace GameServer
 				case 2: team.PhyBuys += (uint)times; LivenessTask(team, TaskBuyPhysical); break;
 				default: team.EnergyBuys += (uint)times; LivenessTask(team, TaskBuyEnergy); break;
 			}
-			conn.Send(MsgId.GC_CONSUME_BUY_P, new BodyWriter().Int32(0).UInt32((uint)times).ToArray());
+			conn.Send(MsgId.GC_CONSUME_BUY_P, new BodyWriter().Int32(0).UInt32(type == 0 ? (uint)times : amount * (uint)times).ToArray());
 			SendMoney(conn, team);
 		}
 

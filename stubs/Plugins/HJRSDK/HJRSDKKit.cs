@@ -45,7 +45,8 @@ public class HJRSDKKitUnityCore
 		mUid = hash.ToString();
 	}
 
-	// Remembers the object whose IHJRSDKKitCallBack methods receive the answers, and shows the login screen.
+	// Remembers the object whose IHJRSDKKitCallBack methods receive the answers, and shows the
+	// login screen.
 	public void Init(AndroidJavaObject context, string callbackObjectName)
 	{
 		mCallbackObject = callbackObjectName;

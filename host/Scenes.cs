@@ -81,8 +81,15 @@ namespace Host
 			GameObject root = EngineLoop.NewPlaceholder("UI Root");
 			root.AddComponent<UIRoot>();
 			root.AddComponent<LoginSceneUI>();
-			// the LINYOU channel's login scene on a phone holds the HJR kit's side of the game, which
-			// the kit answers (after LoginSceneUI, which reads the channel from GlobalSetting.xml)
+			// after LoginSceneUI, which reads the channel from GlobalSetting.xml
+			AddKitSide();
+		}
+
+		/// <summary>On a phone, each scene of the LINYOU channel holds the HJR kit's side of the game
+		/// (LYSDKInvoke), which starts the kit and takes its answers: its login, and its exit panel,
+		/// which has the back key on that channel (DataManager shows no exit box of its own).</summary>
+		static void AddKitSide()
+		{
 			if (Application.platform == RuntimePlatform.Android && GlobalSetting.game_SDKPltform == GameSDKPltform.LINYOUSDK)
 			{
 				EngineLoop.NewPlaceholder("LYSDKInvoke").AddComponent(typeof(LoginSceneUI).Assembly.GetType("Asset.LYSDKInvoke"));
@@ -128,6 +135,7 @@ namespace Host
 			GameObject bar = root.transform.Find("PlayerInfo").gameObject;
 			bar.AddComponent<UIPlayerInfo>();
 			bar.AddComponent<ShowingScreenWiring>();
+			AddKitSide();
 		}
 
 		/// <summary>The match scene: the main camera with the match's scripts.</summary>
@@ -138,6 +146,7 @@ namespace Host
 			root.AddComponent<Camera>();
 			root.AddComponent<PVPUILoadMgr>();
 			root.AddComponent<PVPCameraControl>();
+			AddKitSide();
 		}
 	}
 }

@@ -1098,6 +1098,47 @@ namespace HubJobTests
 				}
 			});
 		}
+
+		[Fact]
+		public void KitExitAndLogoutClearTheReportsAndLeaveOnlyOnSuccess()
+		{
+			Hub.Tables();
+			Hub.SceneManager();
+			System.Reflection.PropertyInfo quit = typeof(Application).GetProperty("isQuitRequested");
+			quit.SetValue(null, false);
+			GameObject kit = EngineLoop.NewPlaceholder("LYSDK");
+			kit.AddComponent(typeof(LoginDataManager).Assembly.GetType("Asset.LYSDKInvoke"));
+			LoginDataManager login = LoginDataManager.getInstance();
+			try
+			{
+				Hub.Frames();
+				login.IsSetAccount = login.IsGetRole = true;
+				kit.SendMessage("ExitGameCallBack", "{\"status\":0,\"message\":\"stay\"}");
+				kit.SendMessage("LogoutCallBack", "{\"status\":0,\"message\":\"stay\"}");
+				Assert.True(login.IsSetAccount && login.IsGetRole);
+				Assert.False(Application.isQuitRequested);
+				Assert.False(GlobalSetting.isLogouting);
+
+				kit.SendMessage("ExitGameCallBack", "{\"status\":1,\"message\":\"exit\"}");
+				Assert.False(login.IsSetAccount || login.IsGetRole);
+				Assert.True(Application.isQuitRequested);
+
+				login.IsSetAccount = login.IsGetRole = true;
+				kit.SendMessage("LogoutCallBack", "{\"status\":1,\"message\":\"logout\"}");
+				Assert.False(login.IsSetAccount || login.IsGetRole);
+				Assert.True(GlobalSetting.isLogouting);
+				Assert.Equal("Login", LoadingSenceName.GetInstance().GetLoadName());
+				EngineLoop.Frame();
+				Assert.Equal("LoadingSence", Application.loadedLevelName);
+			}
+			finally
+			{
+				quit.SetValue(null, false);
+				GlobalSetting.isLogouting = false;
+				UnityEngine.Object.Destroy(kit);
+				EngineLoop.Frame();
+			}
+		}
 	}
 }
 

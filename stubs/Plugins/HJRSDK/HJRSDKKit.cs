@@ -1,8 +1,9 @@
 // Stand-in for the HJR SDK kit (HJRSDKKitUnityCore, IHJRSDKKitCallBack), the sign-in and payment
 // service: it answers Init as ready, and its login screen signs in one stand-in user, named by the
-// host (nobody without one), with a uid and an auth token made from the name; its reports go
-// nowhere, and every payment or order query answers "unpaid" (status 0). It answers through the
-// callback object that Init named, as the kit answers.
+// host (nobody without one), with a uid and an auth token made from the name; once started it has
+// the back key: its exit panel lets the player leave, as its ExitGame does, and its Logout signs
+// out; its reports go nowhere, and every payment or order query answers "unpaid" (status 0). It
+// answers through the callback object that Init named, as the kit answers.
 using System;
 using UnityEngine;
 
@@ -27,6 +28,7 @@ public class HJRSDKKitUnityCore
 	Func<bool> mLoginPageUp;
 	int mLogins;
 	int mLoginScreen;
+	int mInits;
 
 	public static HJRSDKKitUnityCore Instance
 	{
@@ -45,13 +47,22 @@ public class HJRSDKKitUnityCore
 		mUid = hash.ToString();
 	}
 
-	// Remembers the object whose IHJRSDKKitCallBack methods receive the answers, and shows the
-	// login screen.
+	// Remembers the object whose IHJRSDKKitCallBack methods receive the answers, shows the login
+	// screen and takes the back key (each frame, until the next Init).
 	public void Init(AndroidJavaObject context, string callbackObjectName)
 	{
 		mCallbackObject = callbackObjectName;
 		EngineLoop.Post(() => Answer("InitCallBack", "{\"status\":1,\"message\":\"init success\"}"));
 		ShowLoginScreen();
+		int init = ++mInits;
+		Action backKey = null;
+		backKey = () =>
+		{
+			if (init != mInits) return;
+			if (Input.GetKeyDown(KeyCode.Escape)) ExitPanel();
+			EngineLoop.Post(backKey);
+		};
+		EngineLoop.Post(backKey);
 	}
 
 	public void Login(AndroidJavaObject context) { ShowLoginScreen(); }
@@ -81,9 +92,23 @@ public class HJRSDKKitUnityCore
 
 	public void UserCenter() { }
 
-	public void Logout() { }
+	public void Logout()
+	{
+		EngineLoop.Post(() =>
+		{
+			Debug.Log("HJR kit stand-in: " + mUserName + " signs out");
+			Answer("LogoutCallBack", "{\"status\":1,\"message\":\"logout success\"}");
+		});
+	}
 
-	public void ExitGame(AndroidJavaObject context) { }
+	public void ExitGame(AndroidJavaObject context) { EngineLoop.Post(ExitPanel); }
+
+	// The kit's exit panel: the player leaves.
+	void ExitPanel()
+	{
+		Debug.Log("HJR kit stand-in: exit panel, the player leaves the game");
+		Answer("ExitGameCallBack", "{\"status\":1,\"message\":\"exit\"}");
+	}
 
 	public void Pay(int amount, int productId, string productName, int productNum, string orderId, string serverId, string serverName,
 		string roleId, string roleName, string roleLevel, string userId, string userName, string extInfo)

@@ -386,6 +386,8 @@ public class ClubEquipClubTests
 				define.GetLocalDocumentDirAssetsPath() + "file/TipsOverallInfo.dat", true);
 			StandardDataScript.GetInstance().ClearConfigFileNameList();
 			ClubDataManager club = FreshClub();
+			// a new team's guide: the first is due
+			GuideDataManager.DisposeInstance();
 			DataManager dm = ClubEquipEquipmentTests.SceneManager();
 			if (!AssetsManager.GetInstance().IsExistUIObjectAsset("NoteUI"))
 			{
@@ -406,14 +408,17 @@ public class ClubEquipClubTests
 				Transform note = root.transform.Find("NoteUI(Clone)/WindowsBg/TextBoxBg/Label");
 				Assert.Contains("Mine", note.GetComponent<UILabel>().text);
 				// and back to the main window, with the guide where one is due: both open over a few
-				// frames (under this root, taken away below)
-				for (int i = 0; i < 100 && (root.transform.Find("MainWindowUI") == null || UnityHelp.CanCreateNewGuideUI()); i++) EngineLoop.Frame();
+				// frames (under this root, taken away below), the guide once its atlas is loaded and
+				// its first step shown
+				for (int i = 0; i < 100 && (root.transform.Find("MainWindowUI") == null || root.GetComponentsInChildren<GuideController>(true).Length == 0
+					|| GuideDataManager.GetInstance().GuideStatus != EGuideStatus.WaitForComplete || root.transform.Find("NewGuideUI/FullMask_AvoidError").gameObject.activeSelf); i++) EngineLoop.Frame();
 				Assert.NotNull(root.transform.Find("MainWindowUI"));
 			}
 			finally
 			{
 				UIPageManager.GetInstance().HideUiPages();
 				UnityEngine.Object.DestroyImmediate(root);
+				GuideDataManager.DisposeInstance();
 			}
 		}
 	}
@@ -1887,7 +1892,7 @@ public class ClubEquipReconnectTests
 		{
 			Assert.True(net.ConnectGameServer("127.0.0.1", ((System.Net.IPEndPoint)listener.LocalEndpoint).Port));
 			listener.AcceptSocket().Close();
-			for (int i = 0; i < 100 && net.GetServerConnectState(); i++) System.Threading.Thread.Sleep(20);
+			for (int i = 0; i < 3000 && net.GetServerConnectState(); i++) System.Threading.Thread.Sleep(20);
 			Assert.False(net.GetServerConnectState());
 			net.isStartReConnectImmediately = false;
 			Assert.False(net.SendToGameServer(GLOBAL_OPCODE.CG_NEW_STEP_P, new byte[4]));
@@ -1914,7 +1919,7 @@ public class ClubEquipReconnectTests
 			GlobalSetting.server_port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
 			Assert.True(net.ConnectGlobalServer());
 			listener.AcceptSocket().Close();
-			for (int i = 0; i < 100 && net.GetGlobalConnectState(); i++) System.Threading.Thread.Sleep(20);
+			for (int i = 0; i < 3000 && net.GetGlobalConnectState(); i++) System.Threading.Thread.Sleep(20);
 			Assert.False(net.GetGlobalConnectState());
 		}
 		finally

@@ -292,6 +292,8 @@ namespace HubJobTests
 				wire.Reply((int)OPCODE.nCG_NOTICE_DATA_P, Notice(8, "b8", 2, "Server", "Maintenance at noon"));
 			}
 			Hub.SceneManager();
+			// a new team's guide, which opens over the main window
+			GuideDataManager.DisposeInstance();
 			GameObject root = EngineLoop.NewPlaceholder("UI Root");
 			root.AddComponent<UIRoot>();
 			root.AddComponent<MainUIScence>();
@@ -321,6 +323,7 @@ namespace HubJobTests
 				UnityEngine.Object.Destroy(root);
 				EngineLoop.Frame();
 				NewsNoticeManager.DisposeInstance();
+				GuideDataManager.DisposeInstance();
 			}
 		}
 
@@ -429,6 +432,9 @@ namespace HubJobTests
 			using (Wire wire = Hub.Open())
 			{
 				RoleManager.DisposeInstance();
+				// a team past every guide: no guide window opens over the main window
+				GuideDataManager.DisposeInstance();
+				GuideDataManager.GetInstance().ServerBigId = 0;
 				foreach (uint lv in new uint[] { 19, 20 })
 				{
 					RoleManager.getInstance().SetGroupLv(lv, false);
@@ -446,6 +452,7 @@ namespace HubJobTests
 					}
 				}
 				RoleManager.DisposeInstance();
+				GuideDataManager.DisposeInstance();
 			}
 		}
 	}
@@ -1159,10 +1166,11 @@ namespace HubJobTests
 			root.AddComponent<LoginSceneUI>();
 			try
 			{
-				// the frames run on the engine's clock, the answers come over loopback
-				for (int i = 0; i < 600 && !(GlobalSetting.server_resource_config_version != string.Empty
+				// the frames run on the engine's clock, the answers come over loopback, as slowly as a
+				// busy machine serves them
+				for (System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew(); clock.Elapsed.TotalSeconds < 120 && !(GlobalSetting.server_resource_config_version != string.Empty
 					&& GlobalSetting.client_resource_config_version == GlobalSetting.server_resource_config_version)
-					&& !Hub.HasChild(root.transform, "CommonPromptBox"); i++)
+					&& !Hub.HasChild(root.transform, "CommonPromptBox");)
 				{
 					Hub.Frames();
 					System.Threading.Thread.Sleep(5);

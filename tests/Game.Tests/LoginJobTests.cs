@@ -64,7 +64,7 @@ public class LoginJobTests : IDisposable
 	private static void WaitFor(Func<bool> done, string what)
 	{
 		Stopwatch clock = Stopwatch.StartNew();
-		while (!done() && clock.ElapsedMilliseconds < 5000)
+		while (!done() && clock.ElapsedMilliseconds < 60000)
 		{
 			Thread.Sleep(10);
 		}

@@ -85,9 +85,10 @@ namespace Host
 			AddKitSide();
 		}
 
-		/// <summary>On a phone, each scene of the LINYOU channel holds the HJR kit's side of the game
-		/// (LYSDKInvoke), which starts the kit and takes its answers: its login, and its exit panel,
-		/// which has the back key on that channel (DataManager shows no exit box of its own).</summary>
+		/// <summary>On a phone, the login, main and match scenes of the LINYOU channel hold the HJR
+		/// kit's side of the game (LYSDKInvoke), which starts the kit and takes its answers: its login,
+		/// and its exit panel, which has the back key on that channel (DataManager shows no exit box of
+		/// its own).</summary>
 		static void AddKitSide()
 		{
 			if (Application.platform == RuntimePlatform.Android && GlobalSetting.game_SDKPltform == GameSDKPltform.LINYOUSDK)

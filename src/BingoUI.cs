@@ -140,7 +140,10 @@ public class BingoUI: UIRootControl  {
         if (mode.index != 0) {
             imgQueue = mode.img_queue.Split(',');
         } else {
-            imgQueue = new string[]{string.Empty};
+            imgQueue = new string[25];
+            for (int i = 0; i < imgQueue.Length; i++) {
+                imgQueue[i] = string.Empty;
+            }
         }
     }
 

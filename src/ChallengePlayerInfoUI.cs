@@ -15,7 +15,7 @@ public class ChallengePlayerInfoUI : UIRootControl {
 	    // Each shown digit shifts the number group by 8.5, starting from -28.5, to re-centre it;
 	    // e.g. rank 42 shows two digits and ends at -11.5.
 	    Vector3 position = new Vector3(-28.5f, 0, 0);
-		// Reset before the shift accumulates, so repeated Show calls do not drift.
+		// Reset first; the loop below then sets the group's offset.
 		transform.FindChild("Rank/RankNum").localPosition = new Vector3(0, 0, 0);
 		for (int i = 0; i < 5; i++)
 		{
@@ -33,9 +33,9 @@ public class ChallengePlayerInfoUI : UIRootControl {
 			}
 			else
             Rank.SetActive(false);
-            // Position is added on every pass, even for hidden digits, so the total offset grows
-            // cumulatively.
-            transform.FindChild("Rank/RankNum").localPosition += position;
+            // Position is set on every pass, even for hidden digits, so the group ends at the
+            // accumulated offset.
+            transform.FindChild("Rank/RankNum").localPosition = position;
 		}
 	    transform.FindChild("Strenth/Label").GetComponent<UILabel>().text = UnityHelp.GetTipsStringById(16001);
 	    m_lbStrenth.text = playerInfo.strenth.ToString();

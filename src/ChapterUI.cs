@@ -217,7 +217,7 @@ public class ChapterUI : UIRootControl {
 
         // 设置五个章节绘制起始点
         int tempI = 0;
-        if ( ChapterDataManager.GetInstance().lastSelectBigChapterId >= 3 && ChapterDataManager.GetInstance().lastSelectBigChapterId < totalBigChapterNum - 3 ) {
+        if ( ChapterDataManager.GetInstance().lastSelectBigChapterId >= 3 && ChapterDataManager.GetInstance().lastSelectBigChapterId < totalBigChapterNum - 2 ) {
             tempI = ChapterDataManager.GetInstance().lastSelectBigChapterId - 3;
         } else if ( ChapterDataManager.GetInstance().lastSelectBigChapterId >= totalBigChapterNum - 3 ) {   //从最近的那一章往前划是固定的     
             tempI = totalBigChapterNum - 5;             //最后一章往前数五章（因为因为最近章节是往前数第三章）
@@ -468,16 +468,16 @@ public class ChapterUI : UIRootControl {
     #endregion
 
     /// <summary>
-    /// The bands above 0.6 step forward and the bands below step back. Each band is ignored while
-    /// chapter 1 is selected.
+    /// The bands above 0.6 step forward and the bands below step back. A forward band is ignored
+    /// while the last chapter is selected, and a back band while chapter 1 is selected.
     /// </summary>
     public void OnScrollBarValueChange ( float value ) {
         if ( value > .8f ) {//滑到最左边
-            if ( ChapterDataManager.GetInstance().lastSelectBigChapterId > 1 ) {
+            if ( ChapterDataManager.GetInstance().lastSelectBigChapterId < totalBigChapterNum ) {
                 ScrollChapterList( ChapterDataManager.GetInstance().lastSelectBigChapterId, ChapterDataManager.GetInstance().lastSelectBigChapterId + 1 );
             }
         } else if ( value > .6f ) {//.8-.6
-            if ( ChapterDataManager.GetInstance().lastSelectBigChapterId > 1 ) {
+            if ( ChapterDataManager.GetInstance().lastSelectBigChapterId < totalBigChapterNum ) {
                 ScrollChapterList( ChapterDataManager.GetInstance().lastSelectBigChapterId, ChapterDataManager.GetInstance().lastSelectBigChapterId + 1 );
             }
         } else if ( value > .4f ) {//.6-.4
@@ -569,7 +569,7 @@ public class ChapterUI : UIRootControl {
 
                 // The left arrow is locked while an early guide step is running.
                 if ( !GuideDataManager.GetInstance().IsGuideProcessing || (GuideDataManager.GetInstance().IsGuideProcessing && GuideDataManager.GetInstance().ServerBigId>11) ) {
-                    if ( !ChapterDataManager.GetInstance().bPlayingChapterUnlockAnimation ) {
+                    if ( ChapterDataManager.GetInstance().lastSelectBigChapterId > 1 && !ChapterDataManager.GetInstance().bPlayingChapterUnlockAnimation ) {
                         ScrollChapterList( ChapterDataManager.GetInstance().lastSelectBigChapterId, ChapterDataManager.GetInstance().lastSelectBigChapterId - 1 );
                     }
                 }
@@ -615,7 +615,7 @@ public class ChapterUI : UIRootControl {
     }
 
     /// <summary>
-    /// Clicking a chapter other than the centred one first scrolls to it, then opens its stages
+    /// Clicking a chapter other than the centred one first scrolls one slot toward it, then opens its stages
     /// after 0.2 s per chapter of distance plus 0.2 s. The distance is measured after the scroll
     /// call, because a drag can change lastSelectBigChapterId.
     /// </summary>
@@ -628,7 +628,7 @@ public class ChapterUI : UIRootControl {
         Local_ChapterDescription chapterDesc = currentSmallChapter.GetComponent<ChapterItem>().GetChapterDesc();
         int id = chapterDesc.chapter_id;
         if ( id != ChapterDataManager.GetInstance().lastSelectBigChapterId ) {
-            ScrollChapterList( ChapterDataManager.GetInstance().lastSelectBigChapterId, id );
+            ScrollChapterList( ChapterDataManager.GetInstance().lastSelectBigChapterId, ChapterDataManager.GetInstance().lastSelectBigChapterId + ( id > ChapterDataManager.GetInstance().lastSelectBigChapterId ? 1 : -1 ) );
             chapterDesc = currentSmallChapter.GetComponent<ChapterItem>().GetChapterDesc();
             int distance = Mathf.Abs( chapterDesc.chapter_id - ChapterDataManager.GetInstance().lastSelectBigChapterId );
             StartCoroutine( WaitToOpenSmallChapter( 0.2f * distance + 0.2f ) );

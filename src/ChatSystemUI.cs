@@ -290,11 +290,12 @@ public class ChatSystemUI : UIRootControl
 
     private void AddChatMsgItem(GC_SEND_CHAT data)
     {
-        // Caps the list at about 50 items. This passes msgItems[0] to Destroy, but that entry is
-        // not removed from the list.
+        // Caps the list at about 50 items. The oldest item's GameObject is destroyed and its
+        // entry is removed from the list.
         if (msgItems.Count >= 50)
         {
-            Destroy(msgItems[0]);
+            Destroy(msgItems[0].gameObject);
+            msgItems.RemoveAt(0);
         }
 
         Transform item = Instantiate(chatMsgItemPrefab) as Transform;

@@ -512,6 +512,7 @@ public class ClubDataManager  {
                                 reCreateGCClubInfo.club_level = allClubInfoList[i].club_level;
                                 reCreateGCClubInfo.club_member_num = allClubInfoList[i].club_member_num;
                                 reCreateGCClubInfo.club_strength = allClubInfoList[i].club_strength;
+                                reCreateGCClubInfo.club_contribution_exp = allClubInfoList[i].club_contribution_exp;
 
                                 allClubInfoList[i] = reCreateGCClubInfo;
                                 break;
@@ -545,6 +546,7 @@ public class ClubDataManager  {
                                 reCreateGCClubInfo.club_level = allClubInfoList[i].club_level;
                                 reCreateGCClubInfo.club_member_num = allClubInfoList[i].club_member_num;
                                 reCreateGCClubInfo.club_strength = allClubInfoList[i].club_strength;
+                                reCreateGCClubInfo.club_contribution_exp = allClubInfoList[i].club_contribution_exp;
 
                                 allClubInfoList[i] = reCreateGCClubInfo;
                                 break;
@@ -570,6 +572,7 @@ public class ClubDataManager  {
                                 reCreateGCClubInfo.club_level = allClubInfoList[i].club_level;
                                 reCreateGCClubInfo.club_member_num = allClubInfoList[i].club_member_num;
                                 reCreateGCClubInfo.club_strength = allClubInfoList[i].club_strength;
+                                reCreateGCClubInfo.club_contribution_exp = allClubInfoList[i].club_contribution_exp;
 
                                 allClubInfoList[i] = reCreateGCClubInfo;
                                 break;

@@ -198,9 +198,9 @@ public class ClubLobbyUI : UIRootControl
             // only when the next level equals it.
             mString[8] = (clubLvUpInfoByLv1.guild_lv != StandardDataScript.GetInstance().GetOverallParameterInfoByParameterId(6002).parameter_value ? string.Empty : UnityHelp.GetTipsStringById(2319));
             str = string.Concat(mString);
-            // Both values are uint, so if current construction exceeds the requirement the result
-            // wraps to a large number.
-            this.leftPanel.FindChild("NeedConstructionInfo/Sp_Construction/Lb_Construction").GetComponent<UILabel>().text = string.Concat(UnityHelp.GetTipsStringById(2274), "     ", clubLvUpInfoByLv.construction_required - RoleManager.getInstance().MyClubCurConstruction);
+            // Both values are uint, so when current construction exceeds the requirement the
+            // needed construction is shown as 0.
+            this.leftPanel.FindChild("NeedConstructionInfo/Sp_Construction/Lb_Construction").GetComponent<UILabel>().text = string.Concat(UnityHelp.GetTipsStringById(2274), "     ", (clubLvUpInfoByLv.construction_required > RoleManager.getInstance().MyClubCurConstruction ? clubLvUpInfoByLv.construction_required - RoleManager.getInstance().MyClubCurConstruction : 0u));
         }
         this.leftPanel.FindChild("NextLvEffect/Scroll View/Lb_Construction").GetComponent<UILabel>().text = str;
     }

@@ -60,9 +60,9 @@ public class ClubMainUI : UIRootControl
             else if (str == "Btn_Competition")
             {
                 uint num2 = StandardDataScript.GetInstance().GetOverallParameterInfoByParameterId(6002).parameter_value;
-                // guild_lv is compared with zero using less-than, so this branch runs only if
-                // guild_lv is a signed type holding a negative value.
-                if (clubLvUpInfoByLv.guild_lv < 0)
+                // guild_lv is compared with the required level from parameter 6002; a lower
+                // club level shows the note instead of opening the screen.
+                if (Convert.ToInt32(clubLvUpInfoByLv.guild_lv) < num2)
                 {
                     object tipsStringById = UnityHelp.GetTipsStringById(2272);
                     uint num3 = num2;

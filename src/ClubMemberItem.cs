@@ -71,7 +71,7 @@ public class ClubMemberItem : UIRootControl {
                 int serverTime = RoleManager.getInstance().GetGameCurrentTime(Time.realtimeSinceStartup);
                 // The cast to int truncates. If the timestamp is later than server time the value
                 // is negative, and the cast rounds it toward zero.
-                float offLineMin = (serverTime - (int)_memberInfo.offline_timestamp) * 0.1f / 3600f;
+                float offLineMin = (serverTime - (int)_memberInfo.offline_timestamp) / 3600f;
                 transform.FindChild("Lb_OfflineHour").GetComponent<UILabel>().text = UnityHelp.COLORString_GRAY + string.Format(UnityHelp.GetTipsStringById(2262), (int)offLineMin) + "[-]";
             }
             else {

@@ -77,6 +77,8 @@ public class CommonListItemUI : MonoBehaviour
 
     //保存item的原始y坐标
     private float base_y = float.MinValue;
+    // Normal_Btn sprite name as first seen, used to restore it on reused event rows.
+    private string normalBtnSprite = null;
     /// <summary>
     /// Set once, by the first ShowDragEffect call, and never cleared, so the scroll baseline is
     /// taken only once.
@@ -638,6 +640,13 @@ public class CommonListItemUI : MonoBehaviour
     {
 		// Event rows are reused, so the button and text colours and the result sprite are reset to
 		// defaults before the state-specific changes below.
+		UISprite normalBtnSp = transform.FindChild("Button/Normal_Btn").GetComponent<UISprite>();
+		if (normalBtnSprite == null)
+		{
+			normalBtnSprite = normalBtnSp.spriteName;
+		}
+		normalBtnSp.spriteName = normalBtnSprite;
+		transform.FindChild("Button/Normal_Btn").GetComponent<UIButtonScale>().enabled = true;
 		ShowBase(customPattern,uiRootControl);
 		
         transform.FindChild("Icon").gameObject.SetActive(false);

@@ -506,9 +506,8 @@ public class DailyActivity07 : UIRootControl {
 				index ++;
 			}
 		}
-		// Receives the number of placed items and walks marketItems from 0 up to that count, so it
-		// expects the placed positions to fill the first slots.
-		UIAnimationItem(index);
+		// Receives the full slot count and walks every slot of marketItems, skipping empty ones.
+		UIAnimationItem(marketItems.Length);
 	}
 		
 	private void SetMarketItemInfo(Transform marketItem,MysteriousShopInfo info, byte isExchanged){
@@ -667,6 +666,9 @@ public class DailyActivity07 : UIRootControl {
 	private void UIAnimationItem(int goodsItemNum){
 		int j = 0;
 		for(int i = 0; i < goodsItemNum; i++ ){
+			if(marketItems[i] == null){
+				continue;
+			}
 			marketItems[i].gameObject.SetActive(true);
 			Transform spLight = marketItems[i].Find("Sp_Light");
 			// Only items not yet bought still have Sp_Light on, so bought items get no fade and do

@@ -241,6 +241,8 @@ public class DailyActivity08 : UIRootControl
 	}
 	public void Hide()
 	{
-			OnBgFillComplete();
+			anXiTransform.gameObject.SetActive(false);
+			BtnRuleAward.gameObject.SetActive(false);
+			BtnBeginChallenge.gameObject.SetActive(false);
 	}
 }

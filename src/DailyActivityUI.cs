@@ -12,7 +12,7 @@ public class DailyActivityUI : UIRootControl
 	private Transform[] itemTransformList;		//首页 10 个item
 	private Transform[] activityTransformList;	//活动中心 10 个活动
 
-	private int curSelectIndex;
+	private int curSelectIndex = -1;
 
 	void Awake()
 	{

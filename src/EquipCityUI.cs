@@ -388,7 +388,7 @@ public class EquipCityUI : UIRootControl
                 }
                 break;
             case 2://礼包
-                var shopItemInfo = _shopDataManager.GetShopItemServerInfoByItemIndex(goodsInfo.goods_index);
+                var shopItemInfo = info;
                 var giftInfo = StandardDataScript.GetInstance().GetGiftRewardById(shopItemInfo.item_id);
                 name = giftInfo.gift_name;
                 quality = 5; //礼包设定最高品质

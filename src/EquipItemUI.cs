@@ -68,6 +68,20 @@ public class EquipItemUI : UIRootControl
         {
             UnityHelp.ShowPromptBoxByErrorID(this, 26027, 26027, null, null, PROMPTBOXTYPE.DETERMINE_AND_CANCLE, -1, -1, UnityHelp.GetTipsStringById(118), UnityHelp.GetTipsStringById(119), UnityHelp.GetTipsStringById(12029), 0);
         }
+        else
+        {
+            PromptGoodsInfoStruct promptGoods = new PromptGoodsInfoStruct();
+            promptGoods.goods_id = itemInfoServer.item_id;
+            promptGoods.goods_type = itemInfoServer.item_type;
+            promptGoods.goods_num = 1;
+            promptGoods.goods_price = (int)itemInfoServer.actual_price;
+            promptGoods.goods_index = itemInfoServer.index;
+
+            GameObject.Find("_SceneManager").GetComponent<DataManager>().OpenFunctionUI("BatchBuyGoodsUI"
+               , promptGoods
+               , null
+               , new float[] { 0, -20, 0 });
+        }
     }
 
     public override void PromptBoxResponse(short msgTag, PROMPTBOXTAG resultTag)

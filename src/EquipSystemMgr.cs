@@ -931,10 +931,9 @@ public class EquipSystemMgr
             }
         }
 
-        // Tiers light up only when the count equals a defined tier key; then every defined tier
-        // from 2 up to the count is marked active. With tiers 2 and 4, having 4 pieces activates
-        // both, while 3 pieces activates neither.
-        if (suitInfo.attributeGroupDic.ContainsKey(suitInfo.activeEquipNum))
+        // Every defined tier from 2 up to the count is marked active. With tiers 2 and 4, having
+        // 4 pieces activates both, while 3 pieces activates only tier 2.
+        if (suitInfo.activeEquipNum >= 2)
         {
             for (uint i = 2; i <= suitInfo.activeEquipNum; ++i)
             {

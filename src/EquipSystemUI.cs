@@ -326,8 +326,8 @@ public class EquipSystemUI : UIRootControl
         ePage = param == null ? EEquipSystemPage.equip_list : (EEquipSystemPage)param;
         if (ePage == EEquipSystemPage.equip_list)
         {
-            // The coroutine handle is kept only for the equipment list. Btn_EquipSale stops it so
-            // a late load cannot overwrite the sale list.
+            // The coroutine handle is kept only for the equipment list. The sale, chip and resolve
+            // tabs stop it so a late load cannot overwrite their lists.
             curCoroutine = StartCoroutine(SetEquipItemData());
             
         }
@@ -1002,7 +1002,7 @@ public class EquipSystemUI : UIRootControl
                 if (EquipSystemMgr.GetInstance().GetExistEquipList().Count > 0)
                 {
                     ePage = EEquipSystemPage.equip_list;
-                    StartCoroutine(SetEquipItemData());
+                    curCoroutine = StartCoroutine(SetEquipItemData());
                     lb_title.text = gameobjcet.transform.FindChild("Label").GetComponent<UILabel>().text;
                     ResetBtn(gameobjcet);
                 }
@@ -1050,6 +1050,11 @@ public class EquipSystemUI : UIRootControl
                 HideElements();
                 if (ChipMgr.GetInstance().GetEquipScrapList().Count > 0)
                 {
+                    if (curCoroutine != null)
+                    {
+                        StopCoroutine(curCoroutine);
+                        curCoroutine = null;
+                    }
                     ePage = EEquipSystemPage.equip_chip_list;
                     StartCoroutine(LoadEquipChipRes());
                     lb_title.text = gameobjcet.transform.FindChild("Label").GetComponent<UILabel>().text;
@@ -1072,6 +1077,11 @@ public class EquipSystemUI : UIRootControl
                 {
                     if (equipList[i].equip_eposition == 0)
                     {
+                        if (curCoroutine != null)
+                        {
+                            StopCoroutine(curCoroutine);
+                            curCoroutine = null;
+                        }
                         ePage = EEquipSystemPage.equip_resolve_list;
                         StartCoroutine(SetEquipResolveItemData());
                         ResetBtn(gameobjcet);

@@ -21,8 +21,8 @@ public class EventListItemUI : UIRootControl
     }
 
     /// <summary>
-    /// Every widget is reset first because list items are reused; colors and collider states set
-    /// below are not reset here, so a reused grey or disabled item keeps that look.
+    /// Every widget is reset first because list items are reused; colors set below are not
+    /// reset here, so a reused grey item keeps that look.
     /// </summary>
     public void SetEventInfo(EVENT_INFO eventInfo,EVENT_TYPE itemType) {
         m_EventItemInfo = eventInfo;
@@ -31,6 +31,7 @@ public class EventListItemUI : UIRootControl
         Lb_AddReward.gameObject.SetActive(false);
         btn_One.SetActive(false);
         btn_Two.SetActive(false);
+        btn_Two.GetComponent<BoxCollider>().enabled = true;
         Lb_One_Title.text = string.Empty;
         Lb_Two_Title.text = string.Empty;
         sp_MessageFlag.SetActive(false);

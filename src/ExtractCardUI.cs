@@ -77,8 +77,8 @@ public class ExtractCardUI : UIRootControl
             default:
                 break;
         }
-        // Effects and cards load in parallel coroutines; a card clicked before the effects finish
-        // loading would find the effect objects still null.
+        // Effects and cards load in parallel coroutines; a card click is ignored until the effects
+        // finish loading.
         StartCoroutine(LoadExtractCardEffect());
         StartCoroutine(CreatCardListItem());
         UIButtonControl[] btnControl = transform.GetComponentsInChildren<UIButtonControl>();
@@ -267,8 +267,8 @@ public class ExtractCardUI : UIRootControl
     /// <summary> 按钮事件 </summary>
     public override void ButtonClick(string btnName)
     {
-        // Card clicks and button clicks both arrive here; only the first click of any kind reveals
-        // a card, and later clicks only reach the button cases.
+        // Card clicks and button clicks both arrive here; only the first click of any kind once the
+        // effects have loaded reveals a card, and later clicks only reach the button cases.
         Debug.Log(btnName);
         switch (btnName)
         {
@@ -289,7 +289,7 @@ public class ExtractCardUI : UIRootControl
                 break;
         }
 
-        if (!isSelectedFinish)
+        if (!isSelectedFinish && fxCardFaceBlueSpark != null)
         {
             isSelectedFinish = true;
             ShowSelectedCard(btnName);

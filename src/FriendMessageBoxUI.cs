@@ -126,6 +126,8 @@ public class FriendMessageBoxUI : UIRootControl
 
     public void ShowMessageInfo(uint eventId)
     {
+        m_MessageBoxModel = MESSAGE_BOX_MODEL.FRIEND_SEND_MESSAGE_MODEL;
+
         EVENT_VIEW_INFO targetEventView = EventManager.GetInstance().GetEventViewInfoById(eventId);
 
         gameObject.SetActive(true);

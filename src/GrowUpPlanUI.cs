@@ -213,10 +213,10 @@ public class GrowUpPlanUI : UIRootControl
         transform.FindChild("BuyLayer/Hide/Btn_Buy/Cost/Value").GetComponent<UILabel>().text = planInfo.plan_cost.ToString();
 
         float fProfit = (float)totalDiamond / planInfo.plan_cost;
-        // The ratio is rounded to a whole number before multiplying by 100. For example, 2500/1000
-        // gives 2.5, which rounds to 3, so 300% is shown. If plan_cost is 0, the float division
+        // The ratio is multiplied by 100 before rounding to a whole percent. For example, 2500/1000
+        // gives 2.5, so 250% is shown. If plan_cost is 0, the float division
         // gives infinity or NaN.
-        int iProfit = (int)System.Math.Round(fProfit, 0, System.MidpointRounding.AwayFromZero) * 100;
+        int iProfit = (int)System.Math.Round(fProfit * 100, 0, System.MidpointRounding.AwayFromZero);
         transform.FindChild("BuyLayer/Hide/Profit/Label").GetComponent<UILabel>().text = iProfit.ToString() + "%";
         transform.FindChild("BuyLayer/Hide/VIP/Label").GetComponent<UILabel>().text = UnityHelp.GetTipsStringById(26007);
 

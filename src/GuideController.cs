@@ -286,8 +286,8 @@ public class GuideController : UIRootControl
                         }
                         break;
                     case 1:
-                        // The step completes while the group level is at or below complete_value.
-                        if (_guideManager.CurGuideInfo.complete_value >= RoleManager.getInstance().GetGroupLv())
+                        // The step completes once the group level reaches complete_value.
+                        if (_guideManager.CurGuideInfo.complete_value <= RoleManager.getInstance().GetGroupLv())
                         {
 
                             HideGuideContent(_guideManager.CurGuideInfo);

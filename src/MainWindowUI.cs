@@ -424,6 +424,7 @@ public class MainWindowUI : UIRootControl
         }
         else
         {
+            levelGiftBtn.SetActive(true);
             Transform icon = levelGiftBtn.transform.FindChild("Sp_Icon");
             if (LvGiftUI.IsShowIcon())
             {

@@ -768,6 +768,10 @@ public class PVPUILoadMgr : UIRootControl
         {
             AssetBundleRequest request = SceneAsset.LoadAsync("Scene_5v5", typeof(GameObject));
             yield return request;
+            if (_pvp_scene != null)
+            {
+                Destroy(_pvp_scene);
+            }
             _pvp_scene = Instantiate(request.asset) as GameObject;
             _pvp_scene.transform.position = Vector3.zero;
             _pvp_scene.transform.localScale = Vector3.one;
@@ -800,6 +804,10 @@ public class PVPUILoadMgr : UIRootControl
         {
             AssetBundleRequest request = ballAsset.LoadAsync("Ball", typeof(GameObject));
             yield return request;
+            if (PVPMgrIns.Ball != null)
+            {
+                Destroy(PVPMgrIns.Ball);
+            }
             PVPMgrIns.Ball = Instantiate(request.asset) as GameObject;
             PVPMgrIns.Ball.transform.position = Vector3.zero;
             PVPMgrIns.Ball.transform.localScale = Vector3.one;
@@ -819,6 +827,10 @@ public class PVPUILoadMgr : UIRootControl
         {
             AssetBundleRequest request = shadowAsset.LoadAsync("BallShadow", typeof(GameObject));
             yield return request;
+            if (PVPMgrIns.BallShadow != null)
+            {
+                Destroy(PVPMgrIns.BallShadow);
+            }
             // The shadow is created after the ball and uses the ball's position, so the ball must
             // load first.
             PVPMgrIns.BallShadow = Instantiate(request.asset, PVPMgrIns.Ball.transform.position, new Quaternion(0, 0, 0, 1)) as GameObject;

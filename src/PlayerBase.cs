@@ -201,7 +201,7 @@ public class PlayerBase : MonoBehaviour {
     //跳起，准备投篮之类的
     public virtual void Rebound(float ReboundSuccessRate)
     {
-        if (Random.value > ReboundSuccessRate)
+        if (Random.value < ReboundSuccessRate)
         {
             bReboundSuccess = true;
         }
@@ -286,7 +286,8 @@ public class PlayerBase : MonoBehaviour {
 
     public void SetCurrentAnimation(string animName)
     {
-        // Skips the cross-fade when the cached info already names animName.
+        // Skips the cross-fade when the animator's current state already is animName.
+        curAnimatorstateinfo = _aRoleAnimator.GetCurrentAnimatorStateInfo(0);
         if (curAnimatorstateinfo.IsName(animName))
         {
             Debug.Log("动画相等");
@@ -296,9 +297,6 @@ public class PlayerBase : MonoBehaviour {
 
         // 0.1 is a normalized transition duration, a fraction of the state's length, not seconds.
         _aRoleAnimator.CrossFade(animName, 0.1f);
-        // Read in the same frame as CrossFade, before the animator updates, so this still
-        // describes the state being left.
-        curAnimatorstateinfo = _aRoleAnimator.GetCurrentAnimatorStateInfo(0);
     }
 
     /// <summary>

@@ -142,8 +142,7 @@ public class PlayerChipListItemUI : UIRootControl {
 
             resource_image_info resourceInfo = StandardDataScript.GetInstance().GetResourceImagePathByImageID(chipBaseInfo.icon_id);      
  
-			// If no asset bundle exists for the image, the coroutine is started anyway, but it
-			// checks the same condition and then does nothing, so the icon is left unset.
+			// If no asset bundle exists for the image, the coroutine loads it and then sets the icon.
 			if(!AssetsManager.GetInstance().IsExistAssetBundle(resourceInfo.iMageName))
 			{
                 StartCoroutine(LoadRoleHeadAtlas(resourceInfo, chipBaseInfo.icon_id));
@@ -252,7 +251,7 @@ public class PlayerChipListItemUI : UIRootControl {
 	// 加载英雄头像图集
 	IEnumerator LoadRoleHeadAtlas(resource_image_info head_image, uint head_img_id)
 	{
-		if(head_image.image_id > 0 && AssetsManager.GetInstance().IsExistAssetBundle(head_image.iMageName) == true)
+		if(head_image.image_id > 0 && AssetsManager.GetInstance().IsExistAssetBundle(head_image.iMageName) == false)
 		{
 			if (!AssetsManager.GetInstance().IsExistUIAtlas(head_image.iMageName))
             {

@@ -28,8 +28,8 @@ public class PlayerInfoUI : UIRootControl
         transform.FindChild("Top/TeamStrenth/Title/Lb_Value").GetComponent<UILabel>().text = playerInfo.strenth.ToString();
 
         transform.FindChild("Rank/Title/Label").GetComponent<UILabel>().text = UnityHelp.GetTipsStringById(18007);
-        // Digits are 8.5 apart; the offset starts at half of 57 to the left and moves the digit
-        // row right by a growing amount each pass so the shown digits stay centred.
+        // Digits are 8.5 apart; the offset starts at half of 57 to the left and grows by 8.5 for
+        // each shown digit, and the digit row is placed at that offset so the shown digits stay centred.
         Vector3 numOffset = new Vector3(-28.5f, 0, 0);//背景宽度57
         transform.FindChild("Rank/RankNum").localPosition = new Vector3(0, 0, 0);
         // Rank_0 shows the ones digit, Rank_1 the tens, and so on up to five digits; a rank of 0
@@ -51,7 +51,7 @@ public class PlayerInfoUI : UIRootControl
             {
                 numSprite.SetActive(false);
             }
-            transform.FindChild("Rank/RankNum").localPosition += numOffset;
+            transform.FindChild("Rank/RankNum").localPosition = numOffset;
 
             
         }

@@ -131,8 +131,8 @@ public class PlayerRespawnChooseUI : UIRootControl {
         // The flag is cleared at once so the current row is refreshed once per lock change.
         if (RoleManager.getInstance().bLockRefreshPlayerList) {
             RoleManager.getInstance().bLockRefreshPlayerList = false;
-            TrainingPlayerInfo temp_playerInfo = (TrainingPlayerInfo)this.commonList.curData;
-            temp_playerInfo.teamPlayer.bLock = RoleManager.getInstance().GetTeamPlayerByID(temp_playerInfo.teamPlayer.player.PlayerID).bLock;
+            PlayerInfo temp_playerInfo = (PlayerInfo)this.commonList.curData;
+            temp_playerInfo = RoleManager.getInstance().GetPlayerRealDataByID(temp_playerInfo.PlayerID);
             this.commonList.curData = temp_playerInfo;
             SetItem(this.commonList.curItem, temp_playerInfo);
         }

@@ -1030,8 +1030,14 @@ public class PlayerStrenthUI : UIRootControl {
             if(PlayerStrenthManager.GetInstance().lastSelectPlayerId == RoleManager.getInstance().GetTeamPlayerInfoByPos((short)PlayerStrenthManager.GetInstance().selectIndex).PlayerID)
             {
                 this.clickPlayerID = PlayerStrenthManager.GetInstance().lastSelectPlayerId;
-                // clickSelectLeftBtn applies the slot highlight and then calls setData.
+                // clickSelectLeftBtn applies the slot highlight and then calls setData; for a player
+                // at the star limit it does neither, and the screen opens empty.
                 this.clickSelectLeftBtn(PlayerStrenthManager.GetInstance().selectIndex);
+                if (this.selectIndex == 0)
+                {
+                    this.clickPlayerID = 0;
+                    this.setData(this.clickPlayerID);
+                }
             }
             else
             {

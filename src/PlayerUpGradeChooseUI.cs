@@ -87,8 +87,8 @@ public class PlayerUpGradeChooseUI : UIRootControl
 			this.selectedListItem = selectedItem;
 			TeamPlayerInfo teamPlayerByID = RoleManager.getInstance().GetTeamPlayerByID(this.selectedListItem.GetComponent<CommonListItemUI>().playerID);
 			PlayerInfoBase playerBaseInfoByID = StandardDataScript.GetInstance().GetPlayerBaseInfoByID(teamPlayerByID.player.PlayerModelID);
-			// The name in the prompt is taken from the first entry of the sorted list.
-			PlayerInfoBase playerBaseInfoByID2 = StandardDataScript.GetInstance().GetPlayerBaseInfoByID(this.trainingPlayerList[0].teamPlayer.player.PlayerModelID);
+			// The name in the prompt is taken from the player currently in the slot.
+			PlayerInfoBase playerBaseInfoByID2 = StandardDataScript.GetInstance().GetPlayerBaseInfoByID(RoleManager.getInstance().GetTeamPlayerByID(trainingPosInfoByPos.TrainingPlayerID).player.PlayerModelID);
 			string colorNameByQuality = PublicFunction.GetInstance().GetColorNameByQuality(playerBaseInfoByID2.player_name, playerBaseInfoByID2.quality);
 			string colorNameByQuality2 = PublicFunction.GetInstance().GetColorNameByQuality(playerBaseInfoByID.player_name, playerBaseInfoByID.quality);
 			string msg = string.Format(PublicFunction.GetInstance().RemoveZero(UnityHelp.GetTipsStringById(24014)), colorNameByQuality, colorNameByQuality2);

@@ -931,16 +931,18 @@ public class PlayerUpUI : UIRootControl
     /// </summary>
     private void EndUpAllLevelUpEffect()
     {
-        // Resets all ten property rows 0..9. This expects every row to already carry both tweens
-        // from an earlier ShowTweenEffect.
+        // Resets all ten property rows 0..9. Rows that never received tweens from ShowTweenEffect
+        // are only hidden.
         if (isPlayingValueUpEffect)
         {
             GameObject Top = CenterInfoBox.transform.FindChild("Top/Player_Property").gameObject;
             for (int i = 0; i < 10; i++)
             {
                 Transform Label_ValueAdd_Lv = Top.transform.FindChild("GO_Property_" + i + "/Label_ValueAdd");
-                Label_ValueAdd_Lv.GetComponent<TweenAlpha>().ResetToBeginning();
-                Label_ValueAdd_Lv.GetComponent<TweenPosition>().ResetToBeginning();
+                TweenAlpha rowAlpha = Label_ValueAdd_Lv.GetComponent<TweenAlpha>();
+                if (rowAlpha != null) rowAlpha.ResetToBeginning();
+                TweenPosition rowPosition = Label_ValueAdd_Lv.GetComponent<TweenPosition>();
+                if (rowPosition != null) rowPosition.ResetToBeginning();
                 Label_ValueAdd_Lv.gameObject.SetActive(false);
             }
             AfterFadeOutAnimation();
@@ -1608,11 +1610,13 @@ public class PlayerUpUI : UIRootControl
 
                     // If neither money nor cards ran out, the player can afford every level up to
                     // the club or star cap in tem.
+                    bool noLimitHit = moneyLv == 0 && cardTempLv == 0;
                     moneyLv = (moneyLv == 0) ? tem : moneyLv;
 
-                    // A cost of zero here means the loop never hit a limit. In that case the cost
-                    // is taken from the cumulative total at the capped level.
-                    if (costMoney == 0)
+                    // When the loop never hit a limit, costMoney and costCard still hold the
+                    // baseline. In that case the cost is taken from the cumulative total at the
+                    // capped level.
+                    if (noLimitHit)
                     {
                         StandardDataScript.GetInstance().GetUpgradeTotalLvCost((byte)pib_upgrade.quality, moneyLv, ref curAllCard, ref curAllMoney);
                         costMoney = curAllMoney - costMoney;
@@ -1620,7 +1624,7 @@ public class PlayerUpUI : UIRootControl
 
                     cardTempLv = (cardTempLv == 0) ? tem : cardTempLv;
 
-                    if (costCard == 0)
+                    if (noLimitHit)
                     {
                         StandardDataScript.GetInstance().GetUpgradeTotalLvCost((byte)pib_upgrade.quality, cardTempLv, ref curAllCard, ref curAllMoney);
                         costCard = curAllCard - costCard;

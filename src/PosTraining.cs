@@ -1454,6 +1454,10 @@ public class PosTraining : UIRootControl
             //找出卡片列表中，有相同品质的文本，将其选中
             for (int i = 0, len = m_allRoleCard.Length; i < len; ++i)
             {
+                if (m_allRoleCard[i] == null)
+                {
+                    continue;
+                }
                 ChooseCardItem currentCard = m_allRoleCard[i].GetComponent<ChooseCardItem>();
                 for (int j = 0; j < qualityListCount; j++)
                 {

@@ -230,14 +230,14 @@ public class PublicFunction
     {
         float Result = 0.0f;
         Result = UnityEngine.Random.Range(0.3f, 1.0f);
-        if (ReboundSuccessRate < Result)
+        if (ReboundSuccessRate > Result)
             return true;
         return false;
     }
 
     public bool JudgeThreePointPos(Vector2 PlayerPos)
     {
-        float ThreePointDistance = PlayerPrefs.GetFloat("ThreePointDistance");
+        float ThreePointDistance = PlayerPrefs.GetFloat("ThreePointDistance", 6.25f);
         float MaxRectZ = PlayerPrefs.GetFloat("MaxRectZ");
         if (PlayerPos.y <= MaxRectZ)
         {
@@ -277,7 +277,7 @@ public class PublicFunction
         JudgePlayerAngle.x = JudgePos.x;
         JudgePlayerAngle.y = 0;
         JudgePlayerAngle.z = JudgePos.y;
-        float JudgeAngle = CalculateAngleWithX(JudgePlayerAngle);
+        float JudgeAngle = CalculateAngleWithX(new Vector2(JudgePlayerAngle.x, JudgePlayerAngle.z));
         if (JudgeAngle <= EndAngle && JudgeAngle >= EndSecondaryAngle)
         {
             return true;

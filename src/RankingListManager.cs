@@ -174,7 +174,7 @@ public class RankingListManager : MonoBehaviour {
     private static RankingListManager m_instance = null;
     public static RankingListManager GetInstance()
     {
-        if (m_instance == null)
+        if (ReferenceEquals(m_instance, null))
         {
             m_instance = new RankingListManager();
         }

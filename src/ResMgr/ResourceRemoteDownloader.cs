@@ -564,8 +564,8 @@ namespace ResMgr
 				yield return www;
 	      	 }
 
-	      	 // An existing VersionFile.txt is deleted and replaced by the downloaded bytes.
-	      	 if(www.isDone)	// 下载完成
+	      	 // On a successful download, an existing VersionFile.txt is deleted and replaced by the downloaded bytes.
+	      	 if(www.isDone && string.IsNullOrEmpty(www.error))	// 下载完成
 	      	 {
 					//本地保存文件
 					string strpath = define.GetLocalDocumentDirAssetsPath();

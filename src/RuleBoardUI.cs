@@ -24,14 +24,21 @@ public class RuleBoardUI : UIRootControl
         {
             trans_hint.gameObject.SetActive(false);
         }
-        else if (trans_currentReward.FindChild("Lb_Title").GetComponent<UILabel>().text == string.Empty)  //(未初始化)标题为空时初始化
+        else
         {
+            trans_hint.gameObject.SetActive(true);
             Gift_reward_info giftInfo = StandardDataScript.GetInstance().GetGiftRewardById(rankInfo.daily_reward_gift_id);
             //排名
             string rank = string.Format(PublicFunction.GetInstance().RemoveZero(UnityHelp.GetTipsStringById(18009)), rankInfo.rank_details);
             trans_hint.FindChild("Lb_Hint").GetComponent<UILabel>().text = rank;//显示奖励档次
 
             Transform trans_grid = trans_hint.FindChild("Grid");
+            for (int c = trans_grid.childCount - 1; c >= 0; c--)
+            {
+                Transform oldItem = trans_grid.GetChild(c);
+                oldItem.parent = null;
+                Destroy(oldItem.gameObject);
+            }
             //显示排名奖励
             AddItem(giftInfo.reward_item1_id, giftInfo.reward_item1_num, giftInfo.reward_item1_type, trans_grid, gObj_item.transform);
             AddItem(giftInfo.reward_item2_id, giftInfo.reward_item2_num, giftInfo.reward_item2_type, trans_grid, gObj_item.transform);
@@ -51,8 +58,7 @@ public class RuleBoardUI : UIRootControl
         }
         transform.FindChild("ScrollView/Rule/Lb_Content").GetComponent<UILabel>().text = info;
        
-        // This check runs after the hint block and before the title is set, so both blocks see the
-        // same first-build state.
+        // This check runs before the title is set, so it only passes on the first build.
         if (trans_currentReward.FindChild("Lb_Title").GetComponent<UILabel>().text == string.Empty)  //(未初始化)标题为空时初始化
         {
             trans_currentReward.FindChild("Lb_Title").GetComponent<UILabel>().text = UnityHelp.GetTipsStringById(31035);

@@ -42,7 +42,10 @@ public class ShoppingCityUI : UIRootControl
         Transform topTran		= transform.FindChild("header");
         itemGrid				= tran.FindChild("Scroll View/Grid").GetComponent<UIGrid>();
         
-        topTran.FindChild("Sp_Title").GetComponent<UILabel>().text = UnityHelp.GetTipsStringById(27000);
+        if(curGoodsType != 3)
+        {
+            topTran.FindChild("Sp_Title").GetComponent<UILabel>().text = UnityHelp.GetTipsStringById(27000);
+        }
         lb_myDiamond = topTran.FindChild("MoneyInfo/PayUI_diamond/Text_Box/Label").GetComponent<UILabel>();
 
         //scrollBar

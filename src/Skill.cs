@@ -259,7 +259,7 @@ public class Skill : MonoBehaviour {
                 }
                 else
                 {
-                    this.OnPlayingEffectList.Remove(tempInfo);
+                    this.OnPlayingEffectList.RemoveAt(i--);
                 }
             }
             else if (tempInfo.durationType != 0 && tempInfo.unDurationRecord == this.curPlayer.RecordNum)
@@ -286,7 +286,7 @@ public class Skill : MonoBehaviour {
                 {
                     Destroy(particlesTransfrom.gameObject);
                 }
-                this.OnPlayingEffectList.Remove(tempInfo);
+                this.OnPlayingEffectList.RemoveAt(i--);
             }
         }
         // The shadow is hidden while effect 7 or 8 is on the player and shown again once neither

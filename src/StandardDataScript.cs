@@ -2486,9 +2486,8 @@ public class StandardDataScript
                     isUpdate1 = true;
                 }
 
-                // Stops at the first entry that matched either bonus. If the second bonus would
-                // have matched a later entry, it is added as a new entry instead.
-                if (isUpdate || isUpdate1)
+                // Stops once both bonuses have been merged into existing entries.
+                if (isUpdate && isUpdate1)
                 {
                     break;
                 }

@@ -44,13 +44,11 @@ public class StarPlayerUI : UIRootControl
         {
             starPlayerDataManager.isRequestSendGiftMsgReturn = false;
             commonDataManager.CloseBlocklayer();
-            // Set before the outcome is known, so Btn_Send and gift clicks stay blocked until
-            // UpdateRightBottom clears it. On an error reply nothing clears it here, so sending
-            // stays locked until the panel is rebuilt.
-            isGiveGiftSuccessEffectPlaying = true;
-
             if (starPlayerDataManager.errorIdRequestSendGift == 0)
             {
+                // Set on success, so Btn_Send and gift clicks stay blocked until
+                // UpdateRightBottom clears it.
+                isGiveGiftSuccessEffectPlaying = true;
                 PlayGiftItemsEffects();
 
                 // level change
@@ -62,13 +60,15 @@ public class StarPlayerUI : UIRootControl
                         // propertyItems is still null.
                         for (uint i = 0; i < starPlayerDataManager.lvAdd; i++)
                         {
-                            // Each level gained re-colours one property row, walking down from the
-                            // new level. The list index is level - i - 1, so a gain of 2 that
-                            // reaches level 5 touches rows 4 and 3. This assumes propertyItems is
-                            // ordered by level, starting at level 1, with one row per level.
-                            SetPropertyItemInfo(propertyItems[starPlayerDataManager.curSelectStarPlayerServerInfoToSendGift.intimacyLevel - (ushort)i - 1],
-                                StandardDataScript.GetInstance().GetStarIntimacyInfoByIntimacyLvAndPos(starPlayerDataManager.curSelectStarPlayerServerInfoToSendGift.intimacyLevel - i,
-                                    starPlayerDataManager.curSelectStarPlayerClientInfoToSendGift.position));
+                            // Each level gained re-colours its property row, walking down from the
+                            // new level. Levels without a row are skipped.
+                            star_intimacy_info lvInfo = StandardDataScript.GetInstance().GetStarIntimacyInfoByIntimacyLvAndPos(starPlayerDataManager.curSelectStarPlayerServerInfoToSendGift.intimacyLevel - i,
+                                    starPlayerDataManager.curSelectStarPlayerClientInfoToSendGift.position);
+                            int row = GetPropertyItemIndex(lvInfo);
+                            if (row >= 0 && row < propertyItems.Count)
+                            {
+                                SetPropertyItemInfo(propertyItems[row], lvInfo);
+                            }
                         }
                     }
                 }
@@ -477,8 +477,7 @@ public class StarPlayerUI : UIRootControl
                     goodsInfoForSend.goods_num = oneKeySendGiftTopLimit - curCollectSendNum;
                     goodsInfoForSend.goods_id = goodsInfo.goods_id;
                     goodsInfoForSend.goods_type = goodsInfo.goods_type;
-                    // This changes the local copy of the bag entry, not the entry that is sent.
-                    goodsInfo.goods_price = itemBaseInfo.use_result_value;
+                    goodsInfoForSend.goods_price = itemBaseInfo.use_result_value;
 
                     curCollectSendNum = oneKeySendGiftTopLimit;
                 }
@@ -650,6 +649,23 @@ public class StarPlayerUI : UIRootControl
         UIAnchor cardAnchor = giveGiftUI.FindChild("PropertyPanel").GetComponent<UIAnchor>();
         // A value of 0 gives 0.115 and a value of 1 gives roughly 0.24.
         cardAnchor.relativeOffset = new Vector2(0.12499999f * value + 0.115f, 0);
+    }
+
+    private int GetPropertyItemIndex(star_intimacy_info target)
+    {
+        int row = 0;
+        foreach (star_intimacy_info info in StandardDataScript.GetInstance().GetStarIntimacyInfoList())
+        {
+            if (info.position == starPlayerDataManager.curSelectStarPlayerClientInfoToSendGift.position && info.attribute_value != 0)
+            {
+                if (info.intimacy_lv == target.intimacy_lv)
+                {
+                    return row;
+                }
+                row++;
+            }
+        }
+        return -1;
     }
 
     void SetPropertyItemInfo(Transform item, star_intimacy_info info)

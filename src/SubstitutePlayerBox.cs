@@ -29,6 +29,7 @@ public class SubstitutePlayerBox : UIRootControl
         bUnlock = _bUnlock;
         if (bUnlock)
         {//解锁后的状态
+            transform.FindChild("GO_Lock").gameObject.SetActive(false);
             if (_playerId != 0)
             {//有替补球员
                 playerId = _playerId;

@@ -565,7 +565,10 @@ public class SuitCompoundUI : UIRootControl
         // Index 1 is read, not 0, because the grid's first child is the hidden "Item" template
         // that SetEquipInfo clones.
         Transform trans_equip = equipGrid.GetChild(1);
-        SelectEquip(trans_equip.name, trans_equip);
+        if (trans_equip != null)
+        {
+            SelectEquip(trans_equip.name, trans_equip);
+        }
         UnityHelp.ShowNoteUIByMsg(this, UnityHelp.GetTipsStringById(2135), null, 2.0f);
     }
 

@@ -311,7 +311,7 @@ public class TalkingDataPlug : MonoBehaviour
 
     /// <summary>
     /// Layout, 129 bytes: order id 64, amount text 32, amount double 8, currency code 1, game money
-    /// double 8, source 16. Text fields keep any zero padding left in the fixed widths.
+    /// double 8, source 16. Trailing zero padding is removed from the text fields.
     /// </summary>
     public void TDOnCharge(byte[] buffer)
     {
@@ -319,12 +319,12 @@ public class TalkingDataPlug : MonoBehaviour
         int B_index = 0;
         byte[] orderId = new byte[64];
         Buffer.BlockCopy(buffer, B_index, orderId, 0, 64);
-        stOrder.orderid = System.Text.Encoding.UTF8.GetString(orderId);
+        stOrder.orderid = System.Text.Encoding.UTF8.GetString(orderId).TrimEnd('\0');
         B_index += 64;
 
         byte[] cost = new byte[32];
         Buffer.BlockCopy(buffer, B_index, cost, 0, 32);
-        stOrder.chargeMoney = System.Text.Encoding.UTF8.GetString(cost);
+        stOrder.chargeMoney = System.Text.Encoding.UTF8.GetString(cost).TrimEnd('\0');
         B_index += 32;
 
         // Doubles use the device byte order.
@@ -337,7 +337,7 @@ public class TalkingDataPlug : MonoBehaviour
 
         byte[] strsource = new byte[16];
         Buffer.BlockCopy(buffer, B_index, strsource, 0, 16);
-        stOrder.strsource = System.Text.Encoding.UTF8.GetString(strsource);
+        stOrder.strsource = System.Text.Encoding.UTF8.GetString(strsource).TrimEnd('\0');
         B_index += 16; 
         stOrderInfo order = new stOrderInfo(stOrder.orderid,
                                             stOrder.chargeMoney,

@@ -837,6 +837,12 @@ public class TeamInfoListUI : UIRootControl
             }
         }
 
+        Transform nexusGrid = sustitutePlayerUI.FindChild ("RelationshipFXBar/ItemGrid");
+        for(int i=length; i<nexusGrid.childCount; i++)
+        {
+            nexusGrid.GetChild(i).gameObject.SetActive(false);
+        }
+
         // The "no relationship" label appears only when every entry was hidden, including when the
         // array is empty.
         if(activeNum==0)

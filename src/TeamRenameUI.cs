@@ -156,10 +156,10 @@ public class TeamRenameUI : UIRootControl
     bool CheckTeamName()
     {
         // Name must be 2 to 12 characters and 4 to 18 bytes in the default encoding, so "ab"
-        // passes only if it takes at least 4 bytes there.
+        // passes only if it takes at least 4 bytes there, and fit the 20-byte UTF-8 name field.
         int namelength = label_name.text.Length;
         int encodinglength = System.Text.Encoding.Default.GetBytes(label_name.text).Length;
-        if (encodinglength >= 4 && encodinglength <= 18 && namelength >= 2 && namelength <= 12)
+        if (encodinglength >= 4 && encodinglength <= 18 && namelength >= 2 && namelength <= 12 && System.Text.Encoding.UTF8.GetByteCount(label_name.text) <= 20)
         {
             return true;
         }

@@ -117,6 +117,8 @@ public class UnityHelp : MonoBehaviour
 		{
 			tempCntR = tempString.IndexOf("]");
 			tempCntL = tempString.IndexOf("[");
+			if (tempCntR == -1)
+				break;
 			if (tempCntR - tempCntL == 7 || tempCntR - tempCntL == 2) //七位RGB色
 				tempSearchString += tempString.Substring(0, tempCntL);
 			else
@@ -125,7 +127,7 @@ public class UnityHelp : MonoBehaviour
 			// pass starts after it.
 			tempString = tempString.Substring(tempCntR + 1);
 		}
-		if (tempString.IndexOf("[") == -1 && !tempString.Equals(string.Empty))
+		if (!tempString.Equals(string.Empty))
 			tempSearchString += tempString;
 		// If nothing was collected, the cleaned text is not returned; the original string comes
 		// back instead.
@@ -321,7 +323,7 @@ public class UnityHelp : MonoBehaviour
 
 		int i = 0;
 		if (pivot == 2 || pivot == 4) {
-		    i = tempNumCharLength;
+		    i = tempNumCharLength - 1;
 		}
 
 		while (true) {
@@ -347,7 +349,7 @@ public class UnityHelp : MonoBehaviour
 			    // In pivot 2, each digit sits spaceX further to the left of startXPos.
 			    obj.transform.localPosition = new Vector3(startXPos - spaceX * i, spaceY * i + startYPos, 0);
 			    i--;
-			    if(i == 0) {
+			    if(i < 0) {
 			        break;
 			    }
 			} else if (pivot == 3) {
@@ -361,7 +363,7 @@ public class UnityHelp : MonoBehaviour
 			    // Y.
 			    obj.transform.localPosition = new Vector3(spaceX * i + startXPos, startYPos - spaceY * i, 0);
 			    i--;
-			    if(i == 0) {
+			    if(i < 0) {
 			        break;
 			    }
 			}
@@ -955,11 +957,10 @@ public class UnityHelp : MonoBehaviour
 	public static bool CompareExtName(string srcPath, string tarLowerExt, bool bCheckCase)
 	{
 		// Only srcPath is lowercased when bCheckCase is true, so tarLowerExt must already be
-		// lowercase. The comparison is against the full file name with its extension, not just the
-		// extension.
+		// lowercase. The comparison is against the extension only.
 		if (bCheckCase)
-			return GetFilenameExt(srcPath).ToLower() == tarLowerExt;
-		return GetFilenameExt(srcPath) == tarLowerExt;
+			return GetFileExt(srcPath).ToLower() == tarLowerExt;
+		return GetFileExt(srcPath) == tarLowerExt;
 	}
 	#endregion
 	/// <summary>
@@ -1157,8 +1158,8 @@ public class UnityHelp : MonoBehaviour
     {
         List<Sensitive_Word_Struct> sensitiveWordList = StandardDataScript.GetInstance().GetSensitiveWordListByUseType(useType);
 
-        // A matched message is returned lowercased. Every non-space character of the banned word
-        // is replaced by '*' wherever it appears in the message, not only inside the matched word.
+        // A matched message is returned lowercased. Each occurrence of the banned word has its
+        // non-space characters replaced by '*'.
         foreach (Sensitive_Word_Struct word in sensitiveWordList)
         {
             string tempSearchString = msgSrc.ToLower();
@@ -1166,11 +1167,12 @@ public class UnityHelp : MonoBehaviour
             if (tempSearchString.IndexOf(word.sensitive_word) != -1 || tempSearchString.IndexOf(tempSensWord) != -1)
             {
                 char[] tempSensWordCharArr = tempSensWord.ToCharArray();
-                foreach (char c in tempSensWordCharArr)
+                for (int k = 0; k < tempSensWordCharArr.Length; k++)
                 {
-                    if(c != ' ')
-                        tempSearchString = tempSearchString.Replace(c, '*');
+                    if(tempSensWordCharArr[k] != ' ')
+                        tempSensWordCharArr[k] = '*';
                 }
+                tempSearchString = tempSearchString.Replace(tempSensWord, new string(tempSensWordCharArr));
 
                 // Later banned words are searched in the already-masked text.
                 msgSrc = tempSearchString;

@@ -522,6 +522,32 @@ public class ClubEquipClubTests
 			}
 		}
 	}
+
+	[Fact]
+	public void LobbyNeedsNoMoreConstructionOnceTheClubHasEnough()
+	{
+		using (new ClubEquipTables())
+		using (Wire wire = new Wire())
+		{
+			FreshClub();
+			ClubEquipEquipmentTests.SceneManager();
+			// level 2 asks for 200 construction; the club has 250
+			wire.Reply((int)GLOBAL_OPCODE.GC_GROUP_LIST_P, Club(new Body().I16(1), 2, 22, "Mine", 2, 5, 400, 250).ToArray());
+			ClubDataManager.GetInstance().GetMyClubInfo();
+			GameObject screen = EngineLoop.NewPlaceholder("ClubLobbyUI");
+			try
+			{
+				screen.AddComponent<ClubLobbyUI>().Show();
+				EngineLoop.Run(3);
+				Assert.EndsWith("     0", screen.transform.FindChild("LeftPanel/NeedConstructionInfo/Sp_Construction/Lb_Construction").GetComponent<UILabel>().text);
+			}
+			finally
+			{
+				UIPageManager.GetInstance().HideUiPages();
+				UnityEngine.Object.DestroyImmediate(screen);
+			}
+		}
+	}
 }
 
 // The club legend missions (area 31): campaign map, next mission, challenge, bought times, rankings.

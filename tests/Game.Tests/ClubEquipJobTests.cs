@@ -448,6 +448,41 @@ public class ClubEquipClubTests
 	}
 
 	[Fact]
+	public void CompetitionWaitsForTheClubLevelItAsksFor()
+	{
+		using (new ClubEquipTables())
+		using (Wire wire = new Wire())
+		{
+			// parameter 6002: the competition asks for club level 3; the own club is level 2
+			List<byte> parameters = new List<byte>(BitConverter.GetBytes(1));
+			parameters.AddRange(BitConverter.GetBytes(6002u));
+			parameters.AddRange(BitConverter.GetBytes((ushort)1));
+			parameters.AddRange(BitConverter.GetBytes(3u));
+			File.WriteAllBytes(define.GetLocalDocumentDirAssetsPath() + "file/overallparameterinfo.dat", parameters.ToArray());
+			StandardDataScript.GetInstance().ClearConfigFileNameList();
+			FreshClub();
+			ClubEquipEquipmentTests.SceneManager();
+			ListWithOwnClub(wire);
+			GameObject root = new GameObject("UI Root");
+			root.AddComponent<UIRoot>();
+			GameObject screen = EngineLoop.NewPlaceholder("ClubMainUI");
+			screen.transform.parent = root.transform;
+			try
+			{
+				screen.AddComponent<ClubMainUI>().Show();
+				screen.GetComponent<ClubMainUI>().ButtonClick("Btn_Competition");
+				EngineLoop.Run(30);
+				Assert.Null(root.transform.Find("ClubLegendMissionProgressUI"));
+			}
+			finally
+			{
+				UIPageManager.GetInstance().HideUiPages();
+				UnityEngine.Object.DestroyImmediate(root);
+			}
+		}
+	}
+
+	[Fact]
 	public void RankScreenListsTheClubsInOrderWithTheirMemberLimit()
 	{
 		using (new ClubEquipTables())

@@ -774,6 +774,29 @@ public class ShopJobTests : IDisposable
 	}
 
 	[Fact]
+	public void BingoBoardOpensOnAHeadQueueTheTableLacks()
+	{
+		using (Wire wire = new Wire())
+		{
+			Tables();
+			Team(wire, 0, 0, 0, 0, 100);
+			// head queue 2: no row of bingoimgqueue
+			wire.Reply((int)OPCODE.nGC_BINGO_FIRST_INFO, new Body().I32(0).I32(2).I32(0).I32(0).I32(0).I8(0).I8(0).I8(0).ToArray());
+			BingoUI board = Screen<BingoUI>("BingoUI");
+			try
+			{
+				board.Show();
+				EngineLoop.Run(5);
+				Assert.Equal("100", board.transform.Find("gameBg/PayUI_diamond/Text_Box/Label").GetComponent<UILabel>().text);
+			}
+			finally
+			{
+				Close(board);
+			}
+		}
+	}
+
+	[Fact]
 	public void BingoLightMarksTheCellAndCompletesTheLine()
 	{
 		using (Wire wire = new Wire())

@@ -270,9 +270,8 @@ public class DailyActivity03 : UIRootControl {
 			}
 			
 		}
-		// Passes the shown count; the animation walks slots 0..count-1, so it relies on shown
-		// goods filling positions 1..count.
-		StartCoroutine(UIAnimationItem(visibleItemNum));
+		// Passes the full slot count; the animation walks every slot, skipping empty ones.
+		StartCoroutine(UIAnimationItem(marketItems.Length));
 	}
 	//show info
 	void SetMarketItemInfo (Transform marketItem,MysteriousShopInfo info,byte isExchanged) {
@@ -569,6 +568,9 @@ public class DailyActivity03 : UIRootControl {
 		int index = 0;
 		
 		for (int i = 0; i < goodsItemNum; i++) {
+			if (marketItems[i] == null) {
+				continue;
+			}
 			marketItems[i].gameObject.SetActive(true);
 			Transform tf = marketItems[i].transform.Find("Sp_Light");
 			if(tf.gameObject.activeSelf)

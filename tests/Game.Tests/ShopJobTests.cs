@@ -727,6 +727,30 @@ public class ShopJobTests : IDisposable
 		}
 	}
 
+	[Fact]
+	public void TempleShopShowsTheGoodsAfterOneTheTableLacks()
+	{
+		Tables();
+		using (Wire wire = new Wire())
+		{
+			TempleManager.DisposeInstance();
+			TempleManager.GetInstance().SetOnMsgFunc();
+			DailyActivity07 page = Screen<DailyActivity07>("DailyActivity07");
+			try
+			{
+				// position 1 holds goods 99, which the table lacks; position 2 holds goods 1
+				wire.Reply((int)OPCODE.nGC_GET_MYSTERIOUS_INFO, TempleInfo(true, 99, 1).ToArray());
+				EngineLoop.Run(5);
+				Transform item = Assert.Single(page.transform.Find("Shop/ItemsBox").GetComponentsInChildren<BlackMarketItem>(true)).transform;
+				Assert.Equal(0.2f, item.Find("Sp_Light").GetComponent<TweenAlpha>().delay);
+			}
+			finally
+			{
+				Close(page);
+			}
+		}
+	}
+
 	// ---------------- 22. bingo ----------------
 
 	/// <summary>The bingo board push (first info, or the reply to a reset): head queue 1, today's

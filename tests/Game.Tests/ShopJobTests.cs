@@ -340,6 +340,32 @@ public class ShopJobTests : IDisposable
 	}
 
 	[Fact]
+	public void BlackMarketPageShowsTheGoodsAfterOneTheTableLacks()
+	{
+		Tables();
+		using (Wire wire = new Wire())
+		{
+			BlackMarketManager.DisposeInstance();
+			DailyActivity03 page = Screen<DailyActivity03>("DailyActivity03");
+			try
+			{
+				page.StartCoroutine(page.InitActivityData());
+				EngineLoop.Run(30);
+				wire.Next(GLOBAL_OPCODE.CG_GETMYSTERIOUS_INFO_P);
+				// position 1 holds goods 99, which the table lacks; position 2 holds goods 1
+				wire.Reply((int)OPCODE.nGC_GET_MYSTERIOUS_INFO, ShopInfo(1, 99, 1).ToArray());
+				EngineLoop.Run(5);
+				Transform item = Assert.Single(page.transform.Find("ItemsBox").GetComponentsInChildren<BlackMarketItem>(true)).transform;
+				Assert.Equal(0.2f, item.Find("Sp_Light").GetComponent<TweenAlpha>().delay);
+			}
+			finally
+			{
+				Close(page);
+			}
+		}
+	}
+
+	[Fact]
 	public void HonorShopListsBuysAndRefreshes()
 	{
 		using (Wire wire = new Wire())

@@ -1071,6 +1071,39 @@ public class ShopJobTests : IDisposable
 	}
 
 	[Fact]
+	public void EquipCityBuyOpensTheBatchBuyForAPlayerOfTheVipLevel()
+	{
+		Tables();
+		using (Wire wire = new Wire())
+		{
+			Team(wire, 1, 0, 0, 0, 100);
+			ShoppingCityDataManager.DisposeInstance();
+			ShoppingCityDataManager shop = ShoppingCityDataManager.GetInstance();
+			wire.Reply((int)OPCODE.nGC_SEND_SHOP_ITEM, ShopItem(new Body().I16(1).I8(1), 7, 10, vipLevel: 1, type: 3).ToArray());
+			shop.isGetShopCityInfo = false;
+			EquipCityUI city = Screen<EquipCityUI>("EquipCityUI");
+			try
+			{
+				city.Show(3);
+				wire.Next(GLOBAL_OPCODE.CG_GET_SHOP_DATA_P);
+				wire.Reply((int)OPCODE.nGC_GET_SHOPCITY_DATAINFO, Bought("", "", ""));
+				EngineLoop.Run(5);
+				Transform row = city.transform.Find("Windows_UI/Scroll View/Grid").GetChild(0);
+
+				// VIP 1 meets the item's VIP condition of 1
+				row.GetComponent<EquipItemUI>().ButtonClick("Btn_Buy");
+				EngineLoop.Run(5);
+				Assert.NotNull(NGUITools.GetRoot(city.gameObject).transform.Find("BatchBuyGoodsUI"));
+			}
+			finally
+			{
+				UIPageManager.GetInstance().curShowUIInstanceDic.Remove("BatchBuyGoodsUI");
+				Close(city);
+			}
+		}
+	}
+
+	[Fact]
 	public void ClubShopShowsTheGoodsOfTheClubLevel()
 	{
 		Tables();

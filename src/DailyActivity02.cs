@@ -345,8 +345,8 @@ public class DailyActivity02 : UIRootControl
 
     public void Hide()
     {
-        // Hide calls the fill-complete handler directly and replays the entry tweens of the
-        // character and buttons.
-        this.OnBgFillComplete();
+        anXiTransform.gameObject.SetActive(false);
+        BtnRuleAward.gameObject.SetActive(false);
+        BtnBeginChallenge.gameObject.SetActive(false);
     }
 }

@@ -490,13 +490,11 @@ public class DailyActivity04 : UIRootControl
         }
     }
 
-    /// <summary>
-    /// Hide runs the full entry completion, so it activates the NPC, the buttons and the effect
-    /// rather than hiding them.
-    /// </summary>
     public void Hide()
     {
-        OnBgFillComplete(true);
+        npcTransform.gameObject.SetActive(false);
+        BtnAwardPreview.gameObject.SetActive(false);
+        BtnReceive.gameObject.SetActive(false);
     }
     void OnDestroy()
     {

@@ -782,6 +782,44 @@ namespace MatchJobTests
 		}
 
 		[Fact]
+		public void ACardClickedAsTheCardsTurnClickableStillFlipsThemAll()
+		{
+			Stages.Use();
+			bool ownScene = UnityEngine.GameObject.Find("_SceneManager") == null;
+			UnityEngine.GameObject scene = ownScene ? UnityEngine.EngineLoop.NewPlaceholder("_SceneManager") : null;
+			if (ownScene) scene.AddComponent<DataManager>();
+			ExtractCardUI ui = Screen();
+			// the cards show a two-digit grade, as the shipped players have
+			StandardDataScript.GetInstance().GetPlayerBaseInfoByID(3001).grade = 75;
+			StandardDataScript.GetInstance().GetPlayerBaseInfoByID(3002).grade = 68;
+			try
+			{
+				ui.Show(new CardSelect { iGame_Id = Stages.Finale, iPlayer_Id = 3001 }, 1, null, null);
+				UnityEngine.BoxCollider last = null;
+				for (int i = 0; i < 60 && (last == null || !last.enabled); i++)
+				{
+					UnityEngine.EngineLoop.Frame();
+					UnityEngine.Transform card = ui.transform.Find("CardList/Card_05");
+					last = card != null ? card.GetComponent<UnityEngine.BoxCollider>() : null;
+				}
+				// the cards turn clickable before the draw's effects have loaded; a click then does not
+				// use up the draw
+				ui.ButtonClick("Card_01");
+				UnityEngine.EngineLoop.Run(30);
+				ui.ButtonClick("Card_01");
+				UnityEngine.EngineLoop.Run(30);
+				Assert.True(ui.transform.Find("ButtonList").gameObject.activeSelf);
+			}
+			finally
+			{
+				StandardDataScript.GetInstance().GetPlayerBaseInfoByID(3001).grade = 0;
+				StandardDataScript.GetInstance().GetPlayerBaseInfoByID(3002).grade = 0;
+				UnityEngine.Object.DestroyImmediate(ui.gameObject);
+				if (ownScene) UnityEngine.Object.DestroyImmediate(scene);
+			}
+		}
+
+		[Fact]
 		public void TheShownPlayerJoinsByItsOddsAndNoGrantedCardDealsNothing()
 		{
 			Stages.Use();

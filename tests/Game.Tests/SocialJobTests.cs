@@ -1637,6 +1637,26 @@ public class SocialJobTests : IDisposable
 	}
 
 	[Fact]
+	public void GrowthPlanShowsItsRewardsAsAPercentOfItsCost()
+	{
+		using (new Wire())
+		{
+			GrowUpPlanUI ui = Screen<GrowUpPlanUI>("GrowUpPlanUI");
+			try
+			{
+				ui.Show(null);
+				Frames(10);
+				// 100 + 200 diamonds for a cost of 500
+				Assert.Equal("60%", Text(ui.transform, "BuyLayer/Hide/Profit/Label"));
+			}
+			finally
+			{
+				Close(ui);
+			}
+		}
+	}
+
+	[Fact]
 	public void GrowthPlanBuyBelowItsVipLevelAsksToRecharge()
 	{
 		using (Wire wire = new Wire())

@@ -771,6 +771,34 @@ namespace PlayerJobTests
 				}
 			}
 		}
+
+		[Fact]
+		public void ReopenedAfterTheRememberedPlayerReachedItsStarLimitTheScreenOpensEmpty()
+		{
+			Tables.Use();
+			PlayerStrenthUI ui = null;
+			using (Wire wire = Roster.Open())
+			{
+				try
+				{
+					RoleManager roles = Roster.Fresh(wire);
+					SetStar(roles, 101, 4);
+					ui = Open(wire);
+					ui.ButtonClick("Btn_Universal_1");
+					Screens.Close(ui);
+					// the remembered starter reaches the limit of its model before the screen opens again
+					SetStar(roles, 101, 5);
+					ui = Screens.Open<PlayerStrenthUI>("PlayerStrenthUI");
+					ui.Show();
+					EngineLoop.Run(1);
+					Assert.False(ui.transform.Find("Windows_Bg/PlayerStrenthInfoBox/Btn_Access").gameObject.activeSelf);
+				}
+				finally
+				{
+					Screens.Close(ui);
+				}
+			}
+		}
 	}
 
 	public class UpgradeScreenTests

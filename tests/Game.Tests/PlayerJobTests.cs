@@ -528,6 +528,43 @@ namespace PlayerJobTests
 		}
 
 		[Fact]
+		public void RefusedGiftLeavesTheSendButtonWorking()
+		{
+			Tables.Use();
+			// an intimacy gift (item type 7) worth 10, three of them in the bag
+			string fileDir = define.GetLocalDocumentDirAssetsPath() + "file/";
+			File.WriteAllBytes(fileDir + "ItemBaseInfo.dat", new Body().I32(1).U32(6001).Text("Rose", 64).I8(7).I8(1).U32(0).I16(0).U32(0)
+				.I8(1).I16(0).I32(10).U32(0).Text("", 256).I16(0).I16(0).Text("", 255).Text("", 255).ToArray());
+			EquipSystemMgr.DisposeInstance();
+			EquipSystemMgr.GetInstance().AddBagListItem(new Gc_Item_Add { ItemGuid = 900, ItemID = 6001, bNum = 3 });
+			StarPlayerDataManager.DisposeInstance();
+			StarPlayerUI ui = null;
+			using (Wire wire = Roster.Open())
+			{
+				try
+				{
+					Stars(wire);
+					StarPlayerDataManager.GetInstance().lastSelectUniqueId = 7;
+					ui = Screens.Open<StarPlayerUI>("StarPlayerUI");
+					ui.Show();
+					EngineLoop.Run(2);
+					ui.ButtonClick("Btn_Send");
+					Assert.Equal(new Body().U32(7).I16(1).I64(900).I16(3).ToArray(), wire.Next(GLOBAL_OPCODE.CG_LVUP_STAR_PLAYER_P));
+					wire.Reply((int)OPCODE.nGC_LVUP_STAR_PLAYER, new Body().I32(2132).ToArray());
+					EngineLoop.Run(2);
+
+					// the player sends again after the refusal
+					ui.ButtonClick("Btn_Send");
+					Assert.Equal(new Body().U32(7).I16(1).I64(900).I16(3).ToArray(), wire.Next(GLOBAL_OPCODE.CG_LVUP_STAR_PLAYER_P));
+				}
+				finally
+				{
+					Screens.Close(ui);
+				}
+			}
+		}
+
+		[Fact]
 		public void ExchangeSwapsTheIntimacyOfTwoStars()
 		{
 			Tables.Use();

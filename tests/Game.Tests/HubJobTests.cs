@@ -504,6 +504,37 @@ namespace HubJobTests
 		}
 
 		[Fact]
+		public void TeamProfileAddsALevelsSecondBonusToTheEntryOfAnEarlierLevel()
+		{
+			Hub.Tables();
+			using (Wire wire = Hub.Open())
+			{
+				RoleManager.DisposeInstance();
+				RoleManager.getInstance();
+				// team level 4: it adds 50 to the point guard's attributes 5 and 7, which level 1 began
+				wire.Reply((int)OPCODE.nCG_ADD_TEAMVALUE, new Body().I8(4).U32(0).ToArray());
+				TeamSurveyUI ui = Hub.Screen<TeamSurveyUI>("TeamSurveyUI");
+				Transform root = NGUITools.GetRoot(ui.gameObject).transform;
+				foreach (System.Reflection.FieldInfo f in typeof(TeamSurveyUI).GetFields())
+				{
+					if (f.FieldType == typeof(UILabel)) f.SetValue(ui, ui.transform.Find(f.Name).GetComponent<UILabel>());
+					if (f.FieldType == typeof(UIProgressBar)) f.SetValue(ui, ui.transform.Find(f.Name).GetComponent<UIProgressBar>());
+				}
+				try
+				{
+					ui.Show(root);
+					Assert.Equal(new[] { "55", "51" }, new[] { ui.lb_pg_attr1.text, ui.lb_pg_attr2.text });
+				}
+				finally
+				{
+					UnityEngine.Object.Destroy(root.gameObject);
+					EngineLoop.Frame();
+					RoleManager.DisposeInstance();
+				}
+			}
+		}
+
+		[Fact]
 		public void HandbookCountsEachOwnedPlayerModelOnceAgainstTheWholeTable()
 		{
 			Hub.Tables();

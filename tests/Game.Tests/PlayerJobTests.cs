@@ -73,9 +73,11 @@ namespace PlayerJobTests
 			File.WriteAllBytes(fileDir + "starplayersinfo.dat", stars.ToArray());
 
 			// intimacy levels: index, level, position, intimacy needed, crit odds, attribute, value, strength
-			Body intimacy = new Body().I32(3);
+			// (position 2's level 1 adds nothing, so its property panel has no row for it)
+			Body intimacy = new Body().I32(4);
 			intimacy.U32(1).U32(1).U32(1).U32(50).U32(0).U32(1).U32(1).U32(1);
 			intimacy.U32(2).U32(2).U32(1).U32(100).U32(0).U32(1).U32(2).U32(2);
+			intimacy.U32(4).U32(1).U32(2).U32(50).U32(0).U32(1).U32(0).U32(0);
 			intimacy.U32(3).U32(2).U32(2).U32(999).U32(0).U32(1).U32(2).U32(2);
 			File.WriteAllBytes(fileDir + "starintimacyinfo.dat", intimacy.ToArray());
 
@@ -114,7 +116,7 @@ namespace PlayerJobTests
 			File.WriteAllBytes(fileDir + "PlayerLvupInof.dat", levels.ToArray());
 
 			// tables whose rows these jobs do not need
-			foreach (string empty in new[] { "ResourceImageInfo.dat", "AttributeGradeInfo.dat" })
+			foreach (string empty in new[] { "ResourceImageInfo.dat", "AttributeGradeInfo.dat", "PlayerAttributeInfo.dat" })
 			{
 				File.WriteAllBytes(fileDir + empty, BitConverter.GetBytes(0));
 			}
@@ -527,16 +529,21 @@ namespace PlayerJobTests
 			}
 		}
 
-		[Fact]
-		public void RefusedGiftLeavesTheSendButtonWorking()
+		/// <summary>An intimacy gift (item type 7) worth 10, three of them (guid 900) in the bag.</summary>
+		static void GiftInBag()
 		{
-			Tables.Use();
-			// an intimacy gift (item type 7) worth 10, three of them in the bag
 			string fileDir = define.GetLocalDocumentDirAssetsPath() + "file/";
 			File.WriteAllBytes(fileDir + "ItemBaseInfo.dat", new Body().I32(1).U32(6001).Text("Rose", 64).I8(7).I8(1).U32(0).I16(0).U32(0)
 				.I8(1).I16(0).I32(10).U32(0).Text("", 256).I16(0).I16(0).Text("", 255).Text("", 255).ToArray());
 			EquipSystemMgr.DisposeInstance();
 			EquipSystemMgr.GetInstance().AddBagListItem(new Gc_Item_Add { ItemGuid = 900, ItemID = 6001, bNum = 3 });
+		}
+
+		[Fact]
+		public void RefusedGiftLeavesTheSendButtonWorking()
+		{
+			Tables.Use();
+			GiftInBag();
 			StarPlayerDataManager.DisposeInstance();
 			StarPlayerUI ui = null;
 			using (Wire wire = Roster.Open())
@@ -556,6 +563,41 @@ namespace PlayerJobTests
 					// the player sends again after the refusal
 					ui.ButtonClick("Btn_Send");
 					Assert.Equal(new Body().U32(7).I16(1).I64(900).I16(3).ToArray(), wire.Next(GLOBAL_OPCODE.CG_LVUP_STAR_PLAYER_P));
+				}
+				finally
+				{
+					Screens.Close(ui);
+				}
+			}
+		}
+
+		[Fact]
+		public void GiftLevelUpTurnsTheNewLevelsPropertyRowGreen()
+		{
+			Tables.Use();
+			GiftInBag();
+			StarPlayerDataManager.DisposeInstance();
+			StarPlayerUI ui = null;
+			using (Wire wire = Roster.Open())
+			{
+				try
+				{
+					// Blaze (position 2) at level 1: one property row, for level 2
+					Stars(wire);
+					StarPlayerDataManager.GetInstance().lastSelectUniqueId = 8;
+					ui = Screens.Open<StarPlayerUI>("StarPlayerUI");
+					ui.Show();
+					EngineLoop.Run(2);
+					ui.ButtonClick("Btn_Property");
+					EngineLoop.Run(2);
+					Transform row = ui.transform.Find("GiveGiftUI/PropertyPanel/PropertyAdd/Grid").GetChild(0);
+					Assert.StartsWith(UnityHelp.COLORString_GRAY, row.Find("Label_Value").GetComponent<UILabel>().text);
+
+					ui.ButtonClick("Btn_Send");
+					wire.Next(GLOBAL_OPCODE.CG_LVUP_STAR_PLAYER_P);
+					wire.Reply((int)OPCODE.nGC_LVUP_STAR_PLAYER, new Body().I32(0).U32(8).I16(2).U32(0).I16(0).I16(0).ToArray());
+					EngineLoop.Run(1);
+					Assert.StartsWith(UnityHelp.COLORString_Green, row.Find("Label_Value").GetComponent<UILabel>().text);
 				}
 				finally
 				{

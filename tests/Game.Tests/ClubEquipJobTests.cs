@@ -1619,6 +1619,51 @@ public class ClubEquipEquipmentTests
 	}
 
 	[Fact]
+	public void SuitCompoundThatUsesTheOnlyBasePieceEndsItsEffectWithTheNote()
+	{
+		using (new ClubEquipTables())
+		using (Wire wire = new Wire())
+		{
+			// the shipped texts
+			File.Copy(Path.Combine(GameServer.ServerSettings.FindAssetsDir(AppContext.BaseDirectory), "file", "TipsOverallInfo.dat"),
+				define.GetLocalDocumentDirAssetsPath() + "file/TipsOverallInfo.dat", true);
+			StandardDataScript.GetInstance().ClearConfigFileNameList();
+			FreshEquip();
+			RoleManager.DisposeInstance();
+			RoleManager.getInstance();
+			DataManager dm = SceneManager();
+			dm.StartCoroutine(AssetsManager.LoadAssetBundle("EquipCardUI", "sceneUI/MainUI/EquipCardUI.unity3d", false));
+			if (!AssetsManager.GetInstance().IsExistUIObjectAsset("NoteUI"))
+			{
+				dm.StartCoroutine(AssetsManager.LoadAssetBundle("NoteUI", "sceneUI/Common/NoteUI.unity3d", true));
+			}
+			EngineLoop.Run(3);
+			PushGear(wire);
+			ClubEquipClubTests.Money(wire, 500, 0);
+			GameObject screen = EngineLoop.NewPlaceholder("SuitCompoundUI");
+			try
+			{
+				SuitCompoundUI ui = screen.AddComponent<SuitCompoundUI>();
+				ui.Show(new EquipListInfo { equip_ItemID = 7004 });
+				ui.ButtonClick("Btn_Compound");
+				wire.Next(GLOBAL_OPCODE.CG_SYNTHESIS_EQUIP_P);
+				wire.Reply((int)GLOBAL_OPCODE.GC_SYNTHESIS_EQUIP_P, new Body().I32(0).ToArray());
+
+				// 103 was the recipe's only base piece: when the 14-second effect ends no row is left
+				// to choose, and the success note shows
+				EngineLoop.Run(14 * 30 + 5);
+				Transform note = screen.transform.Find("NoteUI(Clone)/WindowsBg/TextBoxBg/Label");
+				Assert.Contains(UnityHelp.GetTipsStringById(2135), note.GetComponent<UILabel>().text);
+			}
+			finally
+			{
+				UnityEngine.Object.DestroyImmediate(screen);
+				wire.Net.OnCompoundSuit = null;
+			}
+		}
+	}
+
+	[Fact]
 	public void EquipmentCardShowsTheAttributesGrownByTheIntensifyLevel()
 	{
 		using (new ClubEquipTables())

@@ -151,6 +151,12 @@ public class PlayerPro : UIRootControl
                 relationDescTotalHeight += relationDescHeight[i];
             }
 
+            Transform relationGrid = Trans_PlayerRelationship.FindChild("ItemGrid");
+            for (int i = relationNums; i < relationGrid.childCount; i++)
+            {
+                relationGrid.GetChild(i).gameObject.SetActive(false);
+            }
+
             if (showRelationItemNum == 0)
             {
                 Trans_PlayerRelationship.FindChild("Label_NoRelationship").gameObject.SetActive(true);

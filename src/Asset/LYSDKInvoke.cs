@@ -408,14 +408,13 @@ namespace Asset
             int ibit = 0;
             byte[] UidByte = new byte[64];
             System.Buffer.BlockCopy(buffer, ibit, UidByte, 0, (int)64);
-            // GetString keeps the padding of fixed-width fields, so trailing zero bytes stay in
-            // the string as '\0' characters.
-            cinfo.info[0] = System.Text.Encoding.UTF8.GetString(UidByte);
+            // Trailing zero padding of the fixed-width fields is removed.
+            cinfo.info[0] = System.Text.Encoding.UTF8.GetString(UidByte).TrimEnd('\0');
             ibit += 64;
 
             byte[] roleName = new byte[32];
             System.Buffer.BlockCopy(buffer, ibit, roleName, 0, 32);
-            cinfo.info[1] = System.Text.Encoding.UTF8.GetString(roleName);
+            cinfo.info[1] = System.Text.Encoding.UTF8.GetString(roleName).TrimEnd('\0');
             ibit += 32;
 
             // The cast truncates toward zero, so 12.9 becomes 12.

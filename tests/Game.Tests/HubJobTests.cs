@@ -328,6 +328,32 @@ namespace HubJobTests
 		}
 
 		[Fact]
+		public void NewsWithAnOpeningBracketLeftOpenInItsTitleIsListed()
+		{
+			Hub.Tables();
+			using (Wire wire = Hub.Open())
+			{
+				NewsNoticeManager.DisposeInstance();
+				NewsNoticeManager.GetInstance();
+				wire.Reply((int)OPCODE.nCG_NOTICE_DATA_P, Notice(9, "n9", 1, "Finals [day 2", "Tip-off at eight"));
+			}
+			NewsNoticeUI ui = Hub.Screen<NewsNoticeUI>("NewsNoticeUI");
+			try
+			{
+				ui.Show();
+				Hub.Frames(30);
+				Transform grid = ui.transform.Find("Body/ScrollView/Grid");
+				Assert.Equal(1, grid.childCount);
+				Assert.Equal("Finals [day 2", grid.GetChild(0).Find("Title/Label").GetComponent<UILabel>().text);
+			}
+			finally
+			{
+				Hub.Close(ui);
+				NewsNoticeManager.DisposeInstance();
+			}
+		}
+
+		[Fact]
 		public void LoadingScreenShowsALoadingTipAndThenOpensTheNextScene()
 		{
 			Hub.Tables();

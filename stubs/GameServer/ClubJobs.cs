@@ -139,7 +139,7 @@ namespace GameServer
 					{
 						GiveGoods(conn, team, Diamond, -(long)cost);
 						SendMoney(conn, team);
-						club = new Club { Guid = nextClubGuid++, Name = name };
+						club = new Club { Guid = nextClubGuid++, Name = name, Level = settings.ClubLevel };
 						club.Members.Add(team.Guid);
 						clubs.Add(club);
 						foreach (Club c in clubs) c.Applicants.Remove(team.Guid);

@@ -3,7 +3,7 @@
 // standard input while it runs: `drop` closes the game connections (the client reconnects by itself).
 //
 //   dotnet run --project stubs/GameServer -- [--account-port N] [--game-port N] [--http-port N]
-//        [--assets DIR] [--patch N] [--team-level N] [--vip N] [--diamonds N] [--news TEXT] [--broadcast TEXT]
+//        [--assets DIR] [--patch N] [--team-level N] [--vip N] [--diamonds N] [--club-level N] [--news TEXT] [--broadcast TEXT]
 //        [--guide] [--verbose]
 using System;
 using System.Threading;
@@ -27,6 +27,7 @@ namespace GameServer
 					case "--team-level": settings.TeamLevel = byte.Parse(args[++i]); break;
 					case "--vip": settings.TeamVip = byte.Parse(args[++i]); break;
 					case "--diamonds": settings.TeamDiamonds = uint.Parse(args[++i]); break;
+					case "--club-level": settings.ClubLevel = ushort.Parse(args[++i]); break;
 					case "--news": settings.News = args[++i]; break;
 					case "--broadcast": settings.Broadcast = args[++i]; break;
 					case "--guide": settings.Guide = true; break;

@@ -38,6 +38,8 @@ namespace GameServer
 
 		/// <summary>The diamonds of a team created from now on (the draft's ten-pick costs more than 100).</summary>
 		public uint TeamDiamonds = 100;
+		/// <summary>The level of a club created from now on (the club legend opens at the level of parameter 6002).</summary>
+		public ushort ClubLevel = 1;
 		/// <summary>The news notice and the broadcast pushed to a team when it enters (none when empty).</summary>
 		public string NewsTitle = "News";
 		public string News = "Welcome to the stand-in server.";

@@ -448,6 +448,41 @@ public class ClubEquipClubTests
 	}
 
 	[Fact]
+	public void CompetitionWaitsForTheClubLevelItAsksFor()
+	{
+		using (new ClubEquipTables())
+		using (Wire wire = new Wire())
+		{
+			// parameter 6002: the competition asks for club level 3; the own club is level 2
+			List<byte> parameters = new List<byte>(BitConverter.GetBytes(1));
+			parameters.AddRange(BitConverter.GetBytes(6002u));
+			parameters.AddRange(BitConverter.GetBytes((ushort)1));
+			parameters.AddRange(BitConverter.GetBytes(3u));
+			File.WriteAllBytes(define.GetLocalDocumentDirAssetsPath() + "file/overallparameterinfo.dat", parameters.ToArray());
+			StandardDataScript.GetInstance().ClearConfigFileNameList();
+			FreshClub();
+			ClubEquipEquipmentTests.SceneManager();
+			ListWithOwnClub(wire);
+			GameObject root = new GameObject("UI Root");
+			root.AddComponent<UIRoot>();
+			GameObject screen = EngineLoop.NewPlaceholder("ClubMainUI");
+			screen.transform.parent = root.transform;
+			try
+			{
+				screen.AddComponent<ClubMainUI>().Show();
+				screen.GetComponent<ClubMainUI>().ButtonClick("Btn_Competition");
+				EngineLoop.Run(30);
+				Assert.Null(root.transform.Find("ClubLegendMissionProgressUI"));
+			}
+			finally
+			{
+				UIPageManager.GetInstance().HideUiPages();
+				UnityEngine.Object.DestroyImmediate(root);
+			}
+		}
+	}
+
+	[Fact]
 	public void RankScreenListsTheClubsInOrderWithTheirMemberLimit()
 	{
 		using (new ClubEquipTables())
@@ -514,6 +549,32 @@ public class ClubEquipClubTests
 				EngineLoop.Run(1);
 				Assert.EndsWith("     5[-]", screen.transform.FindChild("LeftPanel/ContributionInfo/Sp_Contribution/Lb_Contribution").GetComponent<UILabel>().text);
 				Assert.EndsWith("     40", screen.transform.FindChild("LeftPanel/NeedConstructionInfo/Sp_Construction/Lb_Construction").GetComponent<UILabel>().text);
+			}
+			finally
+			{
+				UIPageManager.GetInstance().HideUiPages();
+				UnityEngine.Object.DestroyImmediate(screen);
+			}
+		}
+	}
+
+	[Fact]
+	public void LobbyNeedsNoMoreConstructionOnceTheClubHasEnough()
+	{
+		using (new ClubEquipTables())
+		using (Wire wire = new Wire())
+		{
+			FreshClub();
+			ClubEquipEquipmentTests.SceneManager();
+			// level 2 asks for 200 construction; the club has 250
+			wire.Reply((int)GLOBAL_OPCODE.GC_GROUP_LIST_P, Club(new Body().I16(1), 2, 22, "Mine", 2, 5, 400, 250).ToArray());
+			ClubDataManager.GetInstance().GetMyClubInfo();
+			GameObject screen = EngineLoop.NewPlaceholder("ClubLobbyUI");
+			try
+			{
+				screen.AddComponent<ClubLobbyUI>().Show();
+				EngineLoop.Run(3);
+				Assert.EndsWith("     0", screen.transform.FindChild("LeftPanel/NeedConstructionInfo/Sp_Construction/Lb_Construction").GetComponent<UILabel>().text);
 			}
 			finally
 			{
@@ -1548,6 +1609,51 @@ public class ClubEquipEquipmentTests
 				wire.Reply((int)GLOBAL_OPCODE.GC_SYNTHESIS_EQUIP_P, new Body().I32(0).ToArray());
 				EngineLoop.Run(1);
 				Assert.DoesNotContain("103|7003", rows());
+			}
+			finally
+			{
+				UnityEngine.Object.DestroyImmediate(screen);
+				wire.Net.OnCompoundSuit = null;
+			}
+		}
+	}
+
+	[Fact]
+	public void SuitCompoundThatUsesTheOnlyBasePieceEndsItsEffectWithTheNote()
+	{
+		using (new ClubEquipTables())
+		using (Wire wire = new Wire())
+		{
+			// the shipped texts
+			File.Copy(Path.Combine(GameServer.ServerSettings.FindAssetsDir(AppContext.BaseDirectory), "file", "TipsOverallInfo.dat"),
+				define.GetLocalDocumentDirAssetsPath() + "file/TipsOverallInfo.dat", true);
+			StandardDataScript.GetInstance().ClearConfigFileNameList();
+			FreshEquip();
+			RoleManager.DisposeInstance();
+			RoleManager.getInstance();
+			DataManager dm = SceneManager();
+			dm.StartCoroutine(AssetsManager.LoadAssetBundle("EquipCardUI", "sceneUI/MainUI/EquipCardUI.unity3d", false));
+			if (!AssetsManager.GetInstance().IsExistUIObjectAsset("NoteUI"))
+			{
+				dm.StartCoroutine(AssetsManager.LoadAssetBundle("NoteUI", "sceneUI/Common/NoteUI.unity3d", true));
+			}
+			EngineLoop.Run(3);
+			PushGear(wire);
+			ClubEquipClubTests.Money(wire, 500, 0);
+			GameObject screen = EngineLoop.NewPlaceholder("SuitCompoundUI");
+			try
+			{
+				SuitCompoundUI ui = screen.AddComponent<SuitCompoundUI>();
+				ui.Show(new EquipListInfo { equip_ItemID = 7004 });
+				ui.ButtonClick("Btn_Compound");
+				wire.Next(GLOBAL_OPCODE.CG_SYNTHESIS_EQUIP_P);
+				wire.Reply((int)GLOBAL_OPCODE.GC_SYNTHESIS_EQUIP_P, new Body().I32(0).ToArray());
+
+				// 103 was the recipe's only base piece: when the 14-second effect ends no row is left
+				// to choose, and the success note shows
+				EngineLoop.Run(14 * 30 + 5);
+				Transform note = screen.transform.Find("NoteUI(Clone)/WindowsBg/TextBoxBg/Label");
+				Assert.Contains(UnityHelp.GetTipsStringById(2135), note.GetComponent<UILabel>().text);
 			}
 			finally
 			{

@@ -328,6 +328,32 @@ namespace HubJobTests
 		}
 
 		[Fact]
+		public void NewsWithAnOpeningBracketLeftOpenInItsTitleIsListed()
+		{
+			Hub.Tables();
+			using (Wire wire = Hub.Open())
+			{
+				NewsNoticeManager.DisposeInstance();
+				NewsNoticeManager.GetInstance();
+				wire.Reply((int)OPCODE.nCG_NOTICE_DATA_P, Notice(9, "n9", 1, "Finals [day 2", "Tip-off at eight"));
+			}
+			NewsNoticeUI ui = Hub.Screen<NewsNoticeUI>("NewsNoticeUI");
+			try
+			{
+				ui.Show();
+				Hub.Frames(30);
+				Transform grid = ui.transform.Find("Body/ScrollView/Grid");
+				Assert.Equal(1, grid.childCount);
+				Assert.Equal("Finals [day 2", grid.GetChild(0).Find("Title/Label").GetComponent<UILabel>().text);
+			}
+			finally
+			{
+				Hub.Close(ui);
+				NewsNoticeManager.DisposeInstance();
+			}
+		}
+
+		[Fact]
 		public void LoadingScreenShowsALoadingTipAndThenOpensTheNextScene()
 		{
 			Hub.Tables();
@@ -493,6 +519,37 @@ namespace HubJobTests
 					// levels 1 and 2 both add to the point guard's attribute 5; level 4 is not reached
 					Assert.Equal(new[] { "5", "1", "6", "2", "0", "0" },
 						new[] { ui.lb_pg_attr1.text, ui.lb_pg_attr2.text, ui.lb_c_attr1.text, ui.lb_c_attr2.text, ui.lb_sg_attr1.text, ui.lb_sf_attr1.text });
+				}
+				finally
+				{
+					UnityEngine.Object.Destroy(root.gameObject);
+					EngineLoop.Frame();
+					RoleManager.DisposeInstance();
+				}
+			}
+		}
+
+		[Fact]
+		public void TeamProfileAddsALevelsSecondBonusToTheEntryOfAnEarlierLevel()
+		{
+			Hub.Tables();
+			using (Wire wire = Hub.Open())
+			{
+				RoleManager.DisposeInstance();
+				RoleManager.getInstance();
+				// team level 4: it adds 50 to the point guard's attributes 5 and 7, which level 1 began
+				wire.Reply((int)OPCODE.nCG_ADD_TEAMVALUE, new Body().I8(4).U32(0).ToArray());
+				TeamSurveyUI ui = Hub.Screen<TeamSurveyUI>("TeamSurveyUI");
+				Transform root = NGUITools.GetRoot(ui.gameObject).transform;
+				foreach (System.Reflection.FieldInfo f in typeof(TeamSurveyUI).GetFields())
+				{
+					if (f.FieldType == typeof(UILabel)) f.SetValue(ui, ui.transform.Find(f.Name).GetComponent<UILabel>());
+					if (f.FieldType == typeof(UIProgressBar)) f.SetValue(ui, ui.transform.Find(f.Name).GetComponent<UIProgressBar>());
+				}
+				try
+				{
+					ui.Show(root);
+					Assert.Equal(new[] { "55", "51" }, new[] { ui.lb_pg_attr1.text, ui.lb_pg_attr2.text });
 				}
 				finally
 				{

@@ -340,6 +340,32 @@ public class ShopJobTests : IDisposable
 	}
 
 	[Fact]
+	public void BlackMarketPageShowsTheGoodsAfterOneTheTableLacks()
+	{
+		Tables();
+		using (Wire wire = new Wire())
+		{
+			BlackMarketManager.DisposeInstance();
+			DailyActivity03 page = Screen<DailyActivity03>("DailyActivity03");
+			try
+			{
+				page.StartCoroutine(page.InitActivityData());
+				EngineLoop.Run(30);
+				wire.Next(GLOBAL_OPCODE.CG_GETMYSTERIOUS_INFO_P);
+				// position 1 holds goods 99, which the table lacks; position 2 holds goods 1
+				wire.Reply((int)OPCODE.nGC_GET_MYSTERIOUS_INFO, ShopInfo(1, 99, 1).ToArray());
+				EngineLoop.Run(5);
+				Transform item = Assert.Single(page.transform.Find("ItemsBox").GetComponentsInChildren<BlackMarketItem>(true)).transform;
+				Assert.Equal(0.2f, item.Find("Sp_Light").GetComponent<TweenAlpha>().delay);
+			}
+			finally
+			{
+				Close(page);
+			}
+		}
+	}
+
+	[Fact]
 	public void HonorShopListsBuysAndRefreshes()
 	{
 		using (Wire wire = new Wire())
@@ -727,6 +753,30 @@ public class ShopJobTests : IDisposable
 		}
 	}
 
+	[Fact]
+	public void TempleShopShowsTheGoodsAfterOneTheTableLacks()
+	{
+		Tables();
+		using (Wire wire = new Wire())
+		{
+			TempleManager.DisposeInstance();
+			TempleManager.GetInstance().SetOnMsgFunc();
+			DailyActivity07 page = Screen<DailyActivity07>("DailyActivity07");
+			try
+			{
+				// position 1 holds goods 99, which the table lacks; position 2 holds goods 1
+				wire.Reply((int)OPCODE.nGC_GET_MYSTERIOUS_INFO, TempleInfo(true, 99, 1).ToArray());
+				EngineLoop.Run(5);
+				Transform item = Assert.Single(page.transform.Find("Shop/ItemsBox").GetComponentsInChildren<BlackMarketItem>(true)).transform;
+				Assert.Equal(0.2f, item.Find("Sp_Light").GetComponent<TweenAlpha>().delay);
+			}
+			finally
+			{
+				Close(page);
+			}
+		}
+	}
+
 	// ---------------- 22. bingo ----------------
 
 	/// <summary>The bingo board push (first info, or the reply to a reset): head queue 1, today's
@@ -765,6 +815,29 @@ public class ShopJobTests : IDisposable
 				Assert.Equal("bingbox_normal", grid.Find("1").GetComponent<UISprite>().spriteName);
 				Assert.Equal("bingbox_click", grid.Find("6").GetComponent<UISprite>().spriteName);
 				Assert.Equal("7", grid.Find("6/head").GetComponent<UISprite>().spriteName);
+			}
+			finally
+			{
+				Close(board);
+			}
+		}
+	}
+
+	[Fact]
+	public void BingoBoardOpensOnAHeadQueueTheTableLacks()
+	{
+		using (Wire wire = new Wire())
+		{
+			Tables();
+			Team(wire, 0, 0, 0, 0, 100);
+			// head queue 2: no row of bingoimgqueue
+			wire.Reply((int)OPCODE.nGC_BINGO_FIRST_INFO, new Body().I32(0).I32(2).I32(0).I32(0).I32(0).I8(0).I8(0).I8(0).ToArray());
+			BingoUI board = Screen<BingoUI>("BingoUI");
+			try
+			{
+				board.Show();
+				EngineLoop.Run(5);
+				Assert.Equal("100", board.transform.Find("gameBg/PayUI_diamond/Text_Box/Label").GetComponent<UILabel>().text);
 			}
 			finally
 			{
@@ -992,6 +1065,39 @@ public class ShopJobTests : IDisposable
 			}
 			finally
 			{
+				Close(city);
+			}
+		}
+	}
+
+	[Fact]
+	public void EquipCityBuyOpensTheBatchBuyForAPlayerOfTheVipLevel()
+	{
+		Tables();
+		using (Wire wire = new Wire())
+		{
+			Team(wire, 1, 0, 0, 0, 100);
+			ShoppingCityDataManager.DisposeInstance();
+			ShoppingCityDataManager shop = ShoppingCityDataManager.GetInstance();
+			wire.Reply((int)OPCODE.nGC_SEND_SHOP_ITEM, ShopItem(new Body().I16(1).I8(1), 7, 10, vipLevel: 1, type: 3).ToArray());
+			shop.isGetShopCityInfo = false;
+			EquipCityUI city = Screen<EquipCityUI>("EquipCityUI");
+			try
+			{
+				city.Show(3);
+				wire.Next(GLOBAL_OPCODE.CG_GET_SHOP_DATA_P);
+				wire.Reply((int)OPCODE.nGC_GET_SHOPCITY_DATAINFO, Bought("", "", ""));
+				EngineLoop.Run(5);
+				Transform row = city.transform.Find("Windows_UI/Scroll View/Grid").GetChild(0);
+
+				// VIP 1 meets the item's VIP condition of 1
+				row.GetComponent<EquipItemUI>().ButtonClick("Btn_Buy");
+				EngineLoop.Run(5);
+				Assert.NotNull(NGUITools.GetRoot(city.gameObject).transform.Find("BatchBuyGoodsUI"));
+			}
+			finally
+			{
+				UIPageManager.GetInstance().curShowUIInstanceDic.Remove("BatchBuyGoodsUI");
 				Close(city);
 			}
 		}

@@ -20,7 +20,7 @@ namespace Asset
         /// The order must match the MainAnalyzer array built in initPlugAndInfo, because the value
         /// is used as the array index. Max only marks the upper bound and is never dispatched.
         /// </summary>
-        public enum IxroLorEnume
+        public enum CommandType
         {
             OnLogin,
             OnUserCenter,
@@ -39,10 +39,10 @@ namespace Asset
 
         public class Commond
         {
-            public IxroLorEnume CNum;
+            public CommandType CNum;
             public object ObjCom;
 
-            public Commond(IxroLorEnume cnum, object obj)
+            public Commond(CommandType cnum, object obj)
             {
                 this.CNum = cnum;
                 this.ObjCom = obj;
@@ -163,8 +163,8 @@ namespace Asset
             }
             else if (status == -1)
             {
-                object obj = IxroLorEnume.OnLogin;
-                OnCommond(IxroLorEnume.OnLogin, obj);
+                object obj = CommandType.OnLogin;
+                OnCommond(CommandType.OnLogin, obj);
             }
         }
 
@@ -246,7 +246,7 @@ namespace Asset
         void initPlugAndInfo()
         {
             // Entry N handles enum value N. Adding, removing or reordering an entry here without
-            // doing the same in IxroLorEnume sends commands to the wrong handler.
+            // doing the same in CommandType sends commands to the wrong handler.
             MainAnalyzer = new AnalyzerHandler[]
             {
                 new AnalyzerHandler(Login),
@@ -266,10 +266,10 @@ namespace Asset
             lsOrderpayInfo = new List<orderPayInfo>();
         }
 
-        public void OnCommond(IxroLorEnume OnNum, object obj)
+        public void OnCommond(CommandType OnNum, object obj)
         {
             // Max and anything above it are dropped instead of indexing past the table.
-            if (OnNum<IxroLorEnume.Max)
+            if (OnNum<CommandType.Max)
             {
                 Commond c = new Commond(OnNum, obj);
                 queueCommond.Enqueue(c);
@@ -435,7 +435,7 @@ namespace Asset
             
             // This is queued so the kit call is made from Update rather than from the network
             // handler.
-            OnCommond(IxroLorEnume.OnPayOrderinfo, cinfo);
+            OnCommond(CommandType.OnPayOrderinfo, cinfo);
         }
 
         void PayOrderinfo(object obj)

@@ -1608,10 +1608,10 @@ public class CheckPointUI : UIRootControl {
                         _dataManager.OpenFunctionUI("PosTraining");
                         break;
                     case PROMPTBOXTAG.CANCLE:
-                        _dataManager.OpenFunctionUI("PlayerChooseListUI", (object)2);
+                        _dataManager.OpenFunctionUI("PlayerChooseListUI", 2);
                         break;
                     case PROMPTBOXTAG.MIDDLE:
-                        _dataManager.OpenFunctionUI("PlayerChooseListUI", (object)4);
+                        _dataManager.OpenFunctionUI("PlayerChooseListUI", 4);
                         break;
                 }
                 break;

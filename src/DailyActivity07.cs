@@ -431,10 +431,10 @@ public class DailyActivity07 : UIRootControl {
 				templeManagerIns.RequestRefreshTemple();
 				break;
 			case "Btn_Add_diamond":
-				_dataManager.OpenFunctionUI("Recharge_UI", (int)1);
+				_dataManager.OpenFunctionUI("Recharge_UI", 1);
 				break;
 			case "Btn_Add_soul":
-				_dataManager.OpenFunctionUI("PlayerChooseListUI", (int)4);
+				_dataManager.OpenFunctionUI("PlayerChooseListUI", 4);
 				break;
 		}
 	}

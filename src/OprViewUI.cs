@@ -60,7 +60,7 @@ public class OprViewUI : UIRootControl {
 
         for (int i = 0; i < tfGridView.childCount; i++)
         {
-            string sKey = ((Transform)tfGridView.GetChild(i).transform).name;
+            string sKey = tfGridView.GetChild(i).transform.name;
             if (pTimeDic.ContainsKey(sKey))
             {
                 --pTimeDic[sKey];
@@ -292,7 +292,7 @@ public class OprViewUI : UIRootControl {
         // shift during this loop.
         for (int k = 0; k < tfGridView.GetChildCount(); k++)
         {
-            string sKey = ((Transform)tfGridView.GetChild(k).transform).name;
+            string sKey = tfGridView.GetChild(k).transform.name;
             if (pTimeDic.ContainsKey(sKey))
             {
                 if ((Int32)pTimeDic[sKey] <= 0)

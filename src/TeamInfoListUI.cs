@@ -793,7 +793,7 @@ public class TeamInfoListUI : UIRootControl
             trans.localPosition = new Vector3(-335.5f, -6.5f, 0);
             trans.localRotation = Quaternion.Euler(new Vector3(0, 0, -90));
             
-			((UILabel)trans.GetComponent<UILabel>()).text = UnityHelp.QualityColorArray[playerInfoBase.quality-1] + playerInfoBase.player_name + "[-]";
+			trans.GetComponent<UILabel>().text = UnityHelp.QualityColorArray[playerInfoBase.quality-1] + playerInfoBase.player_name + "[-]";
         }
         else
         {

@@ -271,7 +271,7 @@ public class ConsumptionActivityUI : UIRootControl
         if (result == 0)
         {
             GC_GIFT_INFO sendedGiftInfo = new GC_GIFT_INFO();
-            sendedGiftInfo.bType = 10;
+            sendedGiftInfo.bType = (uint)GIFTTYPE.GIFTTYPE_CONSUMPTION;
             sendedGiftInfo.GiftID = rewardItemInfoDic[selectedItemName].index;
             sendedGiftInfo.bReceive = 1;
             RoleManager.getInstance().m_PayGiftInfoList.Add(sendedGiftInfo);

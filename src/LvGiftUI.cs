@@ -289,7 +289,7 @@ public class LvGiftUI : UIRootControl
         // from offset 1.
         byte[] buffer = new byte[3];
         int offset = 0;
-        BitConverter.GetBytes((short)3).CopyTo(buffer, offset);
+        BitConverter.GetBytes((short)GIFTTYPE.GIFTTYPE_LEV).CopyTo(buffer, offset);
         offset += 1;
         // The buffer only has room for two bytes here, so giftTypeId must be a two-byte type or
         // CopyTo throws.
@@ -314,7 +314,7 @@ public class LvGiftUI : UIRootControl
 
             newInfo.bReceive = 1;
             // Type 3 matches the type byte written in SendReceiveMsg.
-            newInfo.bType = 3;
+            newInfo.bType = (uint)GIFTTYPE.GIFTTYPE_LEV;
             newInfo.GiftID = selectedItem.giftId;
 
             RoleManager.getInstance().m_GiftInfoList.Add(newInfo); 

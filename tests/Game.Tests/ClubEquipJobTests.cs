@@ -1528,7 +1528,7 @@ public class ClubEquipEquipmentTests
 	}
 
 	[Fact]
-	public void SuitTiersLightOnlyAtADefinedCount()
+	public void SuitTiersLightUpToTheEquippedCount()
 	{
 		using (new ClubEquipTables())
 		using (Wire wire = new Wire())

@@ -32,9 +32,9 @@ public class EquipItemUI : UIRootControl
         switch (btnName)
         {
             case "Btn_Buy":
-                // Items with conditions_type 1 go through the VIP check instead of opening the
-                // batch-buy window directly.
-                if (itemInfoServer.conditions_type == 1)
+                // Items with conditions_type 1 above the player's VIP level go to the VIP check
+                // instead of opening the batch-buy window.
+                if (itemInfoServer.conditions_type == 1 && RoleManager.getInstance().GetVipLV() < itemInfoServer.conditions_value)
                 {
                     CheckConditionForBuyItem();
                 }
@@ -67,20 +67,6 @@ public class EquipItemUI : UIRootControl
         if (itemInfoServer.conditions_type == 1 && RoleManager.getInstance().GetVipLV() < itemInfoServer.conditions_value)
         {
             UnityHelp.ShowPromptBoxByErrorID(this, 26027, 26027, null, null, PROMPTBOXTYPE.DETERMINE_AND_CANCLE, -1, -1, UnityHelp.GetTipsStringById(118), UnityHelp.GetTipsStringById(119), UnityHelp.GetTipsStringById(12029), 0);
-        }
-        else
-        {
-            PromptGoodsInfoStruct promptGoods = new PromptGoodsInfoStruct();
-            promptGoods.goods_id = itemInfoServer.item_id;
-            promptGoods.goods_type = itemInfoServer.item_type;
-            promptGoods.goods_num = 1;
-            promptGoods.goods_price = (int)itemInfoServer.actual_price;
-            promptGoods.goods_index = itemInfoServer.index;
-
-            GameObject.Find("_SceneManager").GetComponent<DataManager>().OpenFunctionUI("BatchBuyGoodsUI"
-               , promptGoods
-               , null
-               , new float[] { 0, -20, 0 });
         }
     }
 

@@ -1367,11 +1367,11 @@ public class CheckPointUI : UIRootControl {
         if (curSelectIndex == -1)
             return;
         deltaH = showpos.y - CheckPointItemList[curSelectIndex].transform.localPosition.y; 
-        showpos = CheckPointItemList[curSelectIndex].transform.localPosition;
         for (int i = 0; i < CheckPointItemList.Count; i++)
         {
             CheckPointItemList[i].transform.localPosition += new Vector3(0.0f, deltaH, 0f);
         }
+        showpos = CheckPointItemList[curSelectIndex].transform.localPosition;
     }
 
     /// <summary>

@@ -44,14 +44,14 @@ public class ChipMgr
         Debug.Log("碎片 num = " + iScrapNum);
 
         index += sizeof(Int32);    //这个是结构体中字节对齐的原因
-        // A count of 0 or less returns before clearing, so the previous lists stay as they were.
+        // The list replaces the previous one, so a count of 0 or less leaves both lists empty.
+        _AthleteScrapList.Clear();
+        _EquipScrapList.Clear();
+
         if (iScrapNum <= 0)
         {
             return;
         }
-
-        _AthleteScrapList.Clear();
-        _EquipScrapList.Clear();
 
         for (int i = 0; i < iScrapNum; i++)
         {

@@ -475,6 +475,7 @@ public class NetWorkManager
     public bool ConnectGlobalServer()
     {
         ParseBuf.Initialize();
+        ParseBufleng = 0;
         try
         {
             globalSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
@@ -506,6 +507,7 @@ public class NetWorkManager
     public bool ConnectGameServer(string sIpAddress, int iPort)
     {
         ParseBuf2.Initialize();
+        ParseBufleng2 = 0;
         try
         {
             gameSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
@@ -606,6 +608,14 @@ public class NetWorkManager
             // 连接已被本端关闭,不再侦听
             return;
         }
+        catch (Exception e)
+        {
+            // A message handler that throws leaves the read unparsed: the connection is closed as
+            // on a socket error, so the next send asks for the reconnect.
+            Debug.LogException(e);
+            if (socket == gameSocket) DisGameServerConnect(0);
+            return;
+        }
         // The next read is posted only after parsing finishes. So only one receive is outstanding
         // at a time, and ParseBuf2 is never touched by two callbacks at once.
         try
@@ -673,6 +683,14 @@ public class NetWorkManager
         catch (ObjectDisposedException)
         {
             // 连接已被本端关闭,不再侦听
+            return;
+        }
+        catch (Exception e)
+        {
+            // A message handler that throws: closed as on a socket error, so the next send
+            // reconnects.
+            Debug.LogException(e);
+            DisGlobalServerConnect(0);
             return;
         }
         //开始下一轮数据侦听

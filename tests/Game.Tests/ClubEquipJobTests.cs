@@ -1984,8 +1984,9 @@ public class ClubEquipGuideTests
 }
 
 // Reconnect (area 36): a game server that hangs up closes the client's game connection, so the next
-// send asks ReConnectServerUI for the reconnect; an account server that hangs up closes the account
-// connection the same way.
+// send asks ReConnectServerUI for the reconnect; an account server that hangs up, or a reply whose
+// handler throws, closes the account connection the same way; a frame cut off by the drop is not
+// carried into the next connection.
 public class ClubEquipReconnectTests
 {
 	[Fact]
@@ -2012,6 +2013,46 @@ public class ClubEquipReconnectTests
 	}
 
 	[Fact]
+	public void AFrameCutOffByADropIsNotJoinedToTheNextConnectionsFirstFrame()
+	{
+		System.Net.Sockets.TcpListener first = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		System.Net.Sockets.TcpListener second = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		first.Start();
+		second.Start();
+		NetWorkManager net = NetWorkManager.GetInstance();
+		byte[] heartbeat = new byte[8];
+		BitConverter.GetBytes(0x12345678).CopyTo(heartbeat, 0);
+		BitConverter.GetBytes((short)4).CopyTo(heartbeat, 4);
+		BitConverter.GetBytes((short)OPCODE.Heartbeat).CopyTo(heartbeat, 6);
+		try
+		{
+			Assert.True(net.ConnectGameServer("127.0.0.1", ((System.Net.IPEndPoint)first.LocalEndpoint).Port));
+			using (System.Net.Sockets.Socket peer = first.AcceptSocket())
+			{
+				peer.Send(heartbeat, 5, System.Net.Sockets.SocketFlags.None);
+				System.Threading.Thread.Sleep(200);
+			}
+			for (int i = 0; i < 3000 && net.GetServerConnectState(); i++) System.Threading.Thread.Sleep(20);
+			net.isReConnectActive = true;
+			Assert.True(net.ConnectGameServer("127.0.0.1", ((System.Net.IPEndPoint)second.LocalEndpoint).Port));
+			using (System.Net.Sockets.Socket peer = second.AcceptSocket())
+			{
+				peer.Send(heartbeat);
+				for (int i = 0; i < 250 && net.isReConnectActive; i++) System.Threading.Thread.Sleep(20);
+				Assert.False(net.isReConnectActive);
+				net.DisGameServerConnect(0);
+			}
+		}
+		finally
+		{
+			net.isReConnectActive = false;
+			net.isStartReConnectImmediately = false;
+			first.Stop();
+			second.Stop();
+		}
+	}
+
+	[Fact]
 	public void AnAccountServerThatHangsUpClosesTheAccountConnection()
 	{
 		System.Net.Sockets.TcpListener listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
@@ -2030,6 +2071,41 @@ public class ClubEquipReconnectTests
 		}
 		finally
 		{
+			GlobalSetting.server_ip_address = ip;
+			GlobalSetting.server_port = port;
+			listener.Stop();
+		}
+	}
+
+	[Fact]
+	public void AReplyWhoseHandlerThrowsClosesTheAccountConnection()
+	{
+		System.Net.Sockets.TcpListener listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		listener.Start();
+		NetWorkManager net = NetWorkManager.GetInstance();
+		string ip = GlobalSetting.server_ip_address;
+		int port = GlobalSetting.server_port;
+		NetWorkManager.ACCOUNT_LOGIN_RESP_EVENT handler = net.OnAccount_Login_Resp;
+		try
+		{
+			GlobalSetting.server_ip_address = "127.0.0.1";
+			GlobalSetting.server_port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+			net.OnAccount_Login_Resp = delegate(byte[] body) { throw new InvalidOperationException("handler fault"); };
+			Assert.True(net.ConnectGlobalServer());
+			using (System.Net.Sockets.Socket peer = listener.AcceptSocket())
+			{
+				byte[] frame = new byte[12];
+				BitConverter.GetBytes(0x12345678).CopyTo(frame, 0);
+				BitConverter.GetBytes((short)8).CopyTo(frame, 4);
+				BitConverter.GetBytes((short)GLOBAL_OPCODE.GC_ACCOUNT_LOGIN_RESP).CopyTo(frame, 6);
+				peer.Send(frame);
+				for (int i = 0; i < 3000 && net.GetGlobalConnectState(); i++) System.Threading.Thread.Sleep(20);
+				Assert.False(net.GetGlobalConnectState());
+			}
+		}
+		finally
+		{
+			net.OnAccount_Login_Resp = handler;
 			GlobalSetting.server_ip_address = ip;
 			GlobalSetting.server_port = port;
 			listener.Stop();

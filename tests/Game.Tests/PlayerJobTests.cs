@@ -399,10 +399,10 @@ namespace PlayerJobTests
 				wire.Reply((int)OPCODE.nGC_DEL_SCRAP, new Body().Chip(1, 7003, 3006, 0).ToArray());
 				Assert.Equal(0, chips.GetAthleteScrapInfo(3006).iScrapID);
 
-				// an empty list push leaves both lists as they were
+				// an empty list (an account whose chips are all used up) empties both lists
 				wire.Reply((int)OPCODE.nGC_RECEIVE_SCRAP, new Body().I32(0).ToArray());
-				Assert.Single(chips.GetAthleteScrapList());
-				Assert.Single(chips.GetEquipScrapList());
+				Assert.Empty(chips.GetAthleteScrapList());
+				Assert.Empty(chips.GetEquipScrapList());
 			}
 		}
 	}
